@@ -1,0 +1,9 @@
+	/// <summary>
+	/// This class will be executed only by code.
+	/// </summary>
+	public class ExternalGesture : Dispatcher {
+
+		public void DispatchAction(){
+			ActionDetected();
+		}
+}

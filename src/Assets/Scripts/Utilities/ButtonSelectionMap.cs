@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ButtonSelectionMap : MonoBehaviour
+{
+    public ProgressMapManager.ProgresMapSelectorType buttonMap;
+}

@@ -1,0 +1,22 @@
+using DG.Tweening;
+using UnityEngine;
+
+public class ScaleAnimation : MonoBehaviour {
+
+	void OnEnable () {
+		Scale();
+    }
+
+    private void Scale()
+    {
+        transform.DOScale(1.1f, 0.5f)
+            .SetEase(Ease.InOutCubic)
+            .OnComplete(() =>
+            {
+                transform.DOScale(1f, 0.5f)
+                    .SetEase(Ease.InOutCubic)
+                    .OnComplete(Scale);
+            });
+    }
+
+}

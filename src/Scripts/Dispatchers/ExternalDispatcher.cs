@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ExternalDispatcher : Dispatcher
+{
+	public void DispatchAction(){
+		ActionDetected ();
+	}
+}

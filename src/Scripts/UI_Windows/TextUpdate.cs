@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TextUpdate : MonoBehaviour
+{
+    [SerializeField]
+    private Text text;
+
+    public void UpdateText(string value)
+    {
+        text.text = value;
+    }
+
+}
