@@ -6,6 +6,7 @@ using DFTGames.Localization;
 using System.Collections.Generic;
 
 using System.IO;
+using Services;
 
 public class PreloadCharacterInfo {
 	public string name;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Audio;
 
 [RequireComponent(typeof(Mirror))]
 public class DefendersAnimationManager : MonoBehaviour

@@ -13,7 +13,7 @@ public class LevelWithPlatformChecker : MonoBehaviour
 
         switch (mapSelector)
         {
-            case ProgressMapManager.ProgresMapSelectorType.NormalMap:
+            case ProgressMapManager.ProgresMapSelectorType.ProgressMap:
                 switch (levelsUnblocked)
                 {
                     case 8:

@@ -99,7 +99,7 @@ public class InfoContainer
     private void LoadUnblockedLevelsSucess(ProgressMapManager.ProgresMapSelectorType mapSelector, int unblockedCount)
     {
         userProgressInfo.LoadUnlockedProgress(mapSelector, unblockedCount);
-        if (mapSelector == ProgressMapManager.ProgresMapSelectorType.NormalMap)
+        if (mapSelector == ProgressMapManager.ProgresMapSelectorType.ProgressMap)
         {
             currentLevelsUnlockedProgressMap = unblockedCount;
         }

@@ -37,7 +37,7 @@ public class BackendGameAnalytics : MonoBehaviour
         
         for(int i = 0; i < cards.Length; i++)
         {
-            if(cards[i] == PlayerState.PlayerInventory.Card.AllCards.gems.ToString() || cards[i] == PlayerState.PlayerInventory.Card.AllCards.goldenCandies.ToString())
+            if(cards[i] == PlayerState.PlayerInventory.Card.AllCards.gems.ToString() || cards[i] == PlayerState.PlayerInventory.Card.AllCards.none.ToString())
                 continue;
 
             GameAnalytics.NewDesignEvent($"{GA_CARDS_MOSTUSED}:{cards[i]}");

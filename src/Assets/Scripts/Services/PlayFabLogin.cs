@@ -618,7 +618,7 @@ public class PlayFabLogin : MonoBehaviour
     #region Edit user data
     public void SetCardLevel(PlayerState.PlayerInventory.Card.AllCards card, int level, Action success = null, Action onError = null)
     {
-		if(card == PlayerState.PlayerInventory.Card.AllCards.None || card == PlayerState.PlayerInventory.Card.AllCards.gems)
+		if(card == PlayerState.PlayerInventory.Card.AllCards.none || card == PlayerState.PlayerInventory.Card.AllCards.gems)
 		{
 			return;
 		}
@@ -631,7 +631,7 @@ public class PlayFabLogin : MonoBehaviour
 
     public void SetCardCount(PlayerState.PlayerInventory.Card.AllCards card, int count, Action success = null, Action onError = null)
     {
-		if(card == PlayerState.PlayerInventory.Card.AllCards.None || card == PlayerState.PlayerInventory.Card.AllCards.gems)
+		if(card == PlayerState.PlayerInventory.Card.AllCards.none || card == PlayerState.PlayerInventory.Card.AllCards.gems)
 		{
 			return;
 		}

@@ -72,7 +72,7 @@ public class DefendersChecker : MonoBehaviour
             if (PlayerState.Instance.inventory.allCards[i].lvl == 1 && 
                 PlayerState.Instance.inventory.allCards[i].amount > 0 && 
                 PlayerState.Instance.inventory.allCards[i].myCard != PlayerState.PlayerInventory.Card.AllCards.gems && 
-                PlayerState.Instance.inventory.allCards[i].myCard != PlayerState.PlayerInventory.Card.AllCards.None &&
+                PlayerState.Instance.inventory.allCards[i].myCard != PlayerState.PlayerInventory.Card.AllCards.none &&
                 PlayerState.Instance.inventory.allCards[i].amount > myCards[i].amount &&
                 myCards[i].amount <= 0)
             {
@@ -116,7 +116,7 @@ public class DefendersChecker : MonoBehaviour
         {
             var card = PlayerState.Instance.inventory.allCards[i];
             if (card.myCard != PlayerState.PlayerInventory.Card.AllCards.gems && 
-                card.myCard != PlayerState.PlayerInventory.Card.AllCards.None)
+                card.myCard != PlayerState.PlayerInventory.Card.AllCards.none)
             {
                 myCards.Add(new CheckCards
                 {

@@ -1,4 +1,3 @@
-using SRF.Service;
 using DG.Tweening;
 using System.Collections;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using ValneTo.Components;
 using DG.Tweening;
 using System;
 using UnityEngine;

@@ -1,0 +1,132 @@
+// The Player: the host's part of the game (Unity's editor and runtime) that no script calls. It registers the
+// scenes and prefabs, built in code as the editor would have them, loads SplashPreloader, runs frames and reads the
+// user's actions, one per line, from a file or standard input (README: "The Player").
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Player
+{
+    public static int Main(string[] args)
+    {
+        using (var reader = args.Length > 0 ? new StreamReader(args[0]) : Console.In)
+            Run(reader);
+        return 0;
+    }
+
+    public static void Run(TextReader actions)
+    {
+        Scenes.Register();
+        UnityEngine.SceneManagement.SceneManager.LoadScene("SplashPreloader");
+        Host.Run(1f);
+        string line;
+        while ((line = actions.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) continue;
+            Console.WriteLine("> " + line);
+            Do(line);
+        }
+    }
+
+    static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+    static void Do(string line)
+    {
+        var words = line.Split(' ', 2);
+        var rest = words.Length > 1 ? words[1] : "";
+        switch (words[0])
+        {
+            case "wait": Host.Run(F(rest)); break;
+            case "tap": Tap(Find(rest)); break;
+            case "drag":
+                var parts = rest.Split(" to ");
+                var target = parts[1].Split(' ');
+                Vector3 to = target.Length == 2 && float.TryParse(target[0], NumberStyles.Float, CultureInfo.InvariantCulture, out _)
+                    ? new Vector3(F(target[0]), F(target[1])) : Find(parts[1]).transform.position;
+                Drag(Find(parts[0]), to);
+                break;
+            case "show": Show(Find(rest)); break;
+            case "prefs": Console.WriteLine(PlayerPrefsFile()); break;
+            case "key": Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest)); Host.Frame(); break;
+            case "quit": Host.ApplicationQuit(); break;
+            default: Console.WriteLine("unknown action: " + line); break;
+        }
+    }
+
+    // An object by its name, or by a path of names "Parent/Child"; an active one first.
+    public static GameObject Find(string path)
+    {
+        var names = path.Split('/');
+        var found = Host.Objects.Where(g => g != null && g.name == names[names.Length - 1] && Matches(g.transform.parent, names, names.Length - 2))
+            .OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault();
+        if (found == null) throw new ArgumentException("no object " + path);
+        return found;
+    }
+
+    static bool Matches(Transform parent, string[] names, int i)
+    {
+        if (i < 0) return true;
+        return parent != null && parent.name == names[i] && Matches(parent.parent, names, i - 1);
+    }
+
+    static Vector2 ScreenOf(Vector3 world) => Camera.main.WorldToScreenPoint(world);
+
+    public static void Tap(GameObject go)
+    {
+        var button = go.GetComponent<Button>();
+        if (button != null)
+        {
+            if (button.interactable && go.activeInHierarchy) button.onClick.Invoke();
+            Host.Frame();
+            return;
+        }
+        var toggle = go.GetComponent<Toggle>();
+        if (toggle != null)
+        {
+            toggle.isOn = !toggle.isOn;
+            Host.Frame();
+            return;
+        }
+        var at = ScreenOf(go.transform.position);
+        Host.PointerDown(at);
+        Host.Frame();
+        Host.PointerUp(at);
+        Host.Frame();
+    }
+
+    public static void Drag(GameObject go, Vector3 to)
+    {
+        var from = ScreenOf(go.transform.position);
+        var end = ScreenOf(to);
+        Host.PointerDown(from);
+        Host.Frame();
+        for (int i = 1; i <= 10; i++)
+        {
+            Host.PointerMove(Vector2.Lerp(from, end, i / 10f));
+            Host.Frame();
+        }
+        Host.PointerUp(end);
+        Host.Frame();
+    }
+
+    public static void Show(GameObject go)
+    {
+        var text = go.GetComponent<Text>() ?? go.GetComponentInChildren<Text>(true);
+        var image = go.GetComponent<Image>();
+        var sprite = go.GetComponent<SpriteRenderer>();
+        Console.WriteLine(go.name + ": active=" + go.activeInHierarchy
+            + (text != null ? " text=\"" + text.text + "\"" : "")
+            + (image != null && image.sprite != null ? " sprite=" + image.sprite.name : "")
+            + (sprite != null && sprite.sprite != null ? " sprite=" + sprite.sprite.name : ""));
+    }
+
+    static string PlayerPrefsFile()
+    {
+        var file = Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+        return File.Exists(file) ? File.ReadAllText(file) : "{}";
+    }
+}

@@ -1,0 +1,6 @@
+public enum BoosterStatusEnum
+{
+    Open,
+    Locked,
+    Empty
+}

@@ -1,0 +1,7 @@
+public enum PlayerElements
+{
+    GoldenCandy,
+    Gems,
+    Lives,
+    None
+}

@@ -1,0 +1,6 @@
+public enum PowerUpType
+{
+    Ringmaster,
+    Lion,
+    FortuneTeller
+}

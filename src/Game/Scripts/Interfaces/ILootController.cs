@@ -1,0 +1,4 @@
+public interface ILootController
+{
+    void Initialize();
+}

@@ -1,0 +1,8 @@
+using DG.Tweening;
+
+public interface IUIIntroOutroElement
+{
+    void Initialize();
+    void Show(float transitionDuration, Ease ease);
+    void Hide(float transitionDuration, Ease ease);
+}

@@ -1,0 +1,4 @@
+public interface OpenBoosterListener
+{
+    void GetNotification();
+}

@@ -1,0 +1,8 @@
+public static class GameObjectPoolData
+{
+    public enum TypeOfPool
+    {
+        none,
+        candy
+    }
+}

@@ -1,0 +1,33 @@
+// Stand-in for Unity's UnityEngine.Events.UnityAction and UnityEvent (engine host): run-time listener lists invoked in order.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        [NonSerialized] List<Delegate> calls;
+        protected List<Delegate> Calls => calls ??= new List<Delegate>();
+        public void RemoveAllListeners() => Calls.Clear();
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) => Calls.Add(call);
+        public void RemoveListener(UnityAction call) => Calls.Remove(call);
+        public void Invoke() { foreach (UnityAction l in Calls.ToArray()) l(); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) => Calls.Add(call);
+        public void RemoveListener(UnityAction<T0> call) => Calls.Remove(call);
+        public void Invoke(T0 arg0) { foreach (UnityAction<T0> l in Calls.ToArray()) l(arg0); }
+    }
+}

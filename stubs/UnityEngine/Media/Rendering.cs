@@ -1,0 +1,90 @@
+// Stand-in for Unity's renderers, Sprite, Material, Shader, textures, TextMesh, Gizmos and Graphics (engine host): state only, nothing drawn.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public int sortingOrder;
+        public string sortingLayerName = "Default";
+        Material shared;
+        bool instanced;
+        public Material material
+        {
+            get { if (!instanced) { shared = shared == null ? new Material(Shader.Find("Sprites/Default")) : new Material(shared); instanced = true; } return shared; }
+            set { shared = value; instanced = true; }
+        }
+        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+        public bool flipX;
+        public override Bounds bounds
+        {
+            get
+            {
+                if (sprite == null) return base.bounds;
+                var b = sprite.bounds; var s = transform.lossyScale;
+                return new Bounds(transform.position + Vector3.Scale(b.center, s), Vector3.Scale(b.size, new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z))));
+            }
+        }
+    }
+
+    public class Sprite : Object
+    {
+        public Rect rect = new Rect(0, 0, 100, 100);
+        public float pixelsPerUnit = 100;
+        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
+    }
+
+    public class Shader : Object
+    {
+        static readonly Dictionary<string, Shader> found = new Dictionary<string, Shader>();
+        public static Shader Find(string name) { if (!found.TryGetValue(name, out var s)) found[name] = s = new Shader { name = name }; return s; }
+    }
+
+    public class Material : Object
+    {
+        Dictionary<string, object> props = new Dictionary<string, object>();
+        Material owner;
+        public Shader shader;
+        public Material(Shader shader) { this.shader = shader; owner = this; }
+        public Material(Material source) { shader = source.shader; name = source.name; props = new Dictionary<string, object>(source.props); owner = this; }
+        public Material() { owner = this; }
+        // A shallow clone (Instantiate) shares the table until its first write.
+        void Set(string key, object v) { if (owner != this) { props = new Dictionary<string, object>(props); owner = this; } props[key] = v; }
+        T Get<T>(string key, T fallback) => props.TryGetValue(key, out var v) ? (T)v : fallback;
+        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
+        public void SetColor(string name, Color value) => Set(name, value);
+        public Color GetColor(string name) => Get(name, Color.white);
+        public void SetFloat(string name, float value) => Set(name, value);
+        public float GetFloat(string name) => Get(name, 0f);
+    }
+
+    public class Texture : Object { }
+    public class Texture2D : Texture { }
+    public class RenderTexture : Texture { }
+
+    public class TextMesh : Component
+    {
+        public string text = "";
+        public Color color = Color.white;
+    }
+
+    public static class Gizmos
+    {
+        public static Color color;
+        public static void DrawSphere(Vector3 center, float radius) { }
+    }
+
+    public static class Graphics
+    {
+        public static void Blit(Texture source, RenderTexture dest, Material mat) { }
+    }
+}

@@ -1,0 +1,70 @@
+// Stand-in for Unity's UnityEngine.UI Selectable, Button, Toggle, Slider, Scrollbar, ScrollRect and layout groups (engine host): values that read back, events raised on change, clicks honouring interactable and parent CanvasGroups; no layout is computed.
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable = true;
+        public bool IsInteractable()
+        {
+            if (!interactable) return false;
+            foreach (var g in GetComponentsInParent<CanvasGroup>())
+            {
+                if (g.enabled && !g.interactable) return false;
+                if (g.ignoreParentGroups) break;
+            }
+            return true;
+        }
+        protected bool Clickable => isActiveAndEnabled && IsInteractable();
+    }
+
+    public class Button : Selectable, IPointerClickHandler
+    {
+        [Serializable] public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+        public void OnPointerClick(PointerEventData eventData) { if (Clickable) onClick.Invoke(); }
+    }
+
+    public class Toggle : Selectable, IPointerClickHandler
+    {
+        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        bool on;
+        public bool isOn { get => on; set { if (on == value) return; on = value; onValueChanged.Invoke(value); } }
+        public void OnPointerClick(PointerEventData eventData) { if (Clickable) isOn = !isOn; }
+    }
+
+    public class Slider : Selectable
+    {
+        [Serializable] public class SliderEvent : UnityEvent<float> { }
+        public SliderEvent onValueChanged = new SliderEvent();
+        public float minValue, maxValue = 1;
+        float v;
+        public float value
+        {
+            get => v;
+            set { float n = Mathf.Clamp(value, minValue, maxValue); if (n == v) return; v = n; onValueChanged.Invoke(n); }
+        }
+    }
+
+    public class Scrollbar : Selectable
+    {
+        [Serializable] public class ScrollEvent : UnityEvent<float> { }
+        public ScrollEvent onValueChanged = new ScrollEvent();
+        float v;
+        public float value { get => v; set { float n = Mathf.Clamp01(value); if (n == v) return; v = n; onValueChanged.Invoke(n); } }
+    }
+
+    public class ScrollRect : UIBehaviour
+    {
+        public RectTransform content;
+        public Scrollbar horizontalScrollbar;
+    }
+
+    public abstract class LayoutGroup : UIBehaviour { }
+    public class HorizontalOrVerticalLayoutGroup : LayoutGroup { }
+    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+}

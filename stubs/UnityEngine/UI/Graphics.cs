@@ -1,0 +1,48 @@
+// Stand-in for Unity's UnityEngine.UI Graphic, MaskableGraphic, Text, Image, RawImage and Shadow (engine host): state only, nothing drawn.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public abstract class Graphic : UIBehaviour
+    {
+        static Material defaultMaterial;
+        Material material_;
+        public Color color = Color.white;
+        public bool raycastTarget = true;
+        public virtual Material material
+        {
+            get => material_ != null ? material_ : defaultMaterial ??= new Material(Shader.Find("UI/Default"));
+            set => material_ = value;
+        }
+        public RectTransform rectTransform => (RectTransform)transform;
+    }
+
+    public abstract class MaskableGraphic : Graphic { }
+
+    public class Text : MaskableGraphic
+    {
+        public string text = "";
+        public int fontSize = 14;
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        float fill = 1;
+        public Sprite sprite;
+        public Type type;
+        public bool preserveAspect;
+        public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
+    }
+
+    public class RawImage : MaskableGraphic
+    {
+        public Texture texture;
+    }
+
+    public class Shadow : UIBehaviour
+    {
+        public Color effectColor = new Color(0, 0, 0, 0.5f);
+        public Vector2 effectDistance = new Vector2(1, -1);
+    }
+}
