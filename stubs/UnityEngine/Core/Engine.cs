@@ -10,7 +10,6 @@ namespace UnityEngine
         internal static double t, ut;
         public static float time => (float)t;
         public static float unscaledTime => (float)ut;
-        public static float realtimeSinceStartup => (float)ut;
         public static float deltaTime { get; internal set; } = 1f / 30f;
         public static float unscaledDeltaTime { get; internal set; } = 1f / 30f;
         public static float timeScale { get; set; } = 1;
@@ -29,16 +28,9 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
-        public static bool GetKey(KeyCode key) => keys.Contains(key);
     }
 
-    public enum KeyCode
-    {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow, Mouse0 = 323, Mouse1, Mouse2
-    }
+    public enum KeyCode { None = 0, Return = 13, Escape = 27, Space = 32, P = 112 }
 
     public static class Screen
     {
@@ -50,11 +42,8 @@ namespace UnityEngine
     {
         public static bool isDebugBuild => false;
         public static void Log(object message) => Write("", message);
-        public static void Log(object message, Object context) => Write("", message);
         public static void LogWarning(object message) => Write("[warning] ", message);
-        public static void LogWarning(object message, Object context) => Write("[warning] ", message);
         public static void LogError(object message) => Write("[error] ", message);
-        public static void LogError(object message, Object context) => Write("[error] ", message);
         public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
         public static void LogErrorFormat(string format, params object[] args) => Write("[error] ", string.Format(format, args));
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
@@ -63,7 +52,7 @@ namespace UnityEngine
             Console.Out.WriteLine(prefix + (message?.ToString() ?? "Null").Replace("\r", "").Replace('\n', ' '));
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+    public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
 
     public static class Application
     {
@@ -89,13 +78,7 @@ namespace UnityEngine
         }
     }
 
-    public enum SystemLanguage
-    {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
-        Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian,
-        Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
-        Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
-    }
+    public enum SystemLanguage { English = 10, French = 14, German = 15, Italian = 21, Portuguese = 28, Spanish = 34, Unknown = 42 }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }

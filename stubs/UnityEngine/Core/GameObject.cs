@@ -18,10 +18,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] components) : this(name, components.Contains(typeof(RectTransform)))
-        {
-            foreach (var t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool rect)
         {
             this.name = name;
@@ -100,9 +96,8 @@ namespace UnityEngine
             foreach (var g in Host.all) if (g.live && !g.destroyed && g.name == name) return g;
             return null;
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
+        public static GameObject FindWithTag(string tag) => Host.all.Find(g => g.live && !g.destroyed && g.tag == tag);
         public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Host.all.Where(g => g.live && !g.destroyed && g.tag == tag).ToArray();
     }
 
     public class Component : Object

@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    internal sealed class SceneData { public string name; public int index; public bool loaded; }
+    internal sealed class SceneData { public string name; public bool loaded; }
 
     public static class Host
     {
@@ -19,19 +19,18 @@ namespace UnityEngine
         public static string PersistentDataPath = Environment.GetEnvironmentVariable("PROGRAM_DATA") ?? Path.Combine(Directory.GetCurrentDirectory(), "savedata");
 
         internal sealed class Build { public readonly List<GameObject> made = new List<GameObject>(); public bool asset; public SceneData scene; }
-        internal sealed class Invocation { public MonoBehaviour owner; public string method; public double at; public float rate; }
 
         internal static readonly List<GameObject> all = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>(), startQueue = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> routines = new List<Coroutine>();
-        internal static readonly List<Invocation> invokes = new List<Invocation>();
-        internal static readonly List<(Object obj, double at)> destroyQueue = new List<(Object, double)>();
+        internal static readonly List<(MonoBehaviour owner, string method, double at)> invokes = new List<(MonoBehaviour, string, double)>();
+        internal static readonly List<Object> destroyQueue = new List<Object>();
         internal static readonly Stack<Build> builds = new Stack<Build>();
         internal static readonly Dictionary<string, Func<GameObject>> prefabBuilders = new Dictionary<string, Func<GameObject>>();
         internal static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
         internal static readonly Dictionary<string, Action> sceneBuilders = new Dictionary<string, Action>();
-        internal static SceneData active = new SceneData { name = "", loaded = true, index = -1 };
-        internal static readonly SceneData Ddol = new SceneData { name = "DontDestroyOnLoad", loaded = true, index = -1 };
+        internal static SceneData active = new SceneData { name = "", loaded = true };
+        internal static readonly SceneData Ddol = new SceneData { name = "DontDestroyOnLoad", loaded = true };
         internal static readonly List<SceneData> loaded = new List<SceneData> { active };
         static bool dirty;
 
@@ -69,12 +68,9 @@ namespace UnityEngine
             n = behaviours.Count;
             for (int i = 0; i < n; i++) { var b = behaviours[i]; if (b.lateUpdate != null && b.started && b.on && b.go.live && !b.destroyed) Call(b.lateUpdate); }
             RunRoutines(true);
-            if (destroyQueue.Count > 0)
-            {
-                var due = destroyQueue.FindAll(d => d.at <= Time.t);
-                destroyQueue.RemoveAll(d => d.at <= Time.t);
-                foreach (var d in due) DestroyNow(d.obj);
-            }
+            var due = destroyQueue.ToArray();
+            destroyQueue.Clear();
+            foreach (var o in due) DestroyNow(o);
             routines.RemoveAll(c => c.done);
             if (dirty)
             {
@@ -121,7 +117,7 @@ namespace UnityEngine
                 foreach (var s in loaded) s.loaded = false;
                 loaded.Clear();
             }
-            var sd = new SceneData { name = name, index = sceneBuilders.Keys.ToList().IndexOf(name), loaded = true };
+            var sd = new SceneData { name = name, loaded = true };
             loaded.Add(sd);
             if (mode == LoadSceneMode.Single) active = sd;
             Console.Out.WriteLine("[scene] loaded " + name);
@@ -199,11 +195,7 @@ namespace UnityEngine
         {
             if (invokes.Count == 0) return;
             foreach (var i in invokes.ToArray())
-            {
-                if (!invokes.Contains(i) || Time.t < i.at) continue;
-                if (i.rate > 0) i.at += i.rate; else invokes.Remove(i);
-                Send(i.owner, Messages.Method(i.owner.GetType(), i.method));
-            }
+                if (Time.t >= i.at && invokes.Remove(i)) Send(i.owner, Messages.Method(i.owner.GetType(), i.method));
         }
 
         static void RunRoutines(bool endOfFrame)

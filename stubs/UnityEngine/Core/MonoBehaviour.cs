@@ -49,45 +49,34 @@ namespace UnityEngine
         internal override void Destroyed()
         {
             StopAllCoroutines();
-            CancelInvoke();
+            Host.invokes.RemoveAll(i => i.owner == this);
             if (awoken) Host.Send(this, msg.OnDestroy);
         }
 
         public static void print(object message) => Debug.Log(message);
 
-        public Coroutine StartCoroutine(IEnumerator routine) => Begin(routine, null);
-        public Coroutine StartCoroutine(string methodName) =>
-            Begin((IEnumerator)Messages.Method(GetType(), methodName).Invoke(this, null), methodName);
-        Coroutine Begin(IEnumerator routine, string method)
+        public Coroutine StartCoroutine(string methodName) => StartCoroutine((IEnumerator)Messages.Method(GetType(), methodName).Invoke(this, null));
+        public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (!go.activeH)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { owner = this, root = routine, method = method };
+            var c = new Coroutine { owner = this };
             c.stack.Push(routine);
             Host.routines.Add(c);
             Host.Step(c);
             return c;
         }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in Host.routines) if (c.owner == this && c.root == routine) c.done = true; }
-        public void StopCoroutine(string methodName) { foreach (var c in Host.routines) if (c.owner == this && c.method == methodName) c.done = true; }
         public void StopAllCoroutines() { foreach (var c in Host.routines) if (c.owner == this) c.done = true; }
 
-        public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, 0);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) =>
-            Host.invokes.Add(new Host.Invocation { owner = this, method = methodName, at = Time.t + time, rate = repeatRate });
-        public void CancelInvoke() => Host.invokes.RemoveAll(i => i.owner == this);
-        public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-        public bool IsInvoking() => Host.invokes.Exists(i => i.owner == this);
-        public bool IsInvoking(string methodName) => Host.invokes.Exists(i => i.owner == this && i.method == methodName);
+        public void Invoke(string methodName, float time) => Host.invokes.Add((this, methodName, Time.t + time));
     }
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
         public static ScriptableObject CreateInstance(Type type)
         {
             var o = (ScriptableObject)Activator.CreateInstance(type, true);
@@ -144,8 +133,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
-        internal string method;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
         internal double until;
@@ -166,19 +153,5 @@ namespace UnityEngine
         readonly Func<bool> predicate;
         public WaitUntil(Func<bool> predicate) => this.predicate = predicate;
         public override bool keepWaiting => !predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) => this.predicate = predicate;
-        public override bool keepWaiting => predicate();
-    }
-
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly double end;
-        public WaitForSecondsRealtime(float time) => end = Time.ut + time;
-        public override bool keepWaiting => Time.ut < end;
     }
 }

@@ -28,8 +28,7 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
 
-        public static void Destroy(Object obj) => Destroy(obj, 0);
-        public static void Destroy(Object obj, float t) { if (!(obj is null)) Host.destroyQueue.Add((obj, Time.t + t)); }
+        public static void Destroy(Object obj) { if (!(obj is null)) Host.destroyQueue.Add(obj); }
         public static void DestroyImmediate(Object obj) => Host.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object obj) => ((obj as GameObject) ?? ((Component)obj).gameObject).transform.root.gameObject.sceneData = Host.Ddol;
 
@@ -47,20 +46,15 @@ namespace UnityEngine
             }
         }
 
-        public static Object Instantiate(Object original) => Clone(original, null, false, null, default);
-        public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false, null, default);
-        public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) => Clone(original, parent, worldPositionStays, null, default);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, false, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Clone(original, parent, false, position, rotation);
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, null, default);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, null, default);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Clone(original, parent, worldPositionStays, null, default);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, false, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone(original, parent, false, position, rotation);
+        public static Object Instantiate(Object original) => Clone(original, null, null, default);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, position, rotation);
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null, default);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, null, default);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, position, rotation);
 
         // Clones as Unity's serializer would: the whole tree of a GameObject or Component, serialized fields copied,
         // references into the tree pointed at the clones; other objects are copied shallowly.
-        static Object Clone(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion rotation)
+        static Object Clone(Object original, Transform parent, Vector3? position, Quaternion rotation)
         {
             if (!(original is GameObject) && !(original is Component))
             {
@@ -76,10 +70,8 @@ namespace UnityEngine
             root.name = srcRoot.name + "(Clone)";
             foreach (var (s, d) in pairs) CopyFields(s, d, map);
             Transform st = srcRoot.transform, rt = root.transform;
-            Vector3 wp = position ?? st.position;
-            Quaternion wr = position.HasValue ? rotation : st.rotation;
             if (parent != null) { rt.parentT = parent; parent.children.Add(rt); }
-            if (parent == null || worldStays || position.HasValue) { rt.position = wp; rt.rotation = wr; }
+            else { rt.position = position ?? st.position; rt.rotation = position.HasValue ? rotation : st.rotation; }
             if (Host.builds.Count == 0) foreach (var v in map.Values) if (v is GameObject g) g.deferred = false;
             Host.Refresh(root);
             return (Object)map[original];

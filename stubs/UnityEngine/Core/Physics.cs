@@ -204,27 +204,22 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         internal static readonly List<Camera> all = new List<Camera>();
-        public bool orthographic = true;
         public float orthographicSize = 5;
         public Camera() => all.Add(this);
 
         public static Camera main { get { foreach (var c in all) if (!c.destroyed && c.on && c.go.live && c.go.tag == "MainCamera") return c; return null; } }
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
-        public float aspect => (float)pixelWidth / pixelHeight;
+        public float aspect => (float)Screen.width / Screen.height;
 
         public Vector3 ScreenToWorldPoint(Vector3 s)
         {
             var p = transform.position;
-            return new Vector3(p.x + (s.x / pixelWidth * 2 - 1) * orthographicSize * aspect, p.y + (s.y / pixelHeight * 2 - 1) * orthographicSize, p.z + s.z);
+            return new Vector3(p.x + (s.x / Screen.width * 2 - 1) * orthographicSize * aspect, p.y + (s.y / Screen.height * 2 - 1) * orthographicSize, p.z + s.z);
         }
         public Vector3 WorldToScreenPoint(Vector3 w)
         {
             var p = transform.position;
-            return new Vector3(((w.x - p.x) / (orthographicSize * aspect) + 1) / 2 * pixelWidth, ((w.y - p.y) / orthographicSize + 1) / 2 * pixelHeight, w.z - p.z);
+            return new Vector3(((w.x - p.x) / (orthographicSize * aspect) + 1) / 2 * Screen.width, ((w.y - p.y) / orthographicSize + 1) / 2 * Screen.height, w.z - p.z);
         }
-        public Vector3 WorldToViewportPoint(Vector3 w) { var s = WorldToScreenPoint(w); return new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z); }
-        public Vector3 ViewportToWorldPoint(Vector3 v) => ScreenToWorldPoint(new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z));
-        public Ray ScreenPointToRay(Vector3 s) => new Ray(ScreenToWorldPoint(new Vector3(s.x, s.y, 0)), Vector3.forward);
+        public Vector3 WorldToViewportPoint(Vector3 w) { var s = WorldToScreenPoint(w); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
     }
 }

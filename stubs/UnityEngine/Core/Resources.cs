@@ -62,7 +62,6 @@ namespace UnityEngine
         }
 
         public static Object Load(string path) => Load(path, typeof(Object));
-        public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
         public static Object Load(string path, Type type)
         {
             if (cache.TryGetValue((path, type), out var o)) return o;
@@ -80,14 +79,13 @@ namespace UnityEngine
             return cache[(path, type)] = o;
         }
 
-        public static Object[] LoadAll(string path) => LoadAll<Object>(path);
-        public static T[] LoadAll<T>(string path) where T : Object
+        public static Object[] LoadAll(string path)
         {
             var dir = path.Trim('/').ToLowerInvariant();
             dir = dir.Length == 0 ? "" : dir + "/";
             var found = Files.Where(kv => kv.Key.StartsWith(dir, StringComparison.Ordinal)).Select(kv => (Object)Text(kv.Value))
                 .Concat(Host.prefabBuilders.Keys.Where(k => k.ToLowerInvariant().StartsWith(dir, StringComparison.Ordinal)).OrderBy(k => k, StringComparer.Ordinal).Select(k => (Object)Prefab(k)));
-            return found.OfType<T>().ToArray();
+            return found.ToArray();
         }
     }
 

@@ -1,5 +1,4 @@
 // Stand-in for Unity's UnityEngine.SceneManagement and AsyncOperation (engine host): scenes from the Player's builders, loaded on a later frame.
-using System.Linq;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -10,7 +9,6 @@ namespace UnityEngine
         internal LoadSceneMode mode;
         internal int frames = 1;
         public bool isDone { get; internal set; }
-        public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
     }
 }
@@ -24,9 +22,6 @@ namespace UnityEngine.SceneManagement
         internal SceneData d;
         public string name => d?.name;
         public bool isLoaded => d != null && d.loaded;
-        public int buildIndex => d?.index ?? -1;
-        public bool IsValid() => d != null;
-        public GameObject[] GetRootGameObjects() { var s = d; return Host.all.Where(g => !g.destroyed && g.transform.parentT == null && g.sceneData == s).ToArray(); }
     }
 
     public static class SceneManager
@@ -58,13 +53,12 @@ namespace UnityEngine.SceneManagement
         // At the start of a frame: loads count down, then activate in order while allowed (a held one blocks the rest).
         internal static void Process()
         {
-            foreach (var op in Host.loads) if (op.frames > 0 && --op.frames == 0) op.progress = 0.9f;
+            foreach (var op in Host.loads) if (op.frames > 0) op.frames--;
             while (Host.loads.Count > 0 && Host.loads[0].frames == 0 && Host.loads[0].allowSceneActivation)
             {
                 var op = Host.loads[0];
                 Host.loads.RemoveAt(0);
                 Host.LoadNow(op.scene, op.mode);
-                op.progress = 1;
                 op.isDone = true;
             }
         }

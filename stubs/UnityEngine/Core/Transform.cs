@@ -18,7 +18,6 @@ namespace UnityEngine
         public Vector3 localPosition { get => lp; set => lp = value; }
         public Quaternion localRotation { get => lr; set => lr = value; }
         public Vector3 localScale { get => ls; set => ls = value; }
-        public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
         public Vector3 position
         {
             get => parentT == null ? lp : parentT.TransformPoint(lp);
@@ -31,9 +30,7 @@ namespace UnityEngine
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale { get { if (parentT == null) return ls; var p = parentT.lossyScale; return new Vector3(p.x * ls.x, p.y * ls.y, p.z * ls.z); } }
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 forward => rotation * Vector3.forward;
+        public Vector3 forward => Rot(rotation, Vector3.forward);
 
         static bool Identity(Quaternion q) => q.x == 0 && q.y == 0 && q.z == 0;
         static Quaternion Mul(Quaternion a, Quaternion b) => Identity(a) ? b : Identity(b) ? a : a * b;
@@ -43,8 +40,11 @@ namespace UnityEngine
         public Vector3 InverseTransformVector(Vector3 v) => Div(Rot(Quaternion.Inverse(rotation), v), lossyScale);
         static Vector3 Div(Vector3 a, Vector3 b) => new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
 
-        public void Translate(Vector3 v, Space space = Space.Self) => position += space == Space.Self ? Rot(rotation, v) : v;
-        public void Translate(float x, float y, float z, Space space = Space.Self) => Translate(new Vector3(x, y, z), space);
+        public void Translate(float x, float y, float z, Space space = Space.Self)
+        {
+            var v = new Vector3(x, y, z);
+            position += space == Space.Self ? Rot(rotation, v) : v;
+        }
 
         public Transform parent { get => parentT; set => SetParent(value, true); }
         public void SetParent(Transform p) => SetParent(p, true);
@@ -66,10 +66,8 @@ namespace UnityEngine
         public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null); }
 
         public Transform root { get { var t = this; while (t.parentT != null) t = t.parentT; return t; } }
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
         public int childCount => children.Count;
         public Transform GetChild(int i) => children[i];
-        public int GetSiblingIndex() => parentT == null ? 0 : parentT.children.IndexOf(this);
         public void SetSiblingIndex(int i)
         {
             if (parentT == null) return;
