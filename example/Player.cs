@@ -6,6 +6,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class Player
@@ -57,12 +58,13 @@ public static class Player
         }
     }
 
-    // An object by its name, or by a path of names "Parent/Child"; an active one first.
+    // An object by its name, or by a path of names "Parent/Child"; an active one first; "name#n" is the n-th of that name.
     public static GameObject Find(string path)
     {
-        var names = path.Split('/');
+        var nth = path.Split('#');
+        var names = nth[0].Split('/');
         var found = Host.Objects.Where(g => g != null && g.name == names[names.Length - 1] && Matches(g.transform.parent, names, names.Length - 2))
-            .OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault();
+            .OrderBy(g => nth.Length > 1 || g.activeInHierarchy ? 0 : 1).Skip(nth.Length > 1 ? int.Parse(nth[1]) - 1 : 0).FirstOrDefault();
         if (found == null) throw new ArgumentException("no object " + path);
         return found;
     }
@@ -92,34 +94,52 @@ public static class Player
             return;
         }
         var at = ScreenOf(go.transform.position);
+        Press(go, at);
+        Host.Frame();
+        Release(go, at);
+        Host.Frame();
+    }
+
+    // The event system's part: a press on a UI object reaches its pointer handlers as well.
+    static void Press(GameObject go, Vector2 at)
+    {
         Host.PointerDown(at);
-        Host.Frame();
+        foreach (var handler in go.GetComponents<IPointerDownHandler>()) handler.OnPointerDown(new PointerEventData { position = at });
+    }
+
+    static void Release(GameObject go, Vector2 at)
+    {
         Host.PointerUp(at);
-        Host.Frame();
+        foreach (var handler in go.GetComponents<IPointerUpHandler>()) handler.OnPointerUp(new PointerEventData { position = at });
     }
 
     public static void Drag(GameObject go, Vector3 to)
     {
         var from = ScreenOf(go.transform.position);
         var end = ScreenOf(to);
-        Host.PointerDown(from);
+        Press(go, from);
         Host.Frame();
         for (int i = 1; i <= 10; i++)
         {
             Host.PointerMove(Vector2.Lerp(from, end, i / 10f));
             Host.Frame();
         }
-        Host.PointerUp(end);
+        Release(go, end);
         Host.Frame();
     }
 
     public static void Show(GameObject go)
     {
         var text = go.GetComponent<Text>() ?? go.GetComponentInChildren<Text>(true);
+        var mesh = go.GetComponent<TextMesh>();
+        var animator = go.GetComponent<Animator>();
         var image = go.GetComponent<Image>();
         var sprite = go.GetComponent<SpriteRenderer>();
         Console.WriteLine(go.name + ": active=" + go.activeInHierarchy
             + (text != null ? " text=\"" + text.text + "\"" : "")
+            + (mesh != null ? " text=\"" + mesh.text + "\"" : "")
+            + (animator != null ? string.Concat(animator.parameters.Select(p => " " + p.name + "=" + (p.type == AnimatorControllerParameterType.Int
+                ? animator.GetInteger(p.nameHash) : p.type == AnimatorControllerParameterType.Float ? animator.GetFloat(p.nameHash) : (object)animator.GetBool(p.nameHash)))) : "")
             + (image != null && image.sprite != null ? " sprite=" + image.sprite.name : "")
             + (sprite != null && sprite.sprite != null ? " sprite=" + sprite.sprite.name : ""));
     }

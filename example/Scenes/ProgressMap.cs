@@ -84,7 +84,7 @@ public static partial class Scenes
         var cameraObject = Go("Main Camera");
         cameraObject.tag = "MainCamera";
         cameraObject.transform.position = new Vector3(0, 0, -10);
-        cameraObject.Add<Camera>(c => { c.orthographic = true; c.orthographicSize = 5.4f; });
+        cameraObject.Add<Camera>(c => c.orthographicSize = 5.4f);
         cameraObject.Add<AudioListener>();
         var cameraController = cameraObject.Add<CameraController>(c =>
         {
@@ -168,7 +168,8 @@ public static partial class Scenes
             p.preloader2 = preloader2;
         });
         map.previewPanel = preview;
-        PmButton("ClosePreview", preview, previewManager.GoOut).gameObject.Add<ClearGlobalInfosCommand>(c => c.GetComponent<Button>().onClick.AddListener(c.Excecute));
+        var closePreview = PmButton("ClosePreview", preview, previewManager.GoOut);
+        closePreview.onClick.AddListener(closePreview.gameObject.Add<ClearGlobalInfosCommand>().Excecute);
         PmButton("Next", preview, map.Next);
         PmButton("Prev", preview, map.Prev);
         PmButton("PlayStage", preview, previewManager.GA_CALLS, posRecorder.SavePos, previewManager.GoToPlayScene);

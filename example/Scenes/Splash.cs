@@ -80,7 +80,7 @@ public static partial class Scenes
             g.OnAdClosedEvent = new UnityEvent(); g.OnAdLeavingApplicationEvent = new UnityEvent();
         });
         gm.Add<IAPManager>();
-        gm.Add<MapSelection>();
+        gm.Add<MapSelection>(m => m.maps = ProgressMapViews());
         var music = gm.Add<AudioSource>();
         gm.Add<SoundManager>(s =>
         {
@@ -94,7 +94,7 @@ public static partial class Scenes
 
     static Camera SplashCamera(string name)
     {
-        var camera = Go(name).Add<Camera>(c => { c.orthographic = true; c.orthographicSize = 5.4f; });
+        var camera = Go(name).Add<Camera>(c => c.orthographicSize = 5.4f);
         camera.transform.position = new Vector3(0, 0, -10);
         return camera;
     }
@@ -155,7 +155,7 @@ public static partial class Scenes
         var character = Go("Character", canvas).Add<SkeletonGraphic>();
         character.gameObject.SetActive(false);
         var textBackground = Go("TextBackground", canvas).Add<Image>(i => i.color = Color.white);
-        var text = Go("Text", textBackground.gameObject).Add<Text>(t => t.color = new Color(0, 0, 0, 0));
+        var text = Go("Phrase", textBackground.gameObject).Add<Text>(t => t.color = new Color(0, 0, 0, 0));
         var camera = SplashCamera("PreloaderCamera");
         Go("PreloaderScreen", canvas).Add<PreloaderScreen>(p =>
         {

@@ -78,9 +78,11 @@ namespace PlayFab
                 }
                 catch (PlayFabException e)
                 {
+                    Console.WriteLine("[playfab] " + api + " failed: " + e.Message);
                     fail?.Invoke(new PlayFabError { Api = "/Client/" + api, Error = e.Code, ErrorMessage = e.Message });
                     return;
                 }
+                Console.WriteLine("[playfab] " + api + " ok");
                 ok?.Invoke(result);
             }));
         }

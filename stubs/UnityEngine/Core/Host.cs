@@ -262,7 +262,8 @@ namespace UnityEngine
 
         static void Report(Exception e)
         {
-            var at = (e.StackTrace ?? "").Split('\n')[0].Trim();
+            var lines = (e.StackTrace ?? "").Split('\n');
+            var at = (Array.Find(lines, l => !l.TrimStart().StartsWith("at System.") && !l.TrimStart().StartsWith("at UnityEngine.")) ?? lines[0]).Trim();
             Debug.Write("[exception] ", e.GetType().Name + ": " + e.Message + " " + at);
         }
     }

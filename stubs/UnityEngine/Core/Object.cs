@@ -56,6 +56,7 @@ namespace UnityEngine
         // references into the tree pointed at the clones; other objects are copied shallowly.
         static Object Clone(Object original, Transform parent, Vector3? position, Quaternion rotation)
         {
+            if (original is null) throw new ArgumentException("The Object you want to instantiate is null.");
             if (!(original is GameObject) && !(original is Component))
             {
                 var o = (Object)original.MemberwiseClone();

@@ -204,6 +204,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         internal static readonly List<Camera> all = new List<Camera>();
+        public bool orthographic = true;
         public float orthographicSize = 5;
         public Camera() => all.Add(this);
 

@@ -1,5 +1,6 @@
 // Stand-in for Unity's Animator, AnimatorStateInfo, StateMachineBehaviour, AnimationClip and RuntimeAnimatorController (engine host): parameters by name and a current state set by Play or a trigger whose time runs in scaled game time; no state machine.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -25,10 +26,19 @@ namespace UnityEngine
         public bool IsName(string name) => Animator.StringToHash(name) == shortNameHash;
     }
 
+    public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4 }
+
+    public class AnimatorControllerParameter
+    {
+        public string name;
+        public int nameHash;
+        public AnimatorControllerParameterType type;
+    }
+
     public class Animator : Behaviour
     {
         static readonly Dictionary<int, string> names = new Dictionary<int, string>();
-        readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
+        readonly Dictionary<int, object> values = new Dictionary<int, object>();
         public RuntimeAnimatorController runtimeAnimatorController;
         string state = "";
         float stateTime, lastTime;
@@ -61,16 +71,21 @@ namespace UnityEngine
             return new AnimatorStateInfo { shortNameHash = StringToHash(state), length = length, normalizedTime = length > 0 ? stateTime / length : 1 };
         }
 
-        T Get<T>(int id) => parameters.TryGetValue(id, out var v) ? (T)v : default;
+        public AnimatorControllerParameter[] parameters => values.Select(p => new AnimatorControllerParameter { name = names[p.Key], nameHash = p.Key,
+            type = p.Value is int ? AnimatorControllerParameterType.Int : p.Value is float ? AnimatorControllerParameterType.Float : AnimatorControllerParameterType.Bool }).ToArray();
+
+        T Get<T>(int id) => values.TryGetValue(id, out var v) ? (T)v : default;
         public void SetTrigger(string name) => SetTrigger(StringToHash(name));
-        public void SetTrigger(int id) { parameters[id] = true; Play(names[id]); }
-        public void ResetTrigger(string name) => parameters[StringToHash(name)] = false;
-        public void SetBool(string name, bool value) => parameters[StringToHash(name)] = value;
-        public bool GetBool(string name) => Get<bool>(StringToHash(name));
-        public void SetFloat(string name, float value) => parameters[StringToHash(name)] = value;
-        public float GetFloat(string name) => Get<float>(StringToHash(name));
+        public void SetTrigger(int id) { values[id] = true; Play(names[id]); }
+        public void ResetTrigger(string name) => values[StringToHash(name)] = false;
+        public void SetBool(string name, bool value) => values[StringToHash(name)] = value;
+        public bool GetBool(string name) => GetBool(StringToHash(name));
+        public bool GetBool(int id) => Get<bool>(id);
+        public void SetFloat(string name, float value) => values[StringToHash(name)] = value;
+        public float GetFloat(string name) => GetFloat(StringToHash(name));
+        public float GetFloat(int id) => Get<float>(id);
         public void SetInteger(string name, int value) => SetInteger(StringToHash(name), value);
-        public void SetInteger(int id, int value) => parameters[id] = value;
+        public void SetInteger(int id, int value) => values[id] = value;
         public int GetInteger(string name) => GetInteger(StringToHash(name));
         public int GetInteger(int id) => Get<int>(id);
     }
