@@ -58,12 +58,12 @@ public static class Player
         }
     }
 
-    // An object by its name, or by a path of names "Parent/Child"; an active one first; "name#n" is the n-th of that name.
+    // An object by its name, or by a path of names "Parent/Child"; an active one first; "name#n" is the n-th of that name; "*" is any name.
     public static GameObject Find(string path)
     {
         var nth = path.Split('#');
         var names = nth[0].Split('/');
-        var found = Host.Objects.Where(g => g != null && g.name == names[names.Length - 1] && Matches(g.transform.parent, names, names.Length - 2))
+        var found = Host.Objects.Where(g => g != null && Named(g, names[names.Length - 1]) && Matches(g.transform.parent, names, names.Length - 2))
             .OrderBy(g => nth.Length > 1 || g.activeInHierarchy ? 0 : 1).Skip(nth.Length > 1 ? int.Parse(nth[1]) - 1 : 0).FirstOrDefault();
         if (found == null) throw new ArgumentException("no object " + path);
         return found;
@@ -72,8 +72,10 @@ public static class Player
     static bool Matches(Transform parent, string[] names, int i)
     {
         if (i < 0) return true;
-        return parent != null && parent.name == names[i] && Matches(parent.parent, names, i - 1);
+        return parent != null && Named(parent.gameObject, names[i]) && Matches(parent.parent, names, i - 1);
     }
+
+    static bool Named(GameObject go, string name) => name == "*" || go.name == name;
 
     static Vector2 ScreenOf(Vector3 world) => Camera.main.WorldToScreenPoint(world);
 
@@ -97,12 +99,12 @@ public static class Player
         Press(go, at);
         Host.Frame();
         Release(go, at);
-        Host.Frame();
     }
 
-    // The event system's part: a press on a UI object reaches its pointer handlers as well.
+    // The event system's part: a press on a UI object reaches its pointer handlers, and Lean Touch sees the GUI in use.
     static void Press(GameObject go, Vector2 at)
     {
+        Lean.LeanTouch.GuiInUse = go.GetComponentInParent<Canvas>() != null;
         Host.PointerDown(at);
         foreach (var handler in go.GetComponents<IPointerDownHandler>()) handler.OnPointerDown(new PointerEventData { position = at });
     }
@@ -111,6 +113,8 @@ public static class Player
     {
         Host.PointerUp(at);
         foreach (var handler in go.GetComponents<IPointerUpHandler>()) handler.OnPointerUp(new PointerEventData { position = at });
+        Host.Frame();
+        Lean.LeanTouch.GuiInUse = false;
     }
 
     public static void Drag(GameObject go, Vector3 to)
@@ -125,7 +129,6 @@ public static class Player
             Host.Frame();
         }
         Release(go, end);
-        Host.Frame();
     }
 
     public static void Show(GameObject go)
@@ -135,7 +138,8 @@ public static class Player
         var animator = go.GetComponent<Animator>();
         var image = go.GetComponent<Image>();
         var sprite = go.GetComponent<SpriteRenderer>();
-        Console.WriteLine(go.name + ": active=" + go.activeInHierarchy
+        var toggle = go.GetComponent<Toggle>();
+        Console.WriteLine(go.name + ": active=" + go.activeInHierarchy + (toggle != null ? " on=" + toggle.isOn : "")
             + (text != null ? " text=\"" + text.text + "\"" : "")
             + (mesh != null ? " text=\"" + mesh.text + "\"" : "")
             + (animator != null ? string.Concat(animator.parameters.Select(p => " " + p.name + "=" + (p.type == AnimatorControllerParameterType.Int

@@ -101,7 +101,7 @@ public static partial class Scenes
         {
             c.wallet = wallet;
             c.labelContainer = candiesLabel;
-            c.texts = new List<Text> { Label("Candies", candiesLabel, "0") };
+            c.texts = new List<Text> { Label("Wallet", candiesLabel, "0") };
         });
         var hat = Go("Hat", canvasGo);
         candiesGo.Add<CandyCollector>(c => c.hatPosition = hat);

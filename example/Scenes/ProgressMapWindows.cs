@@ -43,14 +43,13 @@ public static partial class Scenes
         return o;
     }
 
-    static WindowManager windowManager;
-    static WindowManager WWindows() => windowManager;
+    static WindowManager wWindows;
 
     static partial void BuildProgressMapWindows(GameObject canvas)
     {
         var deckTutorial = WUi("DeckTutorial", canvas).Add<DeckScreenTutorial>(t => t.tutorial = WOff(WUi("DeckTutorialHand", t.gameObject)));
         var envelopesTutorial = canvas.GetComponentInChildren<EnvelopesTutorial>(true);
-        windowManager = Host.Objects.Select(g => g.GetComponent<WindowManager>()).First(w => w != null);
+        wWindows = Host.Objects.Select(g => g.GetComponent<WindowManager>()).First(w => w != null);
         var deck = BuildDeckWindow(canvas);
         var checker = BuildDefendersChecker(canvas);
         var envelopes = BuildEnvelopesWindow(canvas, deckTutorial, out var boosters);
@@ -58,11 +57,11 @@ public static partial class Scenes
         var shop = BuildShopWindow(canvas);
         BuildOldShop(canvas);
 
-        var deckButton = WButton("Deck", canvas, () => WWindows().OpenWindow(deck.gameObject), checker.CheckNewCards, deckTutorial.OffTutorial);
+        var deckButton = WButton("Deck", canvas, () => wWindows.OpenWindow(deck.gameObject), checker.CheckNewCards, deckTutorial.OffTutorial);
         WImage("Circle", deckButton.gameObject);
         deckButton.gameObject.Add<ButtonNotification>(n => n.deckController = deck);
 
-        var envelopesButton = WButton("Envelopes", canvas, () => WWindows().OpenWindow(envelopes), envelopesTutorial.OffTutorial);
+        var envelopesButton = WButton("Envelopes", canvas, () => wWindows.OpenWindow(envelopes), envelopesTutorial.OffTutorial);
         WImage("Circle", envelopesButton.gameObject);
         envelopesButton.gameObject.Add<ButtonNotificationQuest>(q =>
         {
@@ -71,8 +70,8 @@ public static partial class Scenes
             q.booster3 = boosters[3].GetComponent<RewardedVideoEnvelope>();
         });
 
-        WButton("Packs", canvas, () => WWindows().OpenWindow(packs));
-        WButton("Shop", canvas, () => WWindows().OpenWindow(shop.gameObject), () => shop.OpenShop("GoldenCandy"));
+        WButton("Packs", canvas, () => wWindows.OpenWindow(packs));
+        WButton("Shop", canvas, () => wWindows.OpenWindow(shop.gameObject), () => shop.OpenShop("GoldenCandy"));
     }
 
     // The deck window: active when the scene loads, so that its Awake deals the saved deck into the slots and hides it.
@@ -80,7 +79,7 @@ public static partial class Scenes
     {
         var window = WUi("DeckWindow", canvas);
         var deck = window.AddComponent<DeckWindowController>();
-        WButton("CloseDeck", window, () => WWindows().CloseWindow(window));
+        WButton("CloseDeck", window, () => wWindows.CloseWindow(window));
 
         var info = WOff(WUi("CardInfo", window)).Add<GeneralPreviewStats>(p =>
         {
@@ -270,7 +269,7 @@ public static partial class Scenes
         var message = WOff(WUi("EnvelopeMessage", window));
         var messageText = WText("Text", message);
         WButton("CloseEnvelopeMessage", message, () => message.SetActive(false));
-        var close = WButton("CloseEnvelopes", window, () => WWindows().CloseWindow(window)).gameObject;
+        var close = WButton("CloseEnvelopes", window, () => wWindows.CloseWindow(window)).gameObject;
         var watch = WButton("WatchVideo", window).gameObject;
 
         var list = boosters = new List<BoosterV2>();
@@ -352,7 +351,7 @@ public static partial class Scenes
         manager.boosterDoneButton = WOff(WButton("Done", cards, () => { cards.SetActive(false); slots.SetActive(true); }).gameObject);
         WButton("UnlockWithGem", unlock, () => manager.OpenBooster(2));
         WButton("CloseUnlock", unlock, () => unlock.SetActive(false));
-        WButton("ClosePacks", panel, () => WWindows().CloseWindow(panel));
+        WButton("ClosePacks", panel, () => wWindows.CloseWindow(panel));
         return panel;
     }
 
@@ -374,7 +373,7 @@ public static partial class Scenes
         shop.background = WUi("Background", window).Add<SkeletonGraphic>(s => s.startingAnimation = "intro");
         shop.shopText = WText("ShopText", window, "Shop");
         foreach (var tab in new[] { "GoldenCandy", "Gems", "Lives" }) WButton("ShopTab" + tab, window, () => shop.SetupShop(tab));
-        WButton("CloseShop", window, () => WWindows().CloseWindow(window));
+        WButton("CloseShop", window, () => wWindows.CloseWindow(window));
 
         var notEnoughGems = WOff(WUi("NotEnoughGems", window));
         WButton("CloseNotEnoughGems", notEnoughGems, () => notEnoughGems.SetActive(false));

@@ -10,6 +10,7 @@ public static partial class Scenes
         RegisterSplash();
         RegisterProgressMap();
         RegisterBuyTowers();
+        RegisterStagePrefabs();
     }
 
     static partial void RegisterSplash();

@@ -42,7 +42,7 @@ public static partial class Scenes
         var gm = Go("GlobalManager");
         gm.tag = "GlobalManager";
         gm.Add<Backend>();
-        gm.Add<PlayFabLogin>(p => p.allowPlayFabLoggin = true);
+        gm.Add<PlayFabLogin>(p => { p.allowPlayFabLoggin = true; p.playfabID = ""; });
         gm.Add<BackendChecker>(b => { b._playFabAllCards = new(); b._playerPrefAllCards = new(); });
         gm.Add<GlobalInfos>();
         gm.Add<PlayerState>(p =>

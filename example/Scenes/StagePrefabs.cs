@@ -50,9 +50,7 @@ public static partial class Scenes
         return area.Add<EntitiesDetector>(d => d.colliderTag = "Enemy");
     }
 
-    static partial void RegisterStagePrefabs();
-
-    static partial void RegisterStagePrefabs()
+    static void RegisterStagePrefabs()
     {
         Host.RegisterPrefab("Prefabs/Platform", PfPlatform);
         Host.RegisterPrefab("Prefabs/Baby", PfBaby);
@@ -62,7 +60,6 @@ public static partial class Scenes
 
     static partial void BuildStagePools(GameObject scene)
     {
-        RegisterStagePrefabs();
         var pools = Go("Pools", scene);
         pools.Add<PoolManager>();
         void Pool(string name, int size, Func<GameObject> build, GameObjectPoolData.TypeOfPool type = GameObjectPoolData.TypeOfPool.none) =>

@@ -68,6 +68,7 @@ public class Backend : MonoBehaviour
         onResetAccount += () =>
         {
             LoadCards(PlayerState.Instance.inventory, (result) => { }, () => { });
+            LoadCurrency(null, null, null);
         };
 
         if (isLoggedIn)

@@ -18,7 +18,6 @@ namespace DFTGames.Localization
         {
             PlayerPrefs.SetString("Language", language.ToString());
             Load(language.ToString());
-            foreach (var l in FindObjectsOfType<Localize>()) l.UpdateLocale();
         }
 
         public static string GetLocalizedString(string key)
@@ -32,11 +31,6 @@ namespace DFTGames.Localization
             var file = Resources.Load("Languages/" + language, typeof(TextAsset)) as TextAsset;
             strings = System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, string>>(file.text);
         }
-    }
-
-    public class Localize : LocalizeBase
-    {
-        public override void UpdateLocale() => GetComponent<Text>().text = GetLocalizedString(localizationKey);
     }
 
     public class LocalizeImage : LocalizeBase

@@ -90,6 +90,8 @@ namespace UnityEngine
             return Directory.GetCurrentDirectory() + "/src";
         }
 
+        internal static bool IsBuilding => builds.Count > 0;
+
         internal static void Register(GameObject g)
         {
             if (builds.Count > 0) { var b = builds.Peek(); b.made.Add(g); g.deferred = true; g.asset = b.asset; g.sceneData = b.scene; }

@@ -276,7 +276,7 @@ public class BackendChecker : MonoBehaviour
     {
         if (playerPrefHasMoreCardUpdated || playerPrefHasMoreLevels || playerPrefHasMoreBabies || playerPrefHasMoreNoAds || playerPrefHasMoreHalloween)
         {
-            playerPrefHasMoreGoldenCandies = playFabHasMoreGems = true;
+            playerPrefHasMoreGoldenCandies = playerPrefHasMoreGems = true;
             
             if ( PlayFabLogin.Instance.cardsData == null )
             {

@@ -99,6 +99,7 @@ public class ProgressMapManager : OEAManager<ProgressMapInfos.ProgressMapInfo>
 
         stagePlatforms.ForEach(child => DestroyImmediate(child));
         stagePlatforms.Clear();
+        isBuilded = false;
 
         interactiveObjects.ForEach(child => DestroyImmediate(child));
         interactiveObjects.Clear();

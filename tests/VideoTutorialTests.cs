@@ -1,0 +1,51 @@
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+// Job 15: the first-play comic and videos, and the map's one-time panels.
+public class VideoTutorialTests
+{
+    const string ToMap = "wait 5\ntap Play\nwait 8\n";
+
+    [Fact]
+    public void ANewSaveSeesTheComicAndVideosOnce()
+    {
+        var run = new GameRun();
+        var first = run.Play(ToMap + "show ComicTrip\ntap ComicButton\nshow VideoPanel\nwait 6.5\nwait 0.3\nshow FirstStageVideo\n"
+            + "show PausePanel\nwait 1.5\nshow FirstStageVideo\nshow PausePanel\n");
+        Assert.Contains("ComicTrip: active=True", first);
+        Assert.Single(Regex.Matches(first, "Video Played"));
+        Assert.Contains("VideoPanel: active=True", first);
+        Assert.Contains("[scene] loaded BuyTowers", first);
+        // The first stage's intro video plays with the stage paused, then goes and the stage goes on.
+        Assert.Matches("FirstStageVideo: active=True\\s+> show PausePanel\\s+PausePanel: active=True", first);
+        Assert.Matches("FirstStageVideo: active=False\\s+> show PausePanel\\s+PausePanel: active=False", first);
+
+        var second = run.Play(ToMap + "wait 16\nshow ComicTrip\nshow Preloader\n");
+        Assert.DoesNotContain("Video Played", second);
+        Assert.DoesNotContain("[scene] loaded BuyTowers", second);
+        Assert.Contains("ComicTrip: active=False", second);
+        Assert.Contains("Preloader: active=True", second);
+    }
+
+    [Fact]
+    public void EnvelopesTutorialAndThanksShowOnceTheStagesAreDone()
+    {
+        var run = new GameRun { Offline = true };
+        File.WriteAllText(Path.Combine(run.DataFolder, "PlayerPrefs.json"), "{\"initialVideo\": 1, \"lvls_Unlocked_ProgressMap\": 5, "
+            + "\"lvl_ProgressMap0\": 3, \"lvl_ProgressMap1\": 2, \"lvl_ProgressMap2\": 3, \"lvl_ProgressMap3\": 1}");
+        const string look = ToMap + "show EnvelopesTutorialPanel\nshow ThanksForPlayingPanel\n";
+        var notDone = run.Play(look);
+        Assert.Contains("EnvelopesTutorialPanel: active=True", notDone);
+        Assert.Contains("ThanksForPlayingPanel: active=False", notDone);
+
+        var prefs = Path.Combine(run.DataFolder, "PlayerPrefs.json");
+        File.WriteAllText(prefs, File.ReadAllText(prefs).Replace("{", "{\"lvl_ProgressMap4\": 1,"));
+        var done = run.Play(look + "tap CloseThanks\nshow ThanksForPlayingPanel\n");
+        Assert.Contains("EnvelopesTutorialPanel: active=False", done);
+        Assert.Matches("ThanksForPlayingPanel: active=True(.|\\n)*ThanksForPlayingPanel: active=False", done);
+
+        var again = run.Play(look);
+        Assert.Contains("ThanksForPlayingPanel: active=False", again);
+    }
+}
