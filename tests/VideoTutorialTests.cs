@@ -8,7 +8,7 @@ public class VideoTutorialTests
     const string ToMap = "wait 5\ntap Play\nwait 8\n";
 
     [Fact]
-    public void ANewSaveSeesTheComicAndVideosOnce()
+    public void ANewSaveSeesTheComicAndIntroVideoOnce()
     {
         var run = new GameRun();
         var first = run.Play(ToMap + "show ComicTrip\ntap ComicButton\nshow VideoPanel\nwait 6.5\nwait 0.3\nshow FirstStageVideo\n"
@@ -29,7 +29,7 @@ public class VideoTutorialTests
     }
 
     [Fact]
-    public void EnvelopesTutorialAndThanksShowOnceTheStagesAreDone()
+    public void MapTutorialsAndThanksShowOnce()
     {
         var run = new GameRun { Offline = true };
         File.WriteAllText(Path.Combine(run.DataFolder, "PlayerPrefs.json"), "{\"initialVideo\": 1, \"lvls_Unlocked_ProgressMap\": 5, "
@@ -45,7 +45,11 @@ public class VideoTutorialTests
         Assert.Contains("EnvelopesTutorialPanel: active=False", done);
         Assert.Matches("ThanksForPlayingPanel: active=True(.|\\n)*ThanksForPlayingPanel: active=False", done);
 
-        var again = run.Play(look);
+        // The deck-screen tutorial comes after the first booster only; the Deck button closes it.
+        const string booster = "tap Envelopes\nwait 1\ntap BoosterGems\nwait 2\ndrag SwipeLeft to SwipeRight\nwait 3\n"
+            + "tap Cards/*#1\nwait 1\ntap Cards/*#2\nwait 1\ntap Cards/*#3\nwait 2\ntap Continue\nwait 1\nshow DeckTutorialHand\n";
+        var again = run.Play(look + booster + "tap CloseEnvelopes\nwait 1\ntap Deck\nshow DeckTutorialHand\ntap CloseDeck\nwait 1\n" + booster);
         Assert.Contains("ThanksForPlayingPanel: active=False", again);
+        Assert.Matches("DeckTutorialHand: active=True(.|\\n)*DeckTutorialHand: active=False(.|\\n)*DeckTutorialHand: active=False", again);
     }
 }

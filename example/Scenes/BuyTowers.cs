@@ -58,8 +58,8 @@ public static partial class Scenes
         camera.transform.position = new Vector3(0, 0, -10);
         camera.gameObject.Add<AudioListener>();
 
-        // Made before the Stage so that its Awake (which waits for GameController.stageManager) runs first, as its
-        // wait until the stage has started needs.
+        // Made before the Stage: its Awake starts a wait for GameController.stageManager, so that it reads the stage's
+        // level after StageManager.Start (placed after the Stage, it would read it before and throw).
         var fastTutorialGo = Go("FastForwardTutorial");
         var fastTutorial = fastTutorialGo.Add<FastForwardTutorial>();
 
@@ -324,7 +324,7 @@ public static partial class Scenes
         stageManager.defendersAvailables = new List<DefenderInfos.DefendersInfo>();
         stageManager.heroeStand = heroesStand;
         stageManager.wallet = wallet;
-        // StageManager keeps its background in a private field that its editor-time Build() fills (see the report).
+        // StageManager.background is a private serialized field: the editor sets it.
         typeof(StageManager).GetField("background", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(stageManager, background);
     }
 }

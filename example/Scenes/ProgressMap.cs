@@ -173,7 +173,8 @@ public static partial class Scenes
         PmButton("Next", preview, map.Next);
         PmButton("Prev", preview, map.Prev);
         PmButton("PlayStage", preview, previewManager.GA_CALLS, posRecorder.SavePos, previewManager.GoToPlayScene);
-        PmButton("QuickPlay", mapUI, posRecorder.SavePos, previewManager.QuickPlay);
+        // QuickPlay plays the normal map's last open stage: it sits on the stars panel, shown on the normal map only.
+        PmButton("QuickPlay", starsPanel, posRecorder.SavePos, previewManager.QuickPlay);
 
         // Heroes selector: the eight first heroes, locked or not by Data/User/Heroes; play with exactly four.
         var heroes = PmPanel("HeroesSelector", canvas);

@@ -238,7 +238,7 @@ public static partial class Scenes
         var backdrop = Go("Backdrop", window).Add<SpriteRenderer>(s => s.color = new Color(1, 1, 1, 0));
         var center = WAt(Go("Center", window), 0, 0, -1).transform;
         var swipe = WOff(Go("SwipeColliders", window));
-        foreach (var (name, x) in new[] { ("SwipeLeft", -9f), ("SwipeRight", 9f) })
+        foreach (var (name, x) in new[] { ("SwipeLeft", -3f), ("SwipeRight", 3f) })
         {
             var s = WAt(Go(name, swipe), x, 0, -5);
             s.Add<BoxCollider2D>(c => c.size = new Vector2(2, 6));

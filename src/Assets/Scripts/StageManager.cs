@@ -14,7 +14,7 @@ public class StageManager : OEAManager<StageInfos.StageInfo>{
 	public List<DefenderInfos.DefendersInfo> defendersAvailables;
 	public HeroesStand heroeStand;
 	public GameObject backgroundPrefab;
-	private GameObject background;
+	[SerializeField] private GameObject background;
 	public List<Vector3> pathsWps2;
 
     public Wallet wallet;

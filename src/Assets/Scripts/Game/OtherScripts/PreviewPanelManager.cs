@@ -231,7 +231,7 @@ public class PreviewPanelManager : MonoBehaviour
         ProgressMapInfos.StagePlatformInfo stagePlatformInfo = progressMapManager.info.stagePlatformsList[indexLevel];
        
         StageInfos.StageInfo stageInfo = InfoContainer.Instance.GetStageInfo(stagePlatformInfo.stageName);
-        stageInfo.index = indexLevel;
+        stageInfo.index = indexLevel + 1;
         infos.setStageInfo(stageInfo);
 
         transform.DOScale(Vector3.zero, 0.4f).SetEase(Ease.InBack).OnComplete(() =>

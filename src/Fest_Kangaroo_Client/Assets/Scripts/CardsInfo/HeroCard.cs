@@ -123,7 +123,7 @@ public class HeroCard : MonoBehaviour
                 cardUpgradeButton.interactable = (CanUpgradThisCard && cardLevel < 12);
                 cardUpgradeButtonImage.color = (CanBeUpdated && cardLevel < 12) ? Color.white : new Color(255 / 255f, 54 / 255f, 0 / 255f);
                 cardUseButton.SetActive(true);
-                cardUpgradeText.text = valueToUpgrade.ToString();
+                cardUpgradeText.text = CardLevelController.Instance.GoldenCandiesNeededToUpgradeThisCard(cardLevel - 1).ToString();
             }
         }
     }
