@@ -31,7 +31,10 @@ public static class Player
             Console.WriteLine("> " + line);
             Do(line);
         }
+        if (!quit) Host.ApplicationQuit();
     }
+
+    static bool quit;
 
     static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
@@ -53,7 +56,7 @@ public static class Player
             case "show": Show(Find(rest)); break;
             case "prefs": Console.WriteLine(PlayerPrefsFile()); break;
             case "key": Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest)); Host.Frame(); break;
-            case "quit": Host.ApplicationQuit(); break;
+            case "quit": Host.ApplicationQuit(); quit = true; break;
             default: Console.WriteLine("unknown action: " + line); break;
         }
     }
@@ -81,10 +84,15 @@ public static class Player
 
     public static void Tap(GameObject go)
     {
+        if (!go.activeInHierarchy)
+        {
+            Console.WriteLine(go.name + " is not active");
+            return;
+        }
         var button = go.GetComponent<Button>();
         if (button != null)
         {
-            if (button.interactable && go.activeInHierarchy) button.onClick.Invoke();
+            if (button.interactable) button.onClick.Invoke();
             Host.Frame();
             return;
         }
@@ -145,7 +153,8 @@ public static class Player
             + (animator != null ? string.Concat(animator.parameters.Select(p => " " + p.name + "=" + (p.type == AnimatorControllerParameterType.Int
                 ? animator.GetInteger(p.nameHash) : p.type == AnimatorControllerParameterType.Float ? animator.GetFloat(p.nameHash) : (object)animator.GetBool(p.nameHash)))) : "")
             + (image != null && image.sprite != null ? " sprite=" + image.sprite.name : "")
-            + (sprite != null && sprite.sprite != null ? " sprite=" + sprite.sprite.name : ""));
+            + (sprite != null && sprite.sprite != null ? " sprite=" + sprite.sprite.name : "")
+            + (!(go.transform is RectTransform) && go.transform.localScale != Vector3.one ? " scale=" + go.transform.localScale.x.ToString("0.##", CultureInfo.InvariantCulture) : ""));
     }
 
     static string PlayerPrefsFile()

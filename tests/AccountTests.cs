@@ -13,7 +13,7 @@ public class AccountTests
     static void Write(GameRun run, string file, JsonNode json) => File.WriteAllText(Path.Combine(run.DataFolder, file), json.ToJsonString());
     static JsonNode Account(GameRun run) => Read(run, Accounts).AsObject().Single().Value;
     static JsonNode Data(JsonNode account, string key) => JsonNode.Parse((string)account["Data"][key]);
-    static JsonNode Lion(JsonNode account) => Data(account, "Cards")["cards"].AsArray().Single(c => (string)c["name"] == "TheLion");
+    static JsonNode Lion(JsonNode cards) => cards["cards"].AsArray().Single(c => (string)c["name"] == "TheLion");
 
     [Fact]
     public void AccountWithMoreGivesItsProgressBackToAClearedDevice()
@@ -24,8 +24,7 @@ public class AccountTests
         var account = accounts.AsObject().Single().Value;
         account["VirtualCurrency"]["GC"] = 900;
         var cards = Data(account, "Cards");
-        var lion = cards["cards"].AsArray().Single(c => (string)c["name"] == "TheLion");
-        (lion["level"], lion["amount"]) = (2, 3);
+        (Lion(cards)["level"], Lion(cards)["amount"]) = (2, 3);
         account["Data"]["Cards"] = cards.ToJsonString();
         var levels = Data(account, "LevelProgress");
         levels["levelProgressDatas"][0]["levelsUnlocked"] = 3;
@@ -51,7 +50,7 @@ public class AccountTests
 
         run.Play("wait 5\n");
         var account = Account(run);
-        Assert.Equal(3, (int)Lion(account)["amount"]);
+        Assert.Equal(3, (int)Lion(Data(account, "Cards"))["amount"]);
         Assert.Equal(900, (int)account["VirtualCurrency"]["GC"]);
         Assert.Equal(900, (int)Read(run, Prefs)["GoldenCandy"]);
     }
@@ -64,7 +63,7 @@ public class AccountTests
         run.Play("wait 5\ntap Play\nwait 10\ntap Settings\nwait 1\ntap ResetAccount\nwait 2\n");
 
         var account = Account(run);
-        Assert.Equal(0, (int)Lion(account)["amount"]);
+        Assert.Equal(0, (int)Lion(Data(account, "Cards"))["amount"]);
         Assert.Equal(500, (int)account["VirtualCurrency"]["GC"]);
         Assert.Equal(1, (int)Data(account, "LevelProgress")["levelProgressDatas"][0]["levelsUnlocked"]);
         var prefs = Read(run, Prefs);

@@ -74,7 +74,7 @@ public static partial class Scenes
         Pool("TheBear", 1, () => PfCharger("TheBear", PfPrefab("BearPath", () => Go("BearPath").Add<PathFollower>().gameObject)));
         Pool("TheKangaroo", 1, () => PfCharger("TheKangaroo", null));
         Pool("TheRingmaster", 1, PfRingmaster);
-        Pool("TheFortuneTeller", 1, () => PfTimed("TheFortuneTeller", 10f, typeof(MeshRenderer), typeof(SkeletonAnimation)));
+        Pool("TheFortuneTeller", 1, () => PfTimed("TheFortuneTeller", 30f, typeof(MeshRenderer), typeof(SkeletonAnimation)));
         Pool("TheContortionist", 1, () => PfDefender("TheContortionist", "TheJuggler"));
     }
 
@@ -219,7 +219,8 @@ public static partial class Scenes
     }
 
     // Lion, Kangaroo and Bear: wait where dropped, charge the first enemy entering "Area" (the body's polygon hurts
-    // it), then leave: the ExternalDispatcher, dispatched at the end of each attack, sends them back to their pool.
+    // it), then leave: the ExternalDispatcher, dispatched at the end of each attack, calls TurnOffAttackingFlag (the
+    // lion back to its pool, the others destroyed).
     // The Bear walks the stage's path (its PathFollower prefab) until it meets one.
     static GameObject PfCharger(string name, GameObject path)
     {
@@ -231,13 +232,14 @@ public static partial class Scenes
         PfClock(hero, "Defenders");
         hero.Add<PolygonCollider2D>(p => p.points = new[] { new Vector2(-0.8f, 0), new Vector2(0.8f, 0), new Vector2(0.8f, 1.5f), new Vector2(-0.8f, 1.5f) });
         PfArea(hero, 1f);
-        var unspawn = hero.Add<UnspawnCommand>(u => { u.poolName = name; u.go = hero; });
-        hero.Add<ExternalDispatcher>(d => d.commands.Add(new FloatCommandPair(0.5f, unspawn)));
-        hero.Add<TheLionController>(c =>
+        var leave = hero.Add<UnityEventCommand>(u => u.unityEvent = new UnityEngine.Events.UnityEvent());
+        hero.Add<ExternalDispatcher>(d => d.commands.Add(new FloatCommandPair(0.5f, leave)));
+        var lion = hero.Add<TheLionController>(c =>
         {
             c.getPath = path; c.colliderTag = "Enemy"; c.spineAnimation = skeleton;
             c.lionAttack = PfAsset<AudioClip>("Audio/Sfx/" + name + "Attack"); c.lionSetup = PfAsset<AudioClip>("Audio/Sfx/" + name + "Setup");
         });
+        leave.unityEvent.AddListener(lion.TurnOffAttackingFlag);
         return hero;
     }
 

@@ -77,7 +77,7 @@ namespace DG.Tweening
             return Make(t, () => { old = t.text ?? ""; return new[] { 0f }; }, a =>
             {
                 int n = Math.Clamp((int)Math.Round(a[0] * to.Length), 0, to.Length);
-                t.text = to.Substring(0, n) + (old.Length > n ? old.Substring(n) : "");
+                t.text = to.Substring(0, n) + (n < to.Length && old.Length > n ? old.Substring(n) : "");
             }, new[] { 1f }, d);
         }
 

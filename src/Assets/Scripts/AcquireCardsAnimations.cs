@@ -72,7 +72,7 @@ public class FlipCard : MonoBehaviour
             {
                 randomCard = myInventory.allCards[UnityEngine.Random.Range(0, myInventory.allCards.Count)];
             }
-            while (randomCard.unlockedInLevel > InfoContainer.currentLevelsUnlockedProgressMap);
+            while (randomCard.unlockedInLevel > InfoContainer.currentLevelsUnlockedProgressMap || lockedOnes.Contains(randomCard.myCard));
 
             if (randomCard.myCard.ToString() != "gems")
                 cardNameText.text = DFTGames.Localization.LocalizeBase.GetLocalizedString(randomCard.myCard.ToString());

@@ -96,7 +96,7 @@ public class DeckWindowController : MonoBehaviour
     {
         if (cardsInDeck != null)
             {
-                DeckConfigurer.Instance.PlayerDeck = (from curr in cardsInDeck.Aggregate(new List<PlayerState.PlayerInventory.Card.AllCards>(), (acu, curr) => { acu.Add(curr.haveCard ? curr.card.type : PlayerState.PlayerInventory.Card.AllCards.TheBeardedLady); return acu; }) select curr).ToList();
+                DeckConfigurer.Instance.PlayerDeck = (from curr in cardsInDeck.Aggregate(new List<PlayerState.PlayerInventory.Card.AllCards>(), (acu, curr) => { acu.Add(curr.haveCard ? curr.card.type : PlayerState.PlayerInventory.Card.AllCards.none); return acu; }) select curr).ToList();
                 DeckConfigurer.Instance.Save();
             }
     }

@@ -25,7 +25,7 @@ public class DragHero : MonoBehaviour {
 		Vector3 position = Camera.main.ScreenToWorldPoint (Input.mousePosition);
 		lion.transform.position = position;
 		SpawnDefender.Instance.OnReleaseDefender(lion, null);
-		SpawnDefender.Instance.OnDefenderSpawn = null;
+		SpawnDefender.Instance.OnDefenderSpawn = () => { };
 	}
 
 	private void SpawnBear() {
@@ -36,7 +36,7 @@ public class DragHero : MonoBehaviour {
 		Vector3 position = Camera.main.ScreenToWorldPoint (Input.mousePosition);
 		lion.transform.position = position;
 		SpawnDefender.Instance.OnReleaseDefender(lion, null);
-		SpawnDefender.Instance.OnDefenderSpawn = null;
+		SpawnDefender.Instance.OnDefenderSpawn = () => { };
 		lion.GetComponent<TheLionController> ().SetPath ();
 	}
 
@@ -48,7 +48,7 @@ public class DragHero : MonoBehaviour {
 		Vector3 position = Camera.main.ScreenToWorldPoint (Input.mousePosition);
 		lion.transform.position = position;
 		SpawnDefender.Instance.OnReleaseDefender(lion, null);
-		SpawnDefender.Instance.OnDefenderSpawn = null;
+		SpawnDefender.Instance.OnDefenderSpawn = () => { };
 	}
 
 	private void SpawnContortionist() {
@@ -63,7 +63,7 @@ public class DragHero : MonoBehaviour {
 		Vector3 position = Camera.main.ScreenToWorldPoint (Input.mousePosition);
 		lion.transform.position = position;
 		SpawnDefender.Instance.OnReleaseDefender(lion, null);
-		SpawnDefender.Instance.OnDefenderSpawn = null;
+		SpawnDefender.Instance.OnDefenderSpawn = () => { };
 	}
 
 	private void SpawnRingmaster() {
@@ -73,7 +73,7 @@ public class DragHero : MonoBehaviour {
 		Vector3 position = Camera.main.ScreenToWorldPoint (Input.mousePosition);
 		lion.transform.position = position;
 		SpawnDefender.Instance.OnReleaseDefender(lion, null);
-		SpawnDefender.Instance.OnDefenderSpawn = null;
+		SpawnDefender.Instance.OnDefenderSpawn = () => { };
 	}
 
 	private void StartDrag() {

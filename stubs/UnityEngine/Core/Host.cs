@@ -45,7 +45,12 @@ namespace UnityEngine
         public static void PointerUp(Vector2 screen) { Input.mouse = screen; Input.held = false; Input.up = true; }
         public static void PressKey(KeyCode key) => Input.keys.Add(key);
         public static void ApplicationFocus(bool focus) => Broadcast(m => m.OnApplicationFocus, focus);
-        public static void ApplicationQuit() { Console.Out.WriteLine("[app] quit"); Broadcast(m => m.OnApplicationQuit, null); }
+        public static void ApplicationQuit()
+        {
+            Console.Out.WriteLine("[app] quit");
+            Broadcast(m => m.OnApplicationQuit, null);
+            foreach (var g in all.ToArray()) if (!g.destroyed && g.transform.parentT == null) DestroyNow(g);
+        }
 
         public static void Run(float seconds) { for (int n = (int)Math.Ceiling(seconds / FrameTime - 1e-4); n > 0; n--) Frame(); }
 
