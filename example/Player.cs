@@ -29,7 +29,8 @@ public static class Player
             line = line.Trim();
             if (line.Length == 0 || line.StartsWith("#")) continue;
             Console.WriteLine("> " + line);
-            Do(line);
+            try { Do(line); }
+            catch (Exception e) { Debug.LogException(e); }
         }
         if (!quit) Host.ApplicationQuit();
     }

@@ -77,6 +77,7 @@ public class DragHero : MonoBehaviour {
 	}
 
 	private void StartDrag() {
+		if (!dragEnabled) return;
 		level = CardLevelController.Instance.GetHeroLevel (defender);
 		switch (defender)
 		{

@@ -46,6 +46,12 @@ namespace UnityEngine
         public static void LogError(object message) => Write("[error] ", message);
         public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
         public static void LogErrorFormat(string format, params object[] args) => Write("[error] ", string.Format(format, args));
+        public static void LogException(Exception e)
+        {
+            var lines = (e.StackTrace ?? "").Split('\n');
+            var at = (Array.Find(lines, l => !l.TrimStart().StartsWith("at System.") && !l.TrimStart().StartsWith("at UnityEngine.")) ?? lines[0]).Trim();
+            Write("[exception] ", e.GetType().Name + ": " + e.Message + " " + at);
+        }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void Break() { }
         internal static void Write(string prefix, object message) =>

@@ -233,7 +233,7 @@ namespace UnityEngine
                 var e = c.stack.Peek();
                 bool more;
                 try { more = e.MoveNext(); }
-                catch (Exception ex) { Report(ex); c.done = true; return; }
+                catch (Exception ex) { Debug.LogException(ex); c.done = true; return; }
                 if (!more)
                 {
                     c.stack.Pop();
@@ -257,21 +257,14 @@ namespace UnityEngine
         {
             if (m == null) return null;
             try { return m.Invoke(target, arg == null ? null : new[] { arg }); }
-            catch (TargetInvocationException e) { Report(e.InnerException); }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
             return null;
         }
 
         internal static void Call(Action a)
         {
             try { a(); }
-            catch (Exception e) { Report(e); }
-        }
-
-        static void Report(Exception e)
-        {
-            var lines = (e.StackTrace ?? "").Split('\n');
-            var at = (Array.Find(lines, l => !l.TrimStart().StartsWith("at System.") && !l.TrimStart().StartsWith("at UnityEngine.")) ?? lines[0]).Trim();
-            Debug.Write("[exception] ", e.GetType().Name + ": " + e.Message + " " + at);
+            catch (Exception e) { Debug.LogException(e); }
         }
     }
 }
