@@ -35,7 +35,7 @@ public class FastForwardBtnController : MonoBehaviour
     {
         handController.OnHandFinish -= HandController_OnHandFinish;
 
-        if (fast)
+        if (!fast)
         {   
             foreach (GlobalClock clock in clocks)
             {

@@ -46,7 +46,6 @@ public class Booster : MonoBehaviour
                 break;
 
         }
-        GetComponent<Button>().onClick.RemoveListener(OpenBooster);
         GetComponent<Button>().onClick.AddListener(OpenBooster);
 
     }
