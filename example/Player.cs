@@ -55,6 +55,7 @@ public static class Player
                 Drag(Find(parts[0]), to);
                 break;
             case "show": Show(Find(rest)); break;
+            case "where": var at = Find(rest).transform.position; Console.WriteLine(rest + ": at " + at.x.ToString("0.0", CultureInfo.InvariantCulture) + " " + at.y.ToString("0.0", CultureInfo.InvariantCulture)); break;
             case "prefs": Console.WriteLine(PlayerPrefsFile()); break;
             case "key": Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest)); Host.Frame(); break;
             case "quit": Host.ApplicationQuit(); quit = true; break;

@@ -278,7 +278,7 @@ public static partial class Scenes
             var b = WAt(WUi(name, window, typeof(Animator)), x, 0, -1);
             b.Add<BoxCollider>(c => c.size = new Vector3(2, 3, 1));
             var v = b.AddComponent<BoosterV2>();
-            b.Add<Button>(bt => bt.onClick.AddListener(v.PanelEnvelopeMessage));
+            b.Add<Button>(bt => { bt.onClick.AddListener(v.PanelEnvelopeMessage); bt.interactable = method != Method.reward; });
             v.targetScale = 1.2f;
             v.delayToBeforeCards = 0.5f;
             v.center = center;
@@ -311,16 +311,9 @@ public static partial class Scenes
         flip.thingsToActive = list.Select(o => o.gameObject).Append(close).ToList();
         flip.booster = list[3];
 
-        // The reward envelope: a rewarded ad, once earned, opens it (OpenBooster).
-        list[3].gameObject.Add<RewardedVideoEnvelope>();
-        var opener = watch.Add<OpenBooster>(o => o.booster = list[3]);
-        UnityAction earned = null;
-        earned = () => { GoogleAdMobController.Instance.OnUserEarnedRewardEvent.RemoveListener(earned); if (opener != null) opener.Open(); };
-        watch.GetComponent<Button>().onClick.AddListener(() =>
-        {
-            GoogleAdMobController.Instance.OnUserEarnedRewardEvent.AddListener(earned);
-            GoogleAdMobController.Instance.ShowRewardedAd();
-        });
+        // The reward envelope: WatchVideo plays a rewarded ad; once earned, it opens the envelope (OpenBooster).
+        var video = list[3].gameObject.Add<RewardedVideoEnvelope>(r => r.openBooster = watch.Add<OpenBooster>(o => o.booster = list[3]));
+        watch.GetComponent<Button>().onClick.AddListener(video.WatchVideo);
         return window;
     }
 

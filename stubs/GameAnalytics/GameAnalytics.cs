@@ -1,23 +1,14 @@
-// Stand-in for the GameAnalytics Unity SDK (GameAnalyticsSDK): records each event and prints it.
+// Stand-in for the GameAnalytics Unity SDK (GameAnalyticsSDK): prints each event it is sent.
 using System;
-using System.Collections.Generic;
 
 namespace GameAnalyticsSDK
 {
     public static class GameAnalytics
     {
-        public static readonly List<string> Events = new();
-
         public static void Initialize() => Console.WriteLine("[analytics] initialized");
 
-        public static void NewDesignEvent(string eventName) => Record("design " + eventName);
+        public static void NewDesignEvent(string eventName) => Console.WriteLine("[analytics] design " + eventName);
 
-        public static void NewDesignEvent(string eventName, float eventValue) => Record("design " + eventName + " = " + eventValue);
-
-        static void Record(string e)
-        {
-            Events.Add(e);
-            Console.WriteLine("[analytics] " + e);
-        }
+        public static void NewDesignEvent(string eventName, float eventValue) => Console.WriteLine("[analytics] design " + eventName + " = " + eventValue);
     }
 }

@@ -112,7 +112,7 @@ public class GoogleAdMobController : MonoBehaviour
     {
         InterstitialCallback = callback;
 
-        if (this.interstitialAd.IsLoaded() && !Application.isEditor)
+        if (this.interstitialAd.IsLoaded() && !Application.isEditor && Backend.Instance.NoADSAllowed() == 0)
         {
             interstitialAd.OnAdClosed += OnAdClosed;
             interstitialAd.OnAdFailedToLoad += OnAdClosed;

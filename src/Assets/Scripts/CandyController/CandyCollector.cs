@@ -115,7 +115,6 @@ public class CandyCollector : MonoBehaviour
     {
 
       
-        hatPosition = obj;
         StartCollect();
     }
 }

@@ -46,6 +46,7 @@ public class Booster : MonoBehaviour
                 break;
 
         }
+        GetComponent<Button>().onClick.RemoveListener(OpenBooster);
         GetComponent<Button>().onClick.AddListener(OpenBooster);
 
     }
