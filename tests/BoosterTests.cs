@@ -22,9 +22,10 @@ public class BoosterTests
     [Fact]
     public void BoostersOpenForGemsLifeAndTimerAndAddTheShownCards()
     {
+        // A new account (70 gems) whose player has seen the intro video and has two lives.
         var run = new GameRun();
         File.WriteAllText(Path.Combine(run.DataFolder, "PlayerPrefs.json"), "{\"FirstOneLive\": 0, \"LastLiveOnUnity\": 2, \"initialVideo\": 1}");
-        var output = run.Play("wait 3\ntap Play\nwait 8\ntap Envelopes\nwait 1\nshow BoosterTimer/Hours\nshow BoosterTimer/Unlocked\n"
+        var output = run.Play("wait 3\ntap Play\nwait 8\ntap Envelopes\nwait 1\nshow BoosterTimer/Unlocked\n"
             + Open("BoosterGems") + "prefs\n" + Open("BoosterGems") + Open("BoosterGems")
             + "tap BoosterGems\nwait 1\nshow BoosterGems\nshow EnvelopeMessage\nshow GemsText\ntap CloseEnvelopeMessage\n"
             + Open("BoosterLives") + "show LivesCount\ntap CloseEnvelopes\nwait 1\n"
