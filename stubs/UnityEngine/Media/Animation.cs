@@ -42,7 +42,6 @@ namespace UnityEngine
         public RuntimeAnimatorController runtimeAnimatorController;
         string state = "";
         float stateTime, lastTime;
-        float animSpeed = 1;
 
         public static int StringToHash(string name)
         {
@@ -54,11 +53,9 @@ namespace UnityEngine
 
         void Advance()
         {
-            if (enabled && gameObject.activeInHierarchy) stateTime += (Time.time - lastTime) * animSpeed;
+            if (enabled && gameObject.activeInHierarchy) stateTime += Time.time - lastTime;
             lastTime = Time.time;
         }
-
-        public float speed { get => animSpeed; set { Advance(); animSpeed = value; } }
 
         public void Play(string stateName) { state = stateName; stateTime = 0; lastTime = Time.time; }
 
@@ -77,16 +74,11 @@ namespace UnityEngine
         T Get<T>(int id) => values.TryGetValue(id, out var v) ? (T)v : default;
         public void SetTrigger(string name) => SetTrigger(StringToHash(name));
         public void SetTrigger(int id) { values[id] = true; Play(names[id]); }
-        public void ResetTrigger(string name) => values[StringToHash(name)] = false;
         public void SetBool(string name, bool value) => values[StringToHash(name)] = value;
-        public bool GetBool(string name) => GetBool(StringToHash(name));
         public bool GetBool(int id) => Get<bool>(id);
-        public void SetFloat(string name, float value) => values[StringToHash(name)] = value;
-        public float GetFloat(string name) => GetFloat(StringToHash(name));
         public float GetFloat(int id) => Get<float>(id);
         public void SetInteger(string name, int value) => SetInteger(StringToHash(name), value);
         public void SetInteger(int id, int value) => values[id] = value;
-        public int GetInteger(string name) => GetInteger(StringToHash(name));
         public int GetInteger(int id) => Get<int>(id);
     }
 }

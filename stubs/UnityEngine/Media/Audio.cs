@@ -23,29 +23,23 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1;
-        public bool loop, mute;
+        public bool loop;
         float rate = 1, position, last, oneShotEnd;
-        bool playing, paused;
+        bool playing;
 
         void Advance()
         {
             float now = AudioListener.Clock;
-            if (playing && !paused) position += (now - last) * Mathf.Abs(rate);
+            if (playing) position += (now - last) * Mathf.Abs(rate);
             last = now;
             if (playing && !loop && (clip == null || position >= clip.length)) playing = false;
         }
 
-        public float pitch { get => rate; set { Advance(); rate = value; } }
-        public float time
-        {
-            get { Advance(); float len = clip != null ? clip.length : 0; return len <= 0 ? 0 : loop ? position % len : Mathf.Min(position, len); }
-            set { Advance(); position = value; }
-        }
-        public bool isPlaying { get { Advance(); return playing && !paused || AudioListener.Clock < oneShotEnd; } }
+        public float pitch { set { Advance(); rate = value; } }
+        public bool isPlaying { get { Advance(); return playing || AudioListener.Clock < oneShotEnd; } }
 
-        public void Play() { Advance(); position = 0; playing = true; paused = false; }
-        public void Stop() { Advance(); playing = paused = false; position = 0; oneShotEnd = 0; }
-        public void Pause() { Advance(); paused = true; }
+        public void Play() { Advance(); position = 0; playing = true; }
+        public void Stop() { Advance(); playing = false; position = 0; oneShotEnd = 0; }
         public void PlayOneShot(AudioClip clip, float volumeScale = 1)
         {
             float end = AudioListener.Clock + clip.length / Mathf.Max(Mathf.Abs(rate), 0.01f);

@@ -1,28 +1,16 @@
-// Stand-in for Unity's ParticleSystem (engine host): nothing is simulated; it emits for main.duration of scaled game time (or until Stop unless looping) and its particles live main.startLifetime longer.
+// Stand-in for Unity's ParticleSystem (engine host): nothing is simulated; it emits from Play until Stop and its particles live 5 s of scaled game time longer.
 namespace UnityEngine
 {
     public class ParticleSystem : Component
     {
-        float duration = 5, lifetime = 5, start, stopAt = float.NegativeInfinity, clearedAt = float.NegativeInfinity;
-        bool loop = true, playing;
+        const float lifetime = 5;
+        float stopAt = float.NegativeInfinity;
+        bool playing;
 
-        public struct MainModule
-        {
-            readonly ParticleSystem ps;
-            internal MainModule(ParticleSystem ps) { this.ps = ps; }
-            public float duration { get => ps.duration; set => ps.duration = value; }
-            public bool loop { get => ps.loop; set => ps.loop = value; }
-            public float startLifetime { get => ps.lifetime; set => ps.lifetime = value; }
-        }
+        public bool isPlaying => playing;
+        public int particleCount => playing || Time.time < stopAt + lifetime ? 1 : 0;
 
-        public MainModule main => new MainModule(this);
-
-        float EmitEnd => playing ? (loop ? float.PositiveInfinity : start + duration) : stopAt;
-        public bool isPlaying => Time.time < EmitEnd;
-        public int particleCount => isPlaying || (Time.time < EmitEnd + lifetime && clearedAt < EmitEnd) ? 1 : 0;
-
-        public void Play() { if (isPlaying) return; start = Time.time; playing = true; }
-        public void Stop() { if (playing) stopAt = Mathf.Min(EmitEnd, Time.time); playing = false; }
-        public void Clear() => clearedAt = Time.time;
+        public void Play() => playing = true;
+        public void Stop() { if (playing) stopAt = Time.time; playing = false; }
     }
 }

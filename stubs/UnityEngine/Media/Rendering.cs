@@ -8,13 +8,6 @@ namespace UnityEngine
         public bool enabled = true;
         public int sortingOrder;
         public string sortingLayerName = "Default";
-        Material shared;
-        bool instanced;
-        public Material material
-        {
-            get { if (!instanced) { shared = shared == null ? new Material(Shader.Find("Sprites/Default")) : new Material(shared); instanced = true; } return shared; }
-            set { shared = value; instanced = true; }
-        }
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
@@ -53,22 +46,15 @@ namespace UnityEngine
     {
         Dictionary<string, object> props = new Dictionary<string, object>();
         Material owner;
-        public Shader shader;
-        public Material(Shader shader) { this.shader = shader; owner = this; }
-        public Material(Material source) { shader = source.shader; name = source.name; props = new Dictionary<string, object>(source.props); owner = this; }
         public Material() { owner = this; }
         // A shallow clone (Instantiate) shares the table until its first write.
         void Set(string key, object v) { if (owner != this) { props = new Dictionary<string, object>(props); owner = this; } props[key] = v; }
         T Get<T>(string key, T fallback) => props.TryGetValue(key, out var v) ? (T)v : fallback;
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public void SetColor(string name, Color value) => Set(name, value);
-        public Color GetColor(string name) => Get(name, Color.white);
         public void SetFloat(string name, float value) => Set(name, value);
         public float GetFloat(string name) => Get(name, 0f);
     }
 
     public class Texture : Object { }
-    public class Texture2D : Texture { }
     public class RenderTexture : Texture { }
 
     public class TextMesh : Component

@@ -8,10 +8,9 @@ namespace UnityEngine.UI
         static Material defaultMaterial;
         Material material_;
         public Color color = Color.white;
-        public bool raycastTarget = true;
         public virtual Material material
         {
-            get => material_ != null ? material_ : defaultMaterial ??= new Material(Shader.Find("UI/Default"));
+            get => material_ != null ? material_ : defaultMaterial ??= new Material();
             set => material_ = value;
         }
         public RectTransform rectTransform => (RectTransform)transform;
@@ -22,23 +21,16 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
         float fill = 1;
         public Sprite sprite;
-        public Type type;
-        public bool preserveAspect;
         public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
     }
 
-    public class RawImage : MaskableGraphic
-    {
-        public Texture texture;
-    }
+    public class RawImage : MaskableGraphic { }
 
     public class Shadow : UIBehaviour
     {
