@@ -2,16 +2,12 @@ using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using Xunit;
+using static GameRun;
 
 // Job 2: at sign-in BackendChecker copies the side that has more (device save or PlayFab account) to the other; the
 // settings menu's reset brings both back to the defaults.
 public class AccountTests
 {
-    const string Accounts = "playfab-accounts.json", Prefs = "PlayerPrefs.json";
-
-    static JsonNode Read(GameRun run, string file) => JsonNode.Parse(File.ReadAllText(Path.Combine(run.DataFolder, file)));
-    static void Write(GameRun run, string file, JsonNode json) => File.WriteAllText(Path.Combine(run.DataFolder, file), json.ToJsonString());
-    static JsonNode Account(GameRun run) => Read(run, Accounts).AsObject().Single().Value;
     static JsonNode Data(JsonNode account, string key) => JsonNode.Parse((string)account["Data"][key]);
     static JsonNode Lion(JsonNode cards) => cards["cards"].AsArray().Single(c => (string)c["name"] == "TheLion");
 
@@ -20,8 +16,7 @@ public class AccountTests
     {
         var run = new GameRun();
         run.Play("wait 5\n");
-        var accounts = Read(run, Accounts);
-        var account = accounts.AsObject().Single().Value;
+        var account = run.Account();
         account["VirtualCurrency"]["GC"] = 900;
         var cards = Data(account, "Cards");
         (Lion(cards)["level"], Lion(cards)["amount"]) = (2, 3);
@@ -29,10 +24,10 @@ public class AccountTests
         var levels = Data(account, "LevelProgress");
         levels["levelProgressDatas"][0]["levelsUnlocked"] = 3;
         account["Data"]["LevelProgress"] = levels.ToJsonString();
-        Write(run, Accounts, accounts);
-        File.Delete(Path.Combine(run.DataFolder, Prefs));
+        File.WriteAllText(Path.Combine(run.DataFolder, "playfab-accounts.json"), account.Root.ToJsonString());
+        File.Delete(Path.Combine(run.DataFolder, "PlayerPrefs.json"));
 
-        var output = run.Play("wait 5\ntap Play\nwait 10\nshow GoldenCandiesText\nprefs\n");
+        var output = run.Play(ToMap + "show GoldenCandiesText\nprefs\n");
         Assert.Contains("GoldenCandiesText: active=True text=\"900\"", output);
         Assert.Matches("\"TheLionCount\": 3,\\s+\"TheLionLvl\": 2", output);
         Assert.Contains("\"lvls_Unlocked_ProgressMap\": 3", output);
@@ -41,32 +36,25 @@ public class AccountTests
     [Fact]
     public void DeviceWithMoreCardsPushesThemAndItsCurrencyUp()
     {
-        var run = new GameRun();
+        var run = Started("\"TheLionCount\": 3, \"GoldenCandy\": 900");
         run.Play("wait 5\n");
-        var prefs = Read(run, Prefs);
-        prefs["TheLionCount"] = 3;
-        prefs["GoldenCandy"] = 900;
-        Write(run, Prefs, prefs);
-
-        run.Play("wait 5\n");
-        var account = Account(run);
+        var account = run.Account();
         Assert.Equal(3, (int)Lion(Data(account, "Cards"))["amount"]);
         Assert.Equal(900, (int)account["VirtualCurrency"]["GC"]);
-        Assert.Equal(900, (int)Read(run, Prefs)["GoldenCandy"]);
+        Assert.Equal(900, (int)run.Prefs()["GoldenCandy"]);
     }
 
     [Fact]
     public void ResetBringsAccountAndDeviceBackToTheDefaults()
     {
-        var run = new GameRun();
-        Write(run, Prefs, new JsonObject { ["TheLionCount"] = 3, ["GoldenCandy"] = 900, ["lvls_Unlocked_ProgressMap"] = 2 });
-        run.Play("wait 5\ntap Play\nwait 10\ntap Settings\nwait 1\ntap ResetAccount\nwait 2\n");
+        var run = new GameRun().Save("\"TheLionCount\": 3, \"GoldenCandy\": 900, \"lvls_Unlocked_ProgressMap\": 2");
+        run.Play(ToMap + "tap Settings\nwait 1\ntap ResetAccount\nwait 2\n");
 
-        var account = Account(run);
+        var account = run.Account();
         Assert.Equal(0, (int)Lion(Data(account, "Cards"))["amount"]);
         Assert.Equal(500, (int)account["VirtualCurrency"]["GC"]);
         Assert.Equal(1, (int)Data(account, "LevelProgress")["levelProgressDatas"][0]["levelsUnlocked"]);
-        var prefs = Read(run, Prefs);
+        var prefs = run.Prefs();
         Assert.Equal((0, 500, 1), ((int)prefs["TheLionCount"], (int)prefs["GoldenCandy"], (int)prefs["lvls_Unlocked_ProgressMap"]));
     }
 }

@@ -1,24 +1,16 @@
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static GameRun;
 
 // Job 14: an interstitial every two or three closes of the win/lose screen, the video envelope's rewarded ad, no-ads,
 // and the analytics events.
 public class AdsAnalyticsTests
 {
-    const string ToMap = "wait 5\ntap Play\nwait 8\n";
-
     // Stage 2 with no hero is lost; the lose screen is closed with the given button.
-    static string Lose(string close) => "tap StagePlatform(Clone)#2\nwait 1\ntap PlayStage\nwait 50\ntap " + close + "\nwait 8\n";
+    static string Lose(string close) => Stage(2) + "wait 50\ntap " + close + "\nwait 8\n";
 
-    static GameRun NewSave(string json)
-    {
-        var run = new GameRun();
-        File.WriteAllText(Path.Combine(run.DataFolder, "PlayerPrefs.json"),
-            "{\"initialVideo\": 1, \"lvls_Unlocked_ProgressMap\": 2, \"lvl_ProgressMap0\": 3" + json + "}");
-        return run;
-    }
+    static GameRun NewSave(string keys) => new GameRun().Save(Seen + ", \"lvls_Unlocked_ProgressMap\": 2, \"lvl_ProgressMap0\": 3" + keys);
 
     [Fact]
     public void AnInterstitialComesEveryTwoOrThreeClosesTheVideoEnvelopeOpensAndEventsAreSent()
@@ -46,9 +38,9 @@ public class AdsAnalyticsTests
     public void TheNoAdsPackStopsInterstitials()
     {
         var run = NewSave("");
+        run.Paid = true;
         var output = run.Play(ToMap + "tap Shop\nwait 2\ntap ShopTabGems\nwait 1\ntap NoAds\nwait 1\nshow NoAds\ntap CloseShop\nwait 1\n"
-            + "tap StagePlatform(Clone)#2\nwait 1\ntap PlayStage\nwait 50\ntap Replay\nwait 55\ntap Replay\nwait 55\ntap ToMap\nwait 8\nprefs\n",
-            stubs => stubs.GetType("UnityEngine.Purchasing.UnityPurchasing").GetField("TestPurchasesPaid").SetValue(null, true));
+            + Stage(2) + "wait 50\ntap Replay\nwait 55\ntap Replay\nwait 55\ntap ToMap\nwait 8\nprefs\n");
         Assert.Contains("[billing] nomoreads paid", output);
         Assert.Contains("NoAds: active=False", output);
         // Three losses closed (two replays, then the map) and not one interstitial.

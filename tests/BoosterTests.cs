@@ -1,16 +1,11 @@
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static GameRun;
 
 public class BoosterTests
 {
     static readonly string[] StartingHeroes = { "TheElephant", "TheFireblower", "TheJuggler", "TheMagician", "TheMime" };
-
-    // One opening in the envelopes window: tap the booster, swipe across it, flip the three cards, show them, Continue.
-    static string Open(string booster) => $"tap {booster}\nwait 1\nshow SwipeHand\ndrag SwipeLeft to SwipeRight\nwait 2\n"
-        + string.Concat(Enumerable.Range(1, 3).Select(i => $"tap Cards/*#{i}\n")) + "wait 1\n"
-        + string.Concat(Enumerable.Range(1, 3).Select(i => $"show Cards/*#{i}\nshow Cards/*/Name#{i}\n")) + "tap Continue\nwait 1\n";
 
     // Cards shown: (sprite, copies, name) of each flipped card.
     static (string sprite, int copies, string name)[] Cards(string output) =>
@@ -23,9 +18,8 @@ public class BoosterTests
     public void BoostersOpenForGemsLifeAndTimerAndAddTheShownCards()
     {
         // A new account (70 gems) whose player has seen the intro video and has two lives.
-        var run = new GameRun();
-        File.WriteAllText(Path.Combine(run.DataFolder, "PlayerPrefs.json"), "{\"FirstOneLive\": 0, \"LastLiveOnUnity\": 2, \"initialVideo\": 1}");
-        var output = run.Play("wait 3\ntap Play\nwait 8\ntap Envelopes\nwait 1\nshow BoosterTimer/Unlocked\n"
+        var run = new GameRun().Save("\"FirstOneLive\": 0, \"LastLiveOnUnity\": 2, " + Seen);
+        var output = run.Play(ToMap + "tap Envelopes\nwait 1\nshow BoosterTimer/Unlocked\n"
             + Open("BoosterGems") + "prefs\n" + Open("BoosterGems") + Open("BoosterGems")
             + "tap BoosterGems\nwait 1\nshow BoosterGems\nshow EnvelopeMessage\nshow GemsText\ntap CloseEnvelopeMessage\n"
             + Open("BoosterLives") + "show LivesCount\ntap CloseEnvelopes\nwait 1\n"
@@ -43,7 +37,7 @@ public class BoosterTests
             Assert.Equal((StartingHeroes.Contains(hero.Key) ? 1 : 0) + hero.Sum(c => c.copies), Pref(saved, hero.Key + "Count"));
         Assert.Equal(50 + cards.Where(c => c.sprite == "gems").Sum(c => c.copies), Pref(saved, "Gems"));
         Assert.Equal(new[] { "True", "False", "False", "False", "False" },
-            Regex.Matches(output, "SwipeHand: active=(\\w+)").Select(m => m.Groups[1].Value));
+            All(output, "SwipeHand: active=(\\w+)"));
 
         // Every hero card names the hero it adds, one already unlocked (stage 0 or 1).
         var all = Cards(output);
@@ -63,7 +57,7 @@ public class BoosterTests
         Assert.Contains("StatusText: active=True text=\"Open\"\n> tap BoosterSlot1\n> wait 1\n> show LivesCount\nLivesCount: active=True sprite=lives-0\n> show BoosterCards\nBoosterCards: active=True", output);
 
         // The timer booster: locked on a new account, free once after a reset, then the hours left.
-        Assert.Equal(new[] { "False", "True", "False" }, Regex.Matches(output, "Unlocked: active=(\\w+)").Select(m => m.Groups[1].Value));
+        Assert.Equal(new[] { "False", "True", "False" }, All(output, "Unlocked: active=(\\w+)"));
         Assert.Contains("Unlocked: active=False text=\"Free!\"\n> show BoosterTimer/Hours\nHours: active=True text=\"23:59\"\n[app] quit", output);
         Assert.Equal(15, all.Length);
     }

@@ -1,28 +1,22 @@
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static GameRun;
 
 // Jobs 5 and 6: the deck window (cards, slots by progress, deck saved and dealt in the stage) and card upgrades.
 public class DeckTests
 {
-    const string ToDeck = "wait 5\ntap Play\nwait 8\ntap Deck\nwait 1\n";
-
-    static string Prefs(GameRun run, string json)
-    {
-        File.WriteAllText(Path.Combine(run.DataFolder, "PlayerPrefs.json"), "{\"initialVideo\": 1" + json + "}");
-        return ToDeck;
-    }
+    const string ToDeck = ToMap + "tap Deck\nwait 1\n";
 
     [Fact]
     public void DeckIsEditedSavedAndDealtInTheStage()
     {
         var run = new GameRun();
-        var output = run.Play(Prefs(run, "") + string.Concat(Enumerable.Range(1, 14).Select(n => "show DeckCards/*#" + n + "\n"))
+        var output = run.Save(Seen).Play(ToDeck + string.Concat(Enumerable.Range(1, 14).Select(n => "show DeckCards/*#" + n + "\n"))
             + "show TheLion/UnlockLevel\nshow Slot4/Lock\n"
             + "tap Slot3\ntap Slot3/Remove\ntap TheMime\ntap TheMime/Use\nwait 1\nshow Slot3/Name\n"
             + "tap TheMagician\ntap TheMagician/Use\nshow Replace3\nshow Replace4\ntap Replace1\nshow Slot1/Name\nshow TheElephant\n"
-            + "tap CloseDeck\ntap StagePlatform(Clone)#1\nwait 1\ntap PlayStage\nwait 10\nprefs\nshow Card1/Name\nshow Card2/Name\nshow Card3/Name\n");
+            + "tap CloseDeck\n" + Stage(1) + "wait 10\nprefs\nshow Card1/Name\nshow Card2/Name\nshow Card3/Name\n");
         // Owned cards first (the three dealt ones hidden), then the others by the level that unlocks them.
         var names = Regex.Matches(output, @"> show DeckCards/\*#\d+\n(\w+): active=(\w+)").Select(m => m.Groups[1].Value + "=" + m.Groups[2].Value);
         Assert.Equal(new[] { "TheElephant=False", "TheFireblower=False", "TheJuggler=False", "TheMagician=True", "TheMime=True",
@@ -41,7 +35,7 @@ public class DeckTests
 
         // Five unlocked levels open the fourth slot: the default deck fills it and a fifth card asks among four.
         run.Offline = true;
-        var five = run.Play(Prefs(run, ", \"lvls_Unlocked_ProgressMap\": 5") + "show Slot4/Lock\nshow Slot4/Name\nshow Slot5/Lock\n"
+        var five = run.Save(Seen + ", \"lvls_Unlocked_ProgressMap\": 5").Play(ToDeck + "show Slot4/Lock\nshow Slot4/Name\nshow Slot5/Lock\n"
             + "tap TheMime\ntap TheMime/Use\nshow Replace4\nshow Replace5\n");
         Assert.Matches("Lock: active=False\\s+> show Slot4/Name\\s+Name: active=True text=\"The Magician\"\\s+> show Slot5/Lock\\s+Lock: active=True", five);
         Assert.Matches("Replace4: active=True\\s+> show Replace5\\s+Replace5: active=False", five);
@@ -51,7 +45,7 @@ public class DeckTests
     public void UpgradeSpendsCopiesAndCandiesOnDeviceAndAccount()
     {
         var run = new GameRun();
-        var first = run.Play(Prefs(run, ", \"TheMimeCount\": 2") + "show TheMime/Progress/Copies\nshow Deck/Circle\n"
+        var first = run.Save(Seen + ", \"TheMimeCount\": 2").Play(ToDeck + "show TheMime/Progress/Copies\nshow Deck/Circle\n"
             + "tap TheMime\nshow TheMime/Upgrade/Cost\ntap TheMime/Upgrade\nwait 1\nshow TheMime/Level\nshow TheMime/Progress/Copies\n"
             + "show GoldenCandiesText\nshow FirstUpgradeTutorial\nshow Deck/Circle\nprefs\n");
         Assert.Matches("Copies: active=True text=\"2 / 2\"\\s+> show Deck/Circle\\s+Circle: active=True", first);
@@ -62,12 +56,12 @@ public class DeckTests
         Assert.Matches("\"GoldenCandy\": 450,(.|\\n)*\"TheMimeCount\": 0,\\s+\"TheMimeLvl\": 2", first);
 
         // The account kept it: a device save without it gets it back at sign-in.
-        var second = run.Play(Prefs(run, "") + "show TheMime/Level\nshow GoldenCandiesText\n");
+        var second = run.Save(Seen).Play(ToDeck + "show TheMime/Level\nshow GoldenCandiesText\n");
         Assert.Matches("Level: active=True text=\"2\"\\s+> show GoldenCandiesText\\s+GoldenCandiesText: active=True text=\"450\"", second);
 
         // A deck slot upgrades its card too; then 10 candies are not enough: the panel shows and nothing changes.
         run.Offline = true;
-        var third = run.Play(Prefs(run, ", \"TheElephantCount\": 2, \"TheMimeCount\": 2, \"GoldenCandy\": 60") + "tap Slot1\ntap Slot1/Upgrade\n"
+        var third = run.Save(Seen + ", \"TheElephantCount\": 2, \"TheMimeCount\": 2, \"GoldenCandy\": 60").Play(ToDeck + "tap Slot1\ntap Slot1/Upgrade\n"
             + "show Slot1/Level\ntap TheMime\ntap TheMime/Upgrade\nshow NotEnoughCandies\nshow TheMime/Level\nshow TheMime/Progress/Copies\nprefs\n");
         Assert.Contains("Level: active=True text=\"2\"", third);
         Assert.Matches("NotEnoughCandies: active=True\\s+> show TheMime/Level\\s+Level: active=True text=\"1\"\\s+> show TheMime/Progress/Copies\\s+Copies: active=True text=\"2 / 2\"", third);

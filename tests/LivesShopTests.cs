@@ -1,21 +1,12 @@
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static GameRun;
 
 // Jobs 11 and 12: the lives counter (one life every 30 minutes of game time, kept across restarts, spent by the lives
 // booster) and the shop (golden candies for gems, packs through the billing stand-in, the video reward).
 public class LivesShopTests
 {
-    const string ToMap = "wait 5\ntap Play\nwait 6\n";
-
-    static GameRun NewSave()
-    {
-        var run = new GameRun();
-        File.WriteAllText(Path.Combine(run.DataFolder, "PlayerPrefs.json"), "{\"initialVideo\": 1}");
-        return run;
-    }
-
     // The counter's mm:ss at each "show LivesMinutes / show LivesSeconds" pair, in seconds.
     static int[] Counts(string output) => Regex.Matches(output, "LivesMinutes: active=True text=\"(\\d\\d)\"\\s+> show LivesSeconds\\s+LivesSeconds: active=True text=\"(\\d\\d)\"")
         .Select(m => int.Parse(m.Groups[1].Value) * 60 + int.Parse(m.Groups[2].Value)).ToArray();
@@ -23,7 +14,7 @@ public class LivesShopTests
     [Fact]
     public void ALifeComesEveryThirtyMinutesTheCountGoesOnAfterARestartAndTheBoosterSpendsOne()
     {
-        var run = NewSave();
+        var run = new GameRun().Save(Seen);
         var first = run.Play(ToMap + "show LivesCount\nshow LivesFull\nshow LivesMinutes\nshow LivesSeconds\nquit\n");
         Assert.Contains("LivesCount: active=True sprite=lives-1", first);
         Assert.Contains("LivesFull: active=False", first);
@@ -42,7 +33,7 @@ public class LivesShopTests
     [Fact]
     public void TheShopSellsCandiesForGemsAndPacksOnlyWhenPaidAndTheVideoGivesOneOfTheTab()
     {
-        var run = NewSave();
+        var run = new GameRun().Save(Seen);
         var unpaid = run.Play(ToMap + "tap Shop\nwait 2\nshow Candies400/PriceTag/Price\n"
             + string.Concat(Enumerable.Repeat("tap BuyCandiesWithGems\n", 7)) + "show NotEnoughGems\n"
             + "tap BuyCandiesWithGems\nshow NotEnoughGems\nshow GoldenCandiesText\nshow GemsText\n"
@@ -55,10 +46,10 @@ public class LivesShopTests
         Assert.DoesNotContain("GoldenCandiesText: active=True text=\"1600\"", unpaid);
         Assert.Matches("\"Gems\": 0,\\s+\"GoldenCandy\": 1200,", unpaid);
 
+        run.Paid = true;
         var paid = run.Play(ToMap + "tap Shop\nwait 2\ntap Candies400\nwait 1\nshow GoldenCandiesText\n"
             + "tap ShopTabGems\ntap ShopVideo\nwait 1.5\nshow GemsText\ntap ShopTabLives\n"
-            + string.Concat(Enumerable.Repeat("tap TicketButton\nwait 1.5\n", 3)) + "show LivesCount\nshow LivesFull\nquit\nprefs\n",
-            stubs => stubs.GetType("UnityEngine.Purchasing.UnityPurchasing").GetField("TestPurchasesPaid").SetValue(null, true));
+            + string.Concat(Enumerable.Repeat("tap TicketButton\nwait 1.5\n", 3)) + "show LivesCount\nshow LivesFull\nquit\nprefs\n");
         Assert.Contains("[billing] goldencandy400 paid", paid);
         Assert.Contains("GoldenCandiesText: active=True text=\"1600\"", paid);
         Assert.Contains("GemsText: active=True text=\"1\"", paid);

@@ -1,31 +1,16 @@
-using System.IO;
-using System.Text.Json.Nodes;
 using Xunit;
+using static GameRun;
 
 // Jobs 3 and 4: the progress map from the saved progress, and choosing a stage to play.
 public class MapTests
 {
-    const string ToMap = "wait 2\ntap Play\nwait 7\n";
-
-    // A returning player's device save (the intro video already seen): started once, then the progress keys set.
-    static GameRun Saved(string keys)
-    {
-        var run = new GameRun();
-        run.Play("wait 2\nquit\n");
-        var file = Path.Combine(run.DataFolder, "PlayerPrefs.json");
-        var prefs = JsonNode.Parse(File.ReadAllText(file)).AsObject();
-        foreach (var pair in JsonNode.Parse("{\"initialVideo\":1," + keys + "}").AsObject())
-            prefs[pair.Key] = pair.Value.GetValue<int>();
-        File.WriteAllText(file, prefs.ToJsonString());
-        return run;
-    }
-
-    const string ThreeOpen = "\"lvls_Unlocked_ProgressMap\":3,\"lvl_ProgressMap0\":5,\"lvl_ProgressMap1\":2";
+    // Returning players' device saves (Started: a first start, then these keys set), here with three stages open.
+    const string ThreeOpen = Seen + ",\"lvls_Unlocked_ProgressMap\":3,\"lvl_ProgressMap0\":5,\"lvl_ProgressMap1\":2";
 
     [Fact]
     public void MapShowsSavedProgressOfEachMap()
     {
-        var output = Saved(ThreeOpen + ",\"lvls_Unlocked_HalloweenMap\":2,\"lvl_HalloweenMap0\":3").Play(ToMap
+        var output = Started(ThreeOpen + ",\"lvls_Unlocked_HalloweenMap\":2,\"lvl_HalloweenMap0\":3").Play(ToMap
             + "show StarsText\nshow StagePlatform(Clone)#3\nshow StagePlatform(Clone)#4\n"
             + "show Progress/Star 3#1\nshow Progress/Star 1#2\nshow Progress/Star 2#2\nshow Progress/Star 1#3\n"
             + "show PlatformBlocker 2\nshow PlatformBlocker 3/Label\n"
@@ -48,7 +33,7 @@ public class MapTests
     [Fact]
     public void WorldShortOfStarsStaysClosedAfterSwitchingMaps()
     {
-        var output = Saved("\"lvls_Unlocked_ProgressMap\":3,\"lvl_ProgressMap0\":2").Play(ToMap
+        var output = Started(Seen + ",\"lvls_Unlocked_ProgressMap\":3,\"lvl_ProgressMap0\":2").Play(ToMap
             + "show PlatformBlocker 2/Label\ntap StagePlatform(Clone)#3\nwait 1\nshow PreviewPanel\n"
             + "tap HalloweenMap\nwait 1\ntap NormalMap\nwait 1\ntap StagePlatform(Clone)#3\nwait 1\nshow PreviewPanel\n");
         Assert.Contains("Label: active=True text=\"1<color=red>/3</color>\"", output);
@@ -59,7 +44,7 @@ public class MapTests
     [Fact]
     public void PlatformPreviewThenFourHeroesPlaysThatStage()
     {
-        var output = Saved(ThreeOpen).Play(ToMap
+        var output = Started(ThreeOpen).Play(ToMap
             + "tap StagePlatform(Clone)#2\nwait 1\nshow World\nshow Level\nshow PreviewPanel/Stars\n"
             + "tap Next\nwait 1\ntap Next\nwait 1\nshow Level\ntap Prev\nwait 1\nshow Level\n"
             + "tap Heroes\nwait 1\ntap Hero TheMime\nshow HeroesLeft\ntap HeroesPlay\nwait 1\n"
@@ -76,7 +61,7 @@ public class MapTests
     [Fact]
     public void QuickPlayRunsTheLastOpenStageOfTheNormalMap()
     {
-        var output = Saved("\"lvls_Unlocked_ProgressMap\":2,\"lvl_ProgressMap0\":5").Play(ToMap
+        var output = Started(Seen + ",\"lvls_Unlocked_ProgressMap\":2,\"lvl_ProgressMap0\":5").Play(ToMap
             + "tap HalloweenMap\nwait 1\nshow QuickPlay\ntap NormalMap\nwait 1\ntap QuickPlay\nwait 10\nshow WavesTotal\n");
         Assert.Contains("QuickPlay: active=False", output);
         Assert.Contains("[scene] loaded BuyTowers", output);

@@ -1,16 +1,13 @@
-using System.IO;
 using Xunit;
+using static GameRun;
 
 // Job 13: the settings menu, mute, credits, player ID and version, the quit menu, languages and the options toggles.
 public class SettingsTests
 {
-    const string ToMap = "wait 5\ntap Play\nwait 8\n";
-
     [Fact]
     public void SettingsMenuLanguageAndOptionsAreKept()
     {
-        var run = new GameRun();
-        File.WriteAllText(Path.Combine(run.DataFolder, "PlayerPrefs.json"), "{\"initialVideo\": 1}");
+        var run = new GameRun().Save(Seen);
         var first = run.Play(ToMap + "tap Settings\nwait 0.05\nshow Mute\nshow ResetAccount\nwait 0.5\nshow ResetAccount\n"
             + "show PlayerIDText\nshow Version\ntap Mute\nshow MuteIcon\ntap Mute\nshow MuteIcon\ntap Credits\nshow CreditsPanel\n"
             + "key Escape\nshow QuitMenu\ntap QuitNo\nshow QuitMenu\ntap Options\ntap MusicToggle\ntap CloseOptions\n"

@@ -1,7 +1,7 @@
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static GameRun;
 
 // Job 9: the special heroes (lion, ringmaster, bearded lady) and a placed defender's life: upgrades, expiry.
 public class SpecialHeroesTests
@@ -18,12 +18,11 @@ public class SpecialHeroesTests
     [Fact]
     public void LionRingmasterAndBeardedLadyActAndDefendersUpgradeAndExpire()
     {
-        var run = new GameRun();
         // The deck: Elephant, Lion, Ringmaster, and in the fourth slot (five levels open) the Bearded Lady.
-        File.WriteAllText(Path.Combine(run.DataFolder, "PlayerPrefs.json"), "{\"initialVideo\": 1, \"Alert_Time_Tutorial\": 0, "
-            + "\"lvls_Unlocked_ProgressMap\": 5, \"TheBeardedLadyCount\": 1, \"CardSlot1\": 2, \"CardSlot2\": 13, \"CardSlot3\": 10, \"CardSlot4\": 1}");
+        var run = new GameRun().Save(Seen + ", \"Alert_Time_Tutorial\": 0, "
+            + "\"lvls_Unlocked_ProgressMap\": 5, \"TheBeardedLadyCount\": 1, \"CardSlot1\": 2, \"CardSlot2\": 13, \"CardSlot3\": 10, \"CardSlot4\": 1");
         const string upgrade = "tap TheElephant/Body\nwait 0.5\ntap Upgrade\n";
-        var output = run.Play("wait 5\ntap Play\nwait 8\ntap StagePlatform(Clone)#1\nwait 1\ntap PlayStage\nwait 10\n"
+        var output = run.Play(ToMap + Stage(1) + "wait 10\n"
             // An elephant at the far end pays for a ringmaster after wave 1, then a lion waits by the path for wave 2.
             + "drag Card1 to 6 0.3\nwait 23\ndrag Card3 to -1 -3.5\nwait 6\ndrag Card2 to 1 2.8\nwait 1\n"
             + "show TheLion/TheLion\nshow Enemies/*#1\nshow Wallet\nwait 6\nshow TheLion/TheLion\nshow Enemies/*#1\nshow Wallet\n"

@@ -7,16 +7,9 @@ public class StartTests
     static readonly string Shows = "show GoldenCandiesText\nshow GemsText\nshow LivesCount\n"
         + string.Concat(Enumerable.Range(1, 5).Select(i => $"show Slot{i}/Name\n"));
 
-    [Fact]
-    public void SplashPreloaderAsksForTheSplashScreen()
-    {
-        var output = new GameRun().Play("");
-        Assert.Contains("[scene] loaded SplashPreloader", output);
-        Assert.Contains("[scene] loaded SplashScreen", output);
-    }
-
     static void AssertFirstRunMap(string output)
     {
+        Assert.Matches(@"\[scene\] loaded SplashPreloader\s+\[scene\] loaded SplashScreen", output);
         Assert.Matches(@"tap Play\s+> wait 10\s+\[scene\] loaded Preloader\s+\[scene\] loaded ProgressMap", output);
         Assert.Contains("GoldenCandiesText: active=True text=\"500\"", output);
         Assert.Contains("GemsText: active=True text=\"70\"", output);

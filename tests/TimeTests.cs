@@ -1,13 +1,12 @@
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static GameRun;
 
 // Job 10: time in a stage: pause, fast forward, and the tutorials that hold the clocks once per save.
 public class TimeTests
 {
-    const string ToMap = "wait 5\ntap Play\nwait 8\n";
-    const string Stage2 = "tap StagePlatform(Clone)#2\nwait 1\ntap PlayStage\nwait 6\n";
+    static readonly string Stage2 = Stage(2) + "wait 6\n";
     static readonly string Seconds = string.Concat(Enumerable.Repeat("wait 1\n", 30));
 
     // The output from the last `from` to the next `to` after it.
@@ -22,8 +21,7 @@ public class TimeTests
     [Fact]
     public void PauseHoldsEnemiesAndWavesAndFastForwardEndsTheWavesSooner()
     {
-        var run = new GameRun();
-        File.WriteAllText(Path.Combine(run.DataFolder, "PlayerPrefs.json"), "{\"initialVideo\": 1, \"lvls_Unlocked_ProgressMap\": 2, \"lvl_ProgressMap0\": 5}");
+        var run = new GameRun().Save(Seen + ", \"lvls_Unlocked_ProgressMap\": 2, \"lvl_ProgressMap0\": 5");
         const string babies = "show Baby(Clone)#1\nshow Baby(Clone)#2\n";
         // The first wave's enemies are on their way to the babies when the stage is paused for a minute.
         var paused = run.Play(ToMap + Stage2 + "wait 5\ntap Pause\nshow PausePanel\nwait 60\n" + babies + "tap Pause\nshow PausePanel\n" + Seconds + babies);
@@ -61,7 +59,7 @@ public class TimeTests
         Assert.DoesNotContain("Termine wave 3", Between(first, "> show FastForwardTutorialPanel", "> tap FastForwardTutorialClose"));
         Assert.Contains("Termine wave 3", first.Substring(first.LastIndexOf("> tap FastForwardTutorialClose")));
 
-        var second = run.Play(ToMap + "tap StagePlatform(Clone)#1\nwait 1\ntap PlayStage\nwait 9\ndrag Card1 to -3 2.2\nwait 70\nshow AlertPanel\n"
+        var second = run.Play(ToMap + Stage(1) + "wait 9\ndrag Card1 to -3 2.2\nwait 70\nshow AlertPanel\n"
             + "wait 40\nshow WinButtons\ntap ToMap\nwait 8\n" + Stage2 + "drag Card1 to 3 2.2\nshow DefenderAlertPanel\nwait 50\nshow FastForwardTutorialPanel\nshow Wave\n");
         Assert.Contains("AlertPanel: active=False", second);
         Assert.Contains("WinButtons: active=True", second);

@@ -1,12 +1,10 @@
-using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
+using static GameRun;
 
 // Job 15: the first-play comic and videos, and the map's one-time panels.
 public class VideoTutorialTests
 {
-    const string ToMap = "wait 5\ntap Play\nwait 8\n";
-
     [Fact]
     public void ANewSaveSeesTheComicAndIntroVideoOnce()
     {
@@ -31,23 +29,19 @@ public class VideoTutorialTests
     [Fact]
     public void MapTutorialsAndThanksShowOnce()
     {
-        var run = new GameRun { Offline = true };
-        File.WriteAllText(Path.Combine(run.DataFolder, "PlayerPrefs.json"), "{\"initialVideo\": 1, \"lvls_Unlocked_ProgressMap\": 5, "
-            + "\"lvl_ProgressMap0\": 3, \"lvl_ProgressMap1\": 2, \"lvl_ProgressMap2\": 3, \"lvl_ProgressMap3\": 1}");
+        var run = new GameRun { Offline = true }.Save(Seen + ", \"lvls_Unlocked_ProgressMap\": 5, "
+            + "\"lvl_ProgressMap0\": 3, \"lvl_ProgressMap1\": 2, \"lvl_ProgressMap2\": 3, \"lvl_ProgressMap3\": 1");
         const string look = ToMap + "show EnvelopesTutorialPanel\nshow ThanksForPlayingPanel\n";
         var notDone = run.Play(look);
         Assert.Contains("EnvelopesTutorialPanel: active=True", notDone);
         Assert.Contains("ThanksForPlayingPanel: active=False", notDone);
 
-        var prefs = Path.Combine(run.DataFolder, "PlayerPrefs.json");
-        File.WriteAllText(prefs, File.ReadAllText(prefs).Replace("{", "{\"lvl_ProgressMap4\": 1,"));
-        var done = run.Play(look + "tap CloseThanks\nshow ThanksForPlayingPanel\n");
+        var done = run.Set("\"lvl_ProgressMap4\": 1").Play(look + "tap CloseThanks\nshow ThanksForPlayingPanel\n");
         Assert.Contains("EnvelopesTutorialPanel: active=False", done);
         Assert.Matches("ThanksForPlayingPanel: active=True(.|\\n)*ThanksForPlayingPanel: active=False", done);
 
         // The deck-screen tutorial comes after the first booster only; the Deck button closes it.
-        const string booster = "tap Envelopes\nwait 1\ntap BoosterGems\nwait 2\ndrag SwipeLeft to SwipeRight\nwait 3\n"
-            + "tap Cards/*#1\nwait 1\ntap Cards/*#2\nwait 1\ntap Cards/*#3\nwait 2\ntap Continue\nwait 1\nshow DeckTutorialHand\n";
+        var booster = "tap Envelopes\nwait 1\n" + Open("BoosterGems") + "show DeckTutorialHand\n";
         var again = run.Play(look + booster + "tap CloseEnvelopes\nwait 1\ntap Deck\nshow DeckTutorialHand\ntap CloseDeck\nwait 1\n" + booster);
         Assert.Contains("ThanksForPlayingPanel: active=False", again);
         Assert.Matches("DeckTutorialHand: active=True(.|\\n)*DeckTutorialHand: active=False(.|\\n)*DeckTutorialHand: active=False", again);

@@ -5,7 +5,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Chronos;
 using Spine.Unity;
 using UnityEngine;
@@ -21,27 +20,6 @@ public static partial class Scenes
 
     static partial void RegisterBuyTowers() => Host.RegisterScene("BuyTowers", BuildBuyTowers);
 
-    static T BtAsset<T>(string path) where T : UnityEngine.Object => Resources.Load(path, typeof(T)) as T;
-
-    // A UI object on the canvas at (x, y) pixels from its parent's centre.
-    static GameObject Ui(string name, GameObject parent, float x = 0, float y = 0, params Type[] components)
-    {
-        var go = Go(name, parent, components.Prepend(typeof(RectTransform)).ToArray());
-        go.transform.localPosition = new Vector3(x, y);
-        return go;
-    }
-
-    static Text Label(string name, GameObject parent, string text, float x = 0, float y = 0) => Ui(name, parent, x, y).Add<Text>(t => t.text = text);
-
-    static Button ButtonAt(string name, GameObject parent, float x, float y, params UnityAction[] onClick)
-    {
-        var button = Ui(name, parent, x, y, typeof(Image)).Add<Button>();
-        foreach (var a in onClick) button.onClick.AddListener(a);
-        return button;
-    }
-
-    static void Set<T>(T component, Action<T> set) => set(component);
-
     static BoxCollider2D Collider(GameObject go, float w, float h) => go.Add<BoxCollider2D>(b => b.size = new Vector2(w, h));
 
     static UnityEvent Calls(params UnityAction[] calls)
@@ -53,9 +31,8 @@ public static partial class Scenes
 
     static void BuildBuyTowers()
     {
-        var camera = Go("Main Camera").Add<Camera>(c => c.orthographicSize = 5.4f);
+        var camera = Camera("Main Camera");
         camera.gameObject.tag = "MainCamera";
-        camera.transform.position = new Vector3(0, 0, -10);
         camera.gameObject.Add<AudioListener>();
 
         // Made before the Stage: its Awake starts a wait for GameController.stageManager, so that it reads the stage's
@@ -79,20 +56,14 @@ public static partial class Scenes
         BuildStagePools(stage);
         entityFactory.poolManager = stage.GetComponentInChildren<PoolManager>(true);
 
-        var preloader = Go("Preloader").Add<Preloader>(p =>
-        {
-            p.preloaderSceneName = "Preloader";
-            p.nextSceneName = "ProgressMap";
-            p.PreloaderMusic = new List<AudioClip> { BtAsset<AudioClip>("Audio/Music/Preloader") };
-        });
-        preloader.gameObject.tag = "Preloader";
-        Go("Music").Add<BGMController>(b => b.backgroundMusic = new List<AudioClip> { BtAsset<AudioClip>("Audio/Music/Stage") });
+        var preloader = PreloaderTo("ProgressMap");
+        Go("Music").Add<BGMController>(b => b.backgroundMusic = new List<AudioClip> { Asset<AudioClip>("Audio/Music/Stage") });
 
         var canvasGo = Go("Canvas");
         canvasGo.AddComponent<RectTransform>().sizeDelta = new Vector2(1920, 1080);
         canvasGo.transform.localScale = new Vector3(0.01f, 0.01f, 1);
         var canvas = canvasGo.Add<Canvas>();
-        var tintMask = BtAsset<Material>("Materials/TintMask");
+        var tintMask = Asset<Material>("Materials/TintMask");
 
         // Top bar: candies in the wallet (candies fly to "Candies Counter"), the candy bar, waves, fast forward, pause.
         var candiesGo = Ui("Candies Counter", canvasGo, -800, 470, typeof(SkeletonGraphic));
@@ -142,7 +113,7 @@ public static partial class Scenes
         var unmuteIcon = Ui("UnmuteIcon", pausePanel, 0, -100, typeof(Image));
         muteIcon.SetActive(false);
         var mute = pausePanel.Add<MuteOnPlayScene>(m => { m.MuteIcon = muteIcon; m.UnmuteIcon = unmuteIcon; });
-        ButtonAt("Mute", pausePanel, 0, -100, mute.MuteUnmute);
+        Button("Mute", pausePanel, 0, -100, mute.MuteUnmute);
         pausePanel.SetActive(false);
 
         // Hero stand: four slots of the heroes chosen on the map.
@@ -160,11 +131,11 @@ public static partial class Scenes
             var candyIcon = Ui("CandyIcon", slotGo, -40, -50, typeof(Image)).GetComponent<Image>();
             var tint = slotGo.Add<TintMaskMaterialController>(t => { t.originalTintMaskMaterial = tintMask; t.target = portrait; });
             var dragHero = slotGo.Add<DragHero>(d => d.spawner = spawnDefender);
-            Sprite Portrait(string hero) => BtAsset<Sprite>("Textures/Portraits/" + hero);
+            Sprite Portrait(string hero) => Asset<Sprite>("Textures/Portraits/" + hero);
             slots.Add(slotGo.Add<HeroSlot>(s =>
             {
                 s.slot = frame; s.priceLabel = price; s.priceShadow = shadow; s.CandyIcon = candyIcon; s.heroPortrait = portrait;
-                s.slotNormal = BtAsset<Sprite>("Textures/HUD/slot"); s.slotHighlighted = BtAsset<Sprite>("Textures/HUD/slot-highlighted");
+                s.slotNormal = Asset<Sprite>("Textures/HUD/slot"); s.slotHighlighted = Asset<Sprite>("Textures/HUD/slot-highlighted");
                 s.standardTextColor = Color.white; s.stadardShadowColor = Color.black;
                 s.notEnoughCandiesTextColor = Color.gray; s.notEnoughCandiesShadowColor = new Color(0.2f, 0.2f, 0.2f);
                 s.beardedLadyPortrait = Portrait("TheBeardedLady"); s.elephantPortrait = Portrait("TheElephant");
@@ -229,7 +200,7 @@ public static partial class Scenes
         var timeAlertGo = Ui("TimeAlert", canvasGo);
         var timeAlertPanel = Ui("AlertPanel", timeAlertGo, 0, 0, typeof(Image));
         Label("AlertText", timeAlertPanel, "AlertTimeTutorial");
-        ButtonAt("AlertClose", timeAlertPanel, 0, -200, () => timeAlert.Deactivate());
+        Button("AlertClose", timeAlertPanel, 0, -200, () => timeAlert.Deactivate());
         timeAlertPanel.SetActive(false);
         timeAlert = timeAlertGo.Add<AlertController>(a => { a.panelAlert = timeAlertPanel; a.clockContainer = clockContainer; a.fastFowardBtn = fastForward; a.cardsCollider = cardColliders.ToArray(); });
         gameController.alertController = timeAlert;
@@ -238,7 +209,7 @@ public static partial class Scenes
         var defenderAlertGo = Ui("DefenderAlert", canvasGo);
         var defenderAlertPanel = Ui("DefenderAlertPanel", defenderAlertGo, 0, 0, typeof(Image));
         Label("DefenderAlertText", defenderAlertPanel, "AlertDefenderTutorial");
-        ButtonAt("DefenderAlertClose", defenderAlertPanel, 0, -200, () => defenderAlert.Deactivate());
+        Button("DefenderAlertClose", defenderAlertPanel, 0, -200, () => defenderAlert.Deactivate());
         defenderAlertPanel.SetActive(false);
         defenderAlert = defenderAlertGo.Add<AlterDefenderController>(a => { a.panelAlert = defenderAlertPanel; a.clockContainer = clockContainer; a.fastFowardBtn = fastForward; a.cardsCollider = cardColliders.ToArray(); });
         spawnDefender.alertDefenderController = defenderAlert;
@@ -246,11 +217,11 @@ public static partial class Scenes
         fastTutorialGo.AddComponent<RectTransform>();
         fastTutorialGo.transform.SetParent(canvasGo.transform, false);
         var fastTutorialPanel = Ui("FastForwardTutorialPanel", fastTutorialGo, 0, 0, typeof(Image));
-        ButtonAt("FastForwardTutorialClose", fastTutorialPanel, 0, -200, () => fastTutorial.OnDeactivated());
+        Button("FastForwardTutorialClose", fastTutorialPanel, 0, -200, () => fastTutorial.OnDeactivated());
         fastTutorialPanel.SetActive(false);
         var comicTrip = Ui("ComicTrip", canvasGo, 0, 0, typeof(Image));
-        var comicButton = ButtonAt("ComicTripNext", comicTrip, 300, -400, () => comicTrip.SetActive(false));
-        var comicGeneralButton = ButtonAt("ComicTripClose", comicTrip, 0, 0, () => comicTrip.SetActive(false));
+        var comicButton = Button("ComicTripNext", comicTrip, 300, -400, () => comicTrip.SetActive(false));
+        var comicGeneralButton = Button("ComicTripClose", comicTrip, 0, 0, () => comicTrip.SetActive(false));
         comicTrip.SetActive(false);
         Set(fastTutorial, f =>
         {
@@ -275,24 +246,23 @@ public static partial class Scenes
         var winLoseSkeleton = Ui("WinLoseSkeleton", winLoseGo, 0, 0, typeof(SkeletonGraphic));
         winLoseSkeleton.SetActive(false);
         var winButtons = Ui("WinButtons", winLoseGo, 0, -300);
-        ButtonAt("ToMap", winButtons, -150, 0, () => winLose.WinCloseAndGoToProgressMap());
-        ButtonAt("Replay", winButtons, 150, 0, () => winLose.WinCloseAndReloadLevel());
+        Button("ToMap", winButtons, -150, 0, () => winLose.WinCloseAndGoToProgressMap());
+        Button("Replay", winButtons, 150, 0, () => winLose.WinCloseAndReloadLevel());
         var loseButtons = Ui("LoseButtons", winLoseGo, 0, -300);
-        ButtonAt("ToMap", loseButtons, -150, 0, () => winLose.LoseCloseAndGoToProgressMap());
-        ButtonAt("Replay", loseButtons, 150, 0, () => winLose.LoseCloseAndReloadLevel());
-        GameObject Inactive(GameObject go) { go.SetActive(false); return go; }
+        Button("ToMap", loseButtons, -150, 0, () => winLose.LoseCloseAndGoToProgressMap());
+        Button("Replay", loseButtons, 150, 0, () => winLose.LoseCloseAndReloadLevel());
         winLose = winLoseGo.Add<WinLoseScreenController>(w =>
         {
             w.gameController = gameController; w.preloader = preloader;
             w.shadow = Ui("Shadow", winLoseGo, 0, 0, typeof(Image)); w.winButtons = winButtons; w.loseButtons = loseButtons;
             w.skeletonGraphic = winLoseSkeleton.GetComponent<SkeletonGraphic>();
-            w.confetiParticlesLeft = Inactive(Ui("ConfettiLeft", winLoseGo, -700, 300, typeof(ParticleSystem)));
-            w.confetiParticlesRight = Inactive(Ui("ConfettiRight", winLoseGo, 700, 300, typeof(ParticleSystem)));
+            w.confetiParticlesLeft = Off(Ui("ConfettiLeft", winLoseGo, -700, 300, typeof(ParticleSystem)));
+            w.confetiParticlesRight = Off(Ui("ConfettiRight", winLoseGo, 700, 300, typeof(ParticleSystem)));
             w.serpentinaLeft = Ui("SerpentinaLeft", winLoseGo, -800, 400); w.serpentinaLeftPosition = Ui("SerpentinaLeftPosition", winLoseGo, -700, 300);
             w.serpentinaRight = Ui("SerpentinaRight", winLoseGo, 800, 400); w.serpentinaRightPosition = Ui("SerpentinaRightPosition", winLoseGo, 700, 300);
             w.animator = Ui("Stars", winLoseGo, 0, 150).Add<Animator>();
             w.textController = Label("WinLoseText", winLoseGo, "", 0, 250).gameObject;
-            w.winSound = BtAsset<AudioClip>("Audio/Sfx/Win"); w.loseSound = BtAsset<AudioClip>("Audio/Sfx/Lose");
+            w.winSound = Asset<AudioClip>("Audio/Sfx/Win"); w.loseSound = Asset<AudioClip>("Audio/Sfx/Lose");
             w.OnWinEvent = Calls(candiesCounter.Hide, wavesCounter.Hide, fastForward.Hide);
             w.OnLoseEvent = Calls(candiesCounter.Hide, wavesCounter.Hide, fastForward.Hide);
         });
@@ -324,7 +294,6 @@ public static partial class Scenes
         stageManager.defendersAvailables = new List<DefenderInfos.DefendersInfo>();
         stageManager.heroeStand = heroesStand;
         stageManager.wallet = wallet;
-        // StageManager.background is a private serialized field: the editor sets it.
-        typeof(StageManager).GetField("background", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(stageManager, background);
+        SetPrivate(stageManager, ("background", background));
     }
 }

@@ -28,8 +28,7 @@ public static partial class Scenes
     // Seconds a placed hero stays on its platform, by card level (1..12).
     static readonly int[] SplashHeroLifetimes = { 30, 32, 34, 36, 38, 40, 42, 44, 46, 48, 50, 52 };
 
-    static T SplashAsset<T>(string path) where T : Object => Resources.Load(path, typeof(T)) as T;
-    static Sprite SplashCardSprite(Card.AllCards card) => SplashAsset<Sprite>("Textures/Cards/" + card);
+    static Sprite SplashCardSprite(Card.AllCards card) => Asset<Sprite>("Textures/Cards/" + card);
 
     static partial void RegisterSplash()
     {
@@ -51,7 +50,7 @@ public static partial class Scenes
             p.inventory = new PlayerState.PlayerInventory
             {
                 allCards = SplashHeroCards.Select(h => new Card(0, h.card) { image = SplashCardSprite(h.card), playableCard = true, unlockedInLevel = h.stage })
-                    .Append(new Card(0, Card.AllCards.gems) { image = SplashAsset<Sprite>("Textures/Cards/gems") }).ToList()
+                    .Append(new Card(0, Card.AllCards.gems) { image = Asset<Sprite>("Textures/Cards/gems") }).ToList()
             };
         });
         gm.Add<InitInfoContainer>();
@@ -85,33 +84,20 @@ public static partial class Scenes
         gm.Add<SoundManager>(s =>
         {
             s.audioSource = music;
-            s.progressMapClip = SplashAsset<AudioClip>("Audio/Music/ProgressMap");
-            s.halloweeenClip = SplashAsset<AudioClip>("Audio/Music/HalloweenMap");
+            s.progressMapClip = Asset<AudioClip>("Audio/Music/ProgressMap");
+            s.halloweeenClip = Asset<AudioClip>("Audio/Music/HalloweenMap");
         });
         gm.Add<GameSettings>();
         gm.Add<BackendGameAnalytics>();
     }
 
-    static Camera SplashCamera(string name)
-    {
-        var camera = Go(name).Add<Camera>(c => c.orthographicSize = 5.4f);
-        camera.transform.position = new Vector3(0, 0, -10);
-        return camera;
-    }
-
     static void BuildSplashScreen()
     {
         BuildGlobalManager();
-        SplashCamera("Main Camera").gameObject.tag = "MainCamera";
+        Camera("Main Camera").gameObject.tag = "MainCamera";
 
-        var preloader = Go("Preloader").Add<Preloader>(p =>
-        {
-            p.preloaderSceneName = "Preloader";
-            p.nextSceneName = "ProgressMap";
-            p.PreloaderMusic = new List<AudioClip> { SplashAsset<AudioClip>("Audio/Music/Preloader") };
-        });
-        preloader.gameObject.tag = "Preloader";
-        Go("Music").Add<BGMController>(b => b.backgroundMusic = new List<AudioClip> { SplashAsset<AudioClip>("Audio/Music/Splash") });
+        var preloader = PreloaderTo("ProgressMap");
+        Go("Music").Add<BGMController>(b => b.backgroundMusic = new List<AudioClip> { Asset<AudioClip>("Audio/Music/Splash") });
 
         var canvas = Go("Canvas", (Transform)null, typeof(Canvas));
         var loadingPanel = Go("LoadingPanel", canvas);
@@ -130,13 +116,13 @@ public static partial class Scenes
         var uiEnvironment = environment.Add<UIEnvironment>();
 
         var play = Go("Play", canvas);
-        play.Add<SkeletonGraphic>(s => s.skeletonDataAsset = SplashAsset<SkeletonDataAsset>(PlayButtonSkeleton));
+        play.Add<SkeletonGraphic>(s => s.skeletonDataAsset = Asset<SkeletonDataAsset>(PlayButtonSkeleton));
         var playButton = play.Add<PlayBtnController>(p => p.preloader = preloader);
         play.Add<Button>(b => b.onClick.AddListener(playButton.OnClick));
         play.SetActive(false);
 
         var splash = Go("Splash");
-        splash.Add<SkeletonAnimation>(s => s.skeletonDataAsset = SplashAsset<SkeletonDataAsset>(SplashSkeletonPath));
+        splash.Add<SkeletonAnimation>(s => s.skeletonDataAsset = Asset<SkeletonDataAsset>(SplashSkeletonPath));
         playButton.splashController = splash.Add<SplashController>(s =>
         {
             s.loadingPanel = loadingPanel;
@@ -156,7 +142,7 @@ public static partial class Scenes
         character.gameObject.SetActive(false);
         var textBackground = Go("TextBackground", canvas).Add<Image>(i => i.color = Color.white);
         var text = Go("Phrase", textBackground.gameObject).Add<Text>(t => t.color = new Color(0, 0, 0, 0));
-        var camera = SplashCamera("PreloaderCamera");
+        var camera = Camera("PreloaderCamera");
         Go("PreloaderScreen", canvas).Add<PreloaderScreen>(p =>
         {
             p.background = background;

@@ -21,8 +21,6 @@ public static partial class Scenes
     const int PfIgnoreRaycast = 2;
     static readonly Dictionary<string, GameObject> pfAssets = new Dictionary<string, GameObject>();
 
-    static T PfAsset<T>(string path) where T : UnityEngine.Object => Resources.Load(path, typeof(T)) as T;
-
     // A prefab asset, built once.
     static GameObject PfPrefab(string key, Func<GameObject> build)
     {
@@ -30,22 +28,14 @@ public static partial class Scenes
         return prefab;
     }
 
-    static GameObject PfChild(string name, GameObject parent, float x = 0, float y = 0, int layer = 0)
-    {
-        var go = Go(name, parent);
-        go.transform.localPosition = new Vector3(x, y);
-        go.layer = layer;
-        return go;
-    }
-
-    static SpriteRenderer PfSprite(GameObject go, string sprite) => go.Add<SpriteRenderer>(s => s.sprite = PfAsset<Sprite>(sprite));
+    static SpriteRenderer PfSprite(GameObject go, string sprite) => go.Add<SpriteRenderer>(s => s.sprite = Asset<Sprite>(sprite));
 
     static Timeline PfClock(GameObject go, string key) => go.Add<Timeline>(t => t.globalClockKey = key);
 
     // A detector circle on layer 2 whose EntitiesDetector reports the enemies' feet.
     static EntitiesDetector PfArea(GameObject parent, float radius)
     {
-        var area = PfChild("Area", parent, layer: PfIgnoreRaycast);
+        var area = Child("Area", parent, layer: PfIgnoreRaycast);
         area.Add<CircleCollider2D>(c => c.radius = radius);
         return area.Add<EntitiesDetector>(d => d.colliderTag = "Enemy");
     }
@@ -96,14 +86,14 @@ public static partial class Scenes
         enemy.Add<DOTweenChronosController>();
         enemy.Add<SetZOrder>();
         enemy.Add<EnemiesManager>();
-        var foot = PfChild("FootCollider", enemy, layer: PfIgnoreRaycast);
+        var foot = Child("FootCollider", enemy, layer: PfIgnoreRaycast);
         foot.tag = "Enemy";
         foot.Add<BoxCollider2D>(b => b.size = new Vector2(0.8f, 0.5f));
 
-        var bar = PfChild("LifeBar", enemy, 0, 1.8f);
+        var bar = Child("LifeBar", enemy, 0, 1.8f);
         bar.Add<RectTransform>();
-        var slider = PfChild("Slider", bar).Add<Slider>(s => s.value = 1);
-        Image Part(string name) => PfChild(name, slider.gameObject).Add<Image>(i => i.color = new Color(1, 1, 1, 0));
+        var slider = Child("Slider", bar).Add<Slider>(s => s.value = 1);
+        Image Part(string name) => Child(name, slider.gameObject).Add<Image>(i => i.color = new Color(1, 1, 1, 0));
         bar.Add<EnemyLifeBar>(l =>
         {
             l.healthScript = health; l.slider = slider;
@@ -123,7 +113,7 @@ public static partial class Scenes
         defender.tag = "Defender";
         defender.layer = PfIgnoreRaycast;
         defender.Add<MeshRenderer>();
-        defender.Add<SkeletonAnimation>(s => { if (ownAttack != null) s.skeletonDataAsset = PfAsset<SkeletonDataAsset>(PfHeroSkeleton); });
+        defender.Add<SkeletonAnimation>(s => { if (ownAttack != null) s.skeletonDataAsset = Asset<SkeletonDataAsset>(PfHeroSkeleton); });
         defender.Add<CircleCollider2D>(c => c.radius = 2.25f);
         PfClock(defender, "Defenders");
         defender.Add<ChangeSpineAnimationSkin>(c => c.percentageChangeSkin = new List<float>());
@@ -135,14 +125,14 @@ public static partial class Scenes
         var openUpgrade = defender.Add<OpenUpgradeUI>();
         var detector = PfArea(defender, 1f);
         defender.Add<DefenderController>(c => c.enemiesDetector = detector);
-        var feedback = PfChild("DesapearFeedBack", defender, 0, 1.5f);
+        var feedback = Child("DesapearFeedBack", defender, 0, 1.5f);
         PfSprite(feedback, "Textures/HUD/clock");
         feedback.SetActive(false);
         defender.Add<DefenderManager>(m => { m.area = detector.gameObject; m.desapearFeedBack = feedback; });
-        var inLove = PfChild("InLove", defender, 0, 2f);
+        var inLove = Child("InLove", defender, 0, 2f);
         PfSprite(inLove, "Textures/HUD/heart");
         inLove.SetActive(false);
-        var body = PfChild("Body", defender);
+        var body = Child("Body", defender);
         body.Add<BoxCollider2D>(b => { b.size = new Vector2(1f, 1.6f); b.offset = new Vector2(0, 0.6f); });
         body.Add<TapGesture>(t => { t.tapsNeeded = 1; t.maxDelayBetweenTaps = 0.5f; t.commands.Add(new FloatCommandPair(0, openUpgrade)); });
         return defender;
@@ -155,7 +145,7 @@ public static partial class Scenes
         var ball = Go("Ball");
         PfClock(ball, "Defenders");
         PfArea(ball, 0.5f);
-        var skeleton = PfChild("Skeleton", ball);
+        var skeleton = Child("Skeleton", ball);
         skeleton.tag = "SkeletonAttack";
         skeleton.Add<MeshRenderer>();
         skeleton.Add<SkeletonAnimation>();
@@ -173,8 +163,8 @@ public static partial class Scenes
     static GameObject PfCandy()
     {
         var candy = Go("Candy");
-        var sprite = PfSprite(PfChild("Sprite", candy), "Textures/Loot/candy");
-        var shadow = PfSprite(PfChild("Shadow", candy), "Textures/Loot/shadow");
+        var sprite = PfSprite(Child("Sprite", candy), "Textures/Loot/candy");
+        var shadow = PfSprite(Child("Shadow", candy), "Textures/Loot/shadow");
         shadow.color = new Color(0, 0, 0, 0.5f);
         candy.Add<LootAnimation>(l =>
         {
@@ -198,7 +188,7 @@ public static partial class Scenes
     {
         var go = Go(name, (Transform)null, components);
         var skeleton = go.GetComponent<SkeletonAnimation>();
-        if (skeleton != null) { skeleton.skeletonDataAsset = PfAsset<SkeletonDataAsset>(PfHeroSkeleton); skeleton._animationName = "idle_front"; skeleton.loop = true; }
+        if (skeleton != null) { skeleton.skeletonDataAsset = Asset<SkeletonDataAsset>(PfHeroSkeleton); skeleton._animationName = "idle_front"; skeleton.loop = true; }
         var unspawn = go.Add<UnspawnCommand>(u => { u.poolName = name; u.go = go; });
         go.Add<OnEnableGesture>(g => g.commands.Add(new FloatCommandPair(seconds, unspawn)));
         return go;
@@ -209,7 +199,7 @@ public static partial class Scenes
         var fx = Go("HitFx");
         fx.Add<MeshRenderer>();
         var skeleton = fx.Add<SkeletonAnimation>();
-        SkeletonDataAsset Data(string hero) => PfAsset<SkeletonDataAsset>("Spine/HitFx/" + hero + "_SkeletonData");
+        SkeletonDataAsset Data(string hero) => Asset<SkeletonDataAsset>("Spine/HitFx/" + hero + "_SkeletonData");
         fx.Add<HitSpineFxController>(h =>
         {
             h.skeleton = skeleton; h.jugglerSkeletonData = Data("juggler"); h.mimeSkeletonData = Data("mime");
@@ -227,7 +217,7 @@ public static partial class Scenes
         var hero = Go(name);
         hero.layer = PfIgnoreRaycast;
         hero.Add<MeshRenderer>();
-        var skeleton = hero.Add<SkeletonAnimation>(s => s.skeletonDataAsset = PfAsset<SkeletonDataAsset>(PfHeroSkeleton));
+        var skeleton = hero.Add<SkeletonAnimation>(s => s.skeletonDataAsset = Asset<SkeletonDataAsset>(PfHeroSkeleton));
         hero.Add<Mirror>();
         PfClock(hero, "Defenders");
         hero.Add<PolygonCollider2D>(p => p.points = new[] { new Vector2(-0.8f, 0), new Vector2(0.8f, 0), new Vector2(0.8f, 1.5f), new Vector2(-0.8f, 1.5f) });
@@ -237,7 +227,7 @@ public static partial class Scenes
         var lion = hero.Add<TheLionController>(c =>
         {
             c.getPath = path; c.colliderTag = "Enemy"; c.spineAnimation = skeleton;
-            c.lionAttack = PfAsset<AudioClip>("Audio/Sfx/" + name + "Attack"); c.lionSetup = PfAsset<AudioClip>("Audio/Sfx/" + name + "Setup");
+            c.lionAttack = Asset<AudioClip>("Audio/Sfx/" + name + "Attack"); c.lionSetup = Asset<AudioClip>("Audio/Sfx/" + name + "Setup");
         });
         leave.unityEvent.AddListener(lion.TurnOffAttackingFlag);
         return hero;
@@ -248,11 +238,11 @@ public static partial class Scenes
     {
         var ringmaster = Go("TheRingmaster");
         ringmaster.Add<MeshRenderer>();
-        ringmaster.Add<SkeletonAnimator>(s => s.skeletonDataAsset = PfAsset<SkeletonDataAsset>(PfHeroSkeleton));
+        ringmaster.Add<SkeletonAnimator>(s => s.skeletonDataAsset = Asset<SkeletonDataAsset>(PfHeroSkeleton));
         ringmaster.Add<Animator>();
         PfClock(ringmaster, "Defenders");
         ringmaster.Add<ThrowLoots>(t => t.poolName = "Candies");
-        var hat = PfChild("Hat", ringmaster, 0, 1.5f);
+        var hat = Child("Hat", ringmaster, 0, 1.5f);
         ringmaster.Add<TheRingmasterController>(r => r.hatPosition = hat);
         return ringmaster;
     }
@@ -279,7 +269,7 @@ public static partial class Scenes
         baby.Add<CircleCollider2D>(c => c.radius = 0.75f);
         var states = Enumerable.Range(0, 3).Select(i =>
         {
-            var look = PfChild("Baby" + i, baby);
+            var look = Child("Baby" + i, baby);
             PfSprite(look, "Textures/Babies/baby" + i);
             look.Add<Animator>();
             return look;
@@ -287,7 +277,7 @@ public static partial class Scenes
         baby.Add<BabyController>(b =>
         {
             b.babiesStates = states;
-            b.captured = PfAsset<AudioClip>("Audio/Sfx/BabyCaptured"); b.recovered = PfAsset<AudioClip>("Audio/Sfx/BabyRecovered");
+            b.captured = Asset<AudioClip>("Audio/Sfx/BabyCaptured"); b.recovered = Asset<AudioClip>("Audio/Sfx/BabyRecovered");
         });
         return baby;
     }
@@ -296,7 +286,7 @@ public static partial class Scenes
     {
         var indicator = Go("Wave Indicator");
         indicator.Add<RectTransform>();
-        indicator.Add<SkeletonGraphic>(s => s.skeletonDataAsset = PfAsset<SkeletonDataAsset>("Spine/UI/waveIndicator_SkeletonData"));
+        indicator.Add<SkeletonGraphic>(s => s.skeletonDataAsset = Asset<SkeletonDataAsset>("Spine/UI/waveIndicator_SkeletonData"));
         PfClock(indicator, "Root");
         indicator.Add<WaveIndicator>();
         return indicator;

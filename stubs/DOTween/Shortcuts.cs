@@ -7,7 +7,7 @@ using static DG.Tweening.Conv;
 
 namespace DG.Tweening
 {
-    public enum PathType { Linear, CatmullRom }
+    public enum PathType { CatmullRom }
     public enum PathMode { Full3D }
     public enum ScrambleMode { None }
 
@@ -39,8 +39,8 @@ namespace DG.Tweening
         {
             var tw = V(t, () => t.position, v => t.position = v, new Vector3(), d);
             Path p = null;
-            tw.at = (f, e, x) => (p ??= new Path(f, path, pathType)).At(x);
-            tw.len = (f, e) => (p ??= new Path(f, path, pathType)).Length;
+            tw.at = (f, e, x) => (p ??= new Path(f, path)).At(x);
+            tw.len = (f, e) => (p ??= new Path(f, path)).Length;
             return tw;
         }
 
@@ -154,11 +154,11 @@ namespace DG.Tweening
         readonly List<float> dist = new List<float>();
         public float Length => dist[dist.Count - 1];
 
-        public Path(float[] start, Vector3[] wps, PathType type)
+        public Path(float[] start, Vector3[] wps)
         {
             var c = new List<float[]> { start };
             foreach (var w in wps) c.Add(Conv.F(w));
-            int n = type == PathType.CatmullRom ? 10 : 1;
+            const int n = 10;
             Put(start);
             for (int i = 0; i < c.Count - 1; i++)
                 for (int k = 1; k <= n; k++)

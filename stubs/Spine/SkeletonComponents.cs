@@ -49,7 +49,6 @@ namespace Spine.Unity
         public bool loop;
 
         public Spine.AnimationState state => State;
-        public Spine.AnimationState AnimationState => State;
         protected override string StartName => _animationName;
         protected override bool StartLoop => loop;
 

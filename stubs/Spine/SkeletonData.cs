@@ -17,7 +17,6 @@ namespace Spine
     public class Skin
     {
         public string name;
-        public string Name => name;
         public Skin(string name) { this.name = name; }
     }
 
@@ -40,7 +39,6 @@ namespace Spine
         public float duration;
         internal List<Event> events = new List<Event>();
         public string Name => name;
-        public float Duration => duration;
         public Animation(string name, float duration) { this.name = name; this.duration = duration; }
     }
 

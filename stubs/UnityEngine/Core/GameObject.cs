@@ -106,16 +106,13 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go.transform;
         public override string name { get => go.name; set => go.name = value; }
-        public string tag { get => go.tag; set => go.tag = value; }
-        public bool CompareTag(string t) => go.tag == t;
+        public string tag => go.tag;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public Component GetComponent(string type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => go.GetComponentsInParent<T>(includeInactive);
         internal virtual void Activate() { }
         internal virtual void Deactivate() { }
         internal virtual void Destroyed() { }
@@ -125,7 +122,6 @@ namespace UnityEngine
     {
         internal bool on = true;
         public bool enabled { get => on; set { if (on == value) return; on = value; EnabledChanged(); } }
-        public bool isActiveAndEnabled => on && go.activeH;
         internal virtual void EnabledChanged() { }
     }
 }

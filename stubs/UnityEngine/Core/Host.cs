@@ -44,7 +44,6 @@ namespace UnityEngine
         public static void PointerMove(Vector2 screen) => Input.mouse = screen;
         public static void PointerUp(Vector2 screen) { Input.mouse = screen; Input.held = false; Input.up = true; }
         public static void PressKey(KeyCode key) => Input.keys.Add(key);
-        public static void ApplicationFocus(bool focus) => Broadcast(m => m.OnApplicationFocus, focus);
         public static void ApplicationQuit()
         {
             Console.Out.WriteLine("[app] quit");

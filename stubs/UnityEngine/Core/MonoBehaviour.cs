@@ -94,7 +94,7 @@ namespace UnityEngine
         static readonly Dictionary<Type, Messages> cache = new Dictionary<Type, Messages>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         public MethodInfo Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy, OnTriggerEnter2D, OnTriggerExit2D,
-            OnMouseDown, OnMouseUp, OnMouseDrag, OnMouseUpAsButton, OnApplicationFocus, OnApplicationQuit;
+            OnMouseDown, OnMouseUp, OnMouseDrag, OnApplicationQuit;
 
         public static Messages Of(Type t)
         {
@@ -102,7 +102,7 @@ namespace UnityEngine
             m = new Messages();
             foreach (var f in typeof(Messages).GetFields())
             {
-                var arg = f.Name.StartsWith("OnTrigger") ? typeof(Collider2D) : f.Name == "OnApplicationFocus" ? typeof(bool) : null;
+                var arg = f.Name.StartsWith("OnTrigger") ? typeof(Collider2D) : null;
                 f.SetValue(m, Find(t, f.Name, arg));
             }
             return cache[t] = m;

@@ -16,7 +16,6 @@ namespace UnityEngine
 
         public virtual string name { get => objName; set => objName = value; }
         public int GetInstanceID() => id;
-        public override string ToString() => destroyed ? "null" : name + " (" + GetType().FullName + ")";
         public override bool Equals(object o) => (o is null || o is Object) && this == (Object)o;
         public override int GetHashCode() => id;
 
@@ -50,7 +49,6 @@ namespace UnityEngine
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, position, rotation);
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null, default);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, null, default);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, position, rotation);
 
         // Clones as Unity's serializer would: the whole tree of a GameObject or Component, serialized fields copied,
         // references into the tree pointed at the clones; other objects are copied shallowly.

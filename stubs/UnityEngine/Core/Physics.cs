@@ -77,7 +77,7 @@ namespace UnityEngine
                 if (c.Contains(origin)) t = 0;
                 else if (dir == Vector2.zero || !Slab(c.bounds, origin, dir, out t) || t > distance) continue;
                 float cz = c.transform.position.z;
-                if (t < hit.distance || t == hit.distance && cz <= z) { hit = new RaycastHit2D { collider = c, distance = t, point = origin + dir * t }; z = cz; }
+                if (t < hit.distance || t == hit.distance && cz <= z) { hit = new RaycastHit2D { collider = c, distance = t }; z = cz; }
             }
             if (hit.collider == null) hit.distance = 0;
             return hit;
@@ -153,7 +153,7 @@ namespace UnityEngine
                     Host.Send(b, enter ? b.msg.OnTriggerEnter2D : b.msg.OnTriggerExit2D, other);
         }
 
-        // OnMouseDown/Drag/Up/UpAsButton to the topmost live collider (2D or 3D box) under the pointer, through Camera.main.
+        // OnMouseDown/Drag/Up to the topmost live collider (2D or 3D box) under the pointer, through Camera.main.
         internal static void Pointer()
         {
             if (!Input.down && !Input.held && !Input.up) return;
@@ -161,9 +161,7 @@ namespace UnityEngine
             else if (Input.held) Mouse(pressedAny, m => m.OnMouseDrag);
             if (Input.up && pressedAny != null)
             {
-                var over = Pick();
                 Mouse(pressedAny, m => m.OnMouseUp);
-                if (over == pressedAny) Mouse(pressedAny, m => m.OnMouseUpAsButton);
                 pressedAny = null;
             }
         }
@@ -204,7 +202,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         internal static readonly List<Camera> all = new List<Camera>();
-        public bool orthographic = true;
         public float orthographicSize = 5;
         public Camera() => all.Add(this);
 

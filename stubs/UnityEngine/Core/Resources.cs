@@ -19,7 +19,6 @@ namespace UnityEngine
             data = File.ReadAllBytes(file);
             name = Path.GetFileNameWithoutExtension(file);
         }
-        public byte[] bytes => data;
         public string text => new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF');
     }
 
@@ -122,7 +121,6 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0) => Prefs.TryGetValue(key, out var v) ? v is float f ? f : v is int i ? i : defaultValue : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Prefs.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => Prefs.ContainsKey(key);
-        public static void DeleteKey(string key) { if (Prefs.Remove(key)) Save(); }
         public static void DeleteAll() { Prefs.Clear(); Save(); }
 
         public static void Save()

@@ -16,7 +16,6 @@ namespace UnityEngine
         internal virtual void CopyLocal(Transform s) { lp = s.lp; lr = s.lr; ls = s.ls; }
 
         public Vector3 localPosition { get => lp; set => lp = value; }
-        public Quaternion localRotation { get => lr; set => lr = value; }
         public Vector3 localScale { get => ls; set => ls = value; }
         public Vector3 position
         {
@@ -28,7 +27,7 @@ namespace UnityEngine
             get => parentT == null ? lr : Mul(parentT.rotation, lr);
             set => lr = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 eulerAngles => rotation.eulerAngles;
         public Vector3 lossyScale { get { if (parentT == null) return ls; var p = parentT.lossyScale; return new Vector3(p.x * ls.x, p.y * ls.y, p.z * ls.z); } }
         public Vector3 forward => Rot(rotation, Vector3.forward);
 
@@ -93,7 +92,7 @@ namespace UnityEngine
     {
         public Vector2 sizeDelta, anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f);
         public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
+        public Rect rect => new Rect(sizeDelta.x, sizeDelta.y);
         internal override void CopyLocal(Transform s)
         {
             base.CopyLocal(s);

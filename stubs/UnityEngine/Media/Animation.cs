@@ -22,7 +22,7 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         public int shortNameHash;
-        public float normalizedTime, length;
+        public float normalizedTime;
         public bool IsName(string name) => Animator.StringToHash(name) == shortNameHash;
     }
 
@@ -65,7 +65,7 @@ namespace UnityEngine
             float length = 1;
             if (runtimeAnimatorController != null)
                 foreach (var c in runtimeAnimatorController.animationClips) if (c != null && c.name == state) length = c.length;
-            return new AnimatorStateInfo { shortNameHash = StringToHash(state), length = length, normalizedTime = length > 0 ? stateTime / length : 1 };
+            return new AnimatorStateInfo { shortNameHash = StringToHash(state), normalizedTime = length > 0 ? stateTime / length : 1 };
         }
 
         public AnimatorControllerParameter[] parameters => values.Select(p => new AnimatorControllerParameter { name = names[p.Key], nameHash = p.Key,

@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         static bool paused;
         static float pausedAt, pausedTotal;
-        public static float volume = 1;
         public static bool pause
         {
             get => paused;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's renderers, Sprite, Material, Shader, textures, TextMesh, Gizmos and Graphics (engine host): state only, nothing drawn.
+// Stand-in for Unity's renderers, Sprite, Material, textures, TextMesh, Gizmos and Graphics (engine host): state only, nothing drawn.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -31,15 +31,9 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Rect rect = new Rect(0, 0, 100, 100);
+        public Rect rect = new Rect(100, 100);
         public float pixelsPerUnit = 100;
         public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
-    }
-
-    public class Shader : Object
-    {
-        static readonly Dictionary<string, Shader> found = new Dictionary<string, Shader>();
-        public static Shader Find(string name) { if (!found.TryGetValue(name, out var s)) found[name] = s = new Shader { name = name }; return s; }
     }
 
     public class Material : Object

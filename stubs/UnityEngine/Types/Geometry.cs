@@ -6,9 +6,8 @@ namespace UnityEngine
     [Serializable]
     public struct Rect
     {
-        public float x, y, width, height;
-        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-        public Vector2 size => new Vector2(width, height);
+        public float width, height;
+        public Rect(float width, float height) { this.width = width; this.height = height; }
     }
 
     public struct Bounds
@@ -30,7 +29,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
         public float distance;
         public static implicit operator bool(RaycastHit2D h) => h.collider != null;
     }

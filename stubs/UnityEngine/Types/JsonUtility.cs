@@ -26,7 +26,6 @@ namespace UnityEngine
 
         public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
         public static object FromJson(string json, Type type) => string.IsNullOrEmpty(json) ? null : Read(Parse(json), type, null);
-        public static void FromJsonOverwrite(string json, object objectToOverwrite) => Read(Parse(json), objectToOverwrite.GetType(), objectToOverwrite);
 
         static JsonElement Parse(string json)
         {

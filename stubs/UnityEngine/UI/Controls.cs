@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.UI Selectable, Button, Toggle, Slider, Scrollbar, ScrollRect and layout groups (engine host): values that read back, events raised on change, clicks honouring interactable and parent CanvasGroups; no layout is computed.
+// Stand-in for Unity's UnityEngine.UI Selectable, Button, Toggle, Slider, Scrollbar, ScrollRect and HorizontalLayoutGroup (engine host): values that read back, events raised on change; no layout is computed.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -8,33 +8,20 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
-        public bool IsInteractable()
-        {
-            if (!interactable) return false;
-            foreach (var g in GetComponentsInParent<CanvasGroup>())
-            {
-                if (g.enabled && !g.interactable) return false;
-                if (g.ignoreParentGroups) break;
-            }
-            return true;
-        }
-        protected bool Clickable => isActiveAndEnabled && IsInteractable();
     }
 
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : Selectable
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
-        public void OnPointerClick(PointerEventData eventData) { if (Clickable) onClick.Invoke(); }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler
+    public class Toggle : Selectable
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         public ToggleEvent onValueChanged = new ToggleEvent();
         bool on;
         public bool isOn { get => on; set { if (on == value) return; on = value; onValueChanged.Invoke(value); } }
-        public void OnPointerClick(PointerEventData eventData) { if (Clickable) isOn = !isOn; }
     }
 
     public class Slider : Selectable
@@ -55,7 +42,7 @@ namespace UnityEngine.UI
         [Serializable] public class ScrollEvent : UnityEvent<float> { }
         public ScrollEvent onValueChanged = new ScrollEvent();
         float v;
-        public float value { get => v; set { float n = Mathf.Clamp01(value); if (n == v) return; v = n; onValueChanged.Invoke(n); } }
+        public float value { set { float n = Mathf.Clamp01(value); if (n == v) return; v = n; onValueChanged.Invoke(n); } }
     }
 
     public class ScrollRect : UIBehaviour
@@ -64,7 +51,5 @@ namespace UnityEngine.UI
         public Scrollbar horizontalScrollbar;
     }
 
-    public abstract class LayoutGroup : UIBehaviour { }
-    public class HorizontalOrVerticalLayoutGroup : LayoutGroup { }
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+    public class HorizontalLayoutGroup : UIBehaviour { }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.UI Graphic, MaskableGraphic, Text, Image, RawImage and Shadow (engine host): state only, nothing drawn.
+// Stand-in for Unity's UnityEngine.UI Graphic, Text, Image, RawImage and Shadow (engine host): state only, nothing drawn.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -16,21 +16,19 @@ namespace UnityEngine.UI
         public RectTransform rectTransform => (RectTransform)transform;
     }
 
-    public abstract class MaskableGraphic : Graphic { }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text = "";
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         float fill = 1;
         public Sprite sprite;
         public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
     }
 
-    public class RawImage : MaskableGraphic { }
+    public class RawImage : Graphic { }
 
     public class Shadow : UIBehaviour
     {

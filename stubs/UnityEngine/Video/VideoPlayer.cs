@@ -23,7 +23,6 @@ namespace UnityEngine.Video
 
         public void Prepare() { }
         public void Play() { playing = true; Hook(true); }
-        public void Pause() { playing = false; Hook(false); }
         public void Stop() { playing = false; time = 0; Hook(false); }
 
         void Hook(bool on) { if (on == hooked) return; hooked = on; if (on) Host.Updating += Tick; else Host.Updating -= Tick; }
