@@ -84,19 +84,6 @@ namespace Services
                 case Enum item:
                     WriteString(sb, item.ToString());
                     break;
-                case IDictionary dict:
-                    sb.Append('{');
-                    string separator = "";
-                    foreach (DictionaryEntry entry in dict)
-                    {
-                        sb.Append(separator);
-                        WriteString(sb, entry.Key.ToString());
-                        sb.Append(':');
-                        Write(sb, entry.Value);
-                        separator = ",";
-                    }
-                    sb.Append('}');
-                    break;
                 case IEnumerable list:
                     sb.Append('[');
                     string comma = "";
