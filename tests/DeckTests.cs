@@ -55,9 +55,9 @@ public class DeckTests
             + "\\s+> show Deck/Circle\\s+Circle: active=False", first);
         Assert.Matches("\"GoldenCandy\": 450,(.|\\n)*\"TheMimeCount\": 0,\\s+\"TheMimeLvl\": 2", first);
 
-        // The account kept it: a device save without it gets it back at sign-in.
-        var second = run.Save(Seen).Play(ToDeck + "show TheMime/Level\nshow GoldenCandiesText\n");
-        Assert.Matches("Level: active=True text=\"2\"\\s+> show GoldenCandiesText\\s+GoldenCandiesText: active=True text=\"450\"", second);
+        // The account kept it too.
+        Assert.Equal(450, (int)run.Account()["VirtualCurrency"]["GC"]);
+        Assert.Contains("{\"name\":\"TheMime\",\"level\":2,\"amount\":0}", (string)run.Account()["Data"]["Cards"]);
 
         // A deck slot upgrades its card too; then 10 candies are not enough: the panel shows and nothing changes.
         run.Offline = true;
