@@ -10,7 +10,7 @@ public class StageTests
     public void HeroesOnPlatformsWinTheFirstStageAndOpenTheNext()
     {
         var run = new GameRun();
-        var output = run.Play(ToMap + Stage(1) + "wait 20\n"
+        var output = run.Save(Seen).Play(ToMap + Stage(1) + "wait 20\n"
             + "drag Card1 to Platform(Clone)#1\nwait 1\nshow Wallet\nwait 17\nshow Wallet\n"
             + "drag Card2 to Platform(Clone)#2\ndrag Slot1 to Platform(Clone)#3\ndrag Slot1 to Platform(Clone)#5\nshow Wallet\n"
             + "drag Card3 to Platform(Clone)#4\nwait 2\ndrag Slot3 to Platform(Clone)#5\nwait 1\nshow Wallet\n"

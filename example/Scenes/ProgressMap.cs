@@ -14,7 +14,7 @@ using MapType = ProgressMapManager.ProgresMapSelectorType;
 
 public static partial class Scenes
 {
-    static partial void BuildProgressMapWindows(GameObject canvas);
+    static partial void BuildProgressMapWindows(GameObject canvas, WindowManager windowManager);
 
     static partial void RegisterProgressMap()
     {
@@ -65,7 +65,7 @@ public static partial class Scenes
     static void BuildProgressMap()
     {
         // Camera: dragged by the finger (Drag), kept within the current map's limits (CameraController, MapSelection),
-        // its x kept between visits (PosRecorder, made once and kept across scenes).
+        // its x kept between visits (PosRecorder, from the SplashScreen).
         var cameraObject = Camera("Main Camera").gameObject;
         cameraObject.tag = "MainCamera";
         cameraObject.Add<AudioListener>();
@@ -78,7 +78,6 @@ public static partial class Scenes
         });
         cameraObject.Add<Drag>(d => d.controller = cameraController);
         var posRecorder = cameraObject.Add<PosRecorderCaller>(p => p.cameraToLoadPos = cameraObject);
-        if (UnityEngine.Object.FindObjectOfType<PosRecorder>() == null) Go("PosRecorder").Add<PosRecorder>();
 
         var map = Go("Progress Map").Add<ProgressMapManager>(m =>
         {
@@ -265,15 +264,6 @@ public static partial class Scenes
         optionsWindow.Add<OptionsWindowController>(o => { o.musicToggle = musicToggle; o.soundToggle = soundToggle; });
         Button("CloseOptions", optionsWindow, () => windowManager.CloseWindow(optionsWindow));
 
-        // Quit menu on the back key, kept across scenes (made once).
-        if (UnityEngine.Object.FindObjectOfType<QuitButtonManager>() == null)
-        {
-            var quitCanvas = Go("QuitCanvas", (Transform)null, typeof(RectTransform), typeof(Canvas));
-            var quit = quitCanvas.Add<QuitButtonManager>(q => q.quitMenu = PmPanel("QuitMenu", quitCanvas, false));
-            Button("QuitYes", quit.quitMenu, quit.Quit);
-            Button("QuitNo", quit.quitMenu, quit.Back);
-        }
-
         // Tutorials and panels shown once.
         var envelopes = Ui("EnvelopesTutorial", canvas).Add<EnvelopesTutorial>(e => e.tutorial = PmPanel("EnvelopesTutorialPanel", canvas, false));
         Button("CloseEnvelopesTutorial", envelopes.tutorial, envelopes.OffTutorial);
@@ -289,7 +279,7 @@ public static partial class Scenes
         var clear = Go("ClearGlobalInfos").Add<ClearGlobalInfosCommand>();
         clear.gameObject.Add<OnEnableGesture>(g => g.commands.Add(new FloatCommandPair(0, clear)));
 
-        BuildProgressMapWindows(canvas);
+        BuildProgressMapWindows(canvas, windowManager);
 
         // First play: the comic (15 s or a tap), then the intro video, then the first stage.
         var video = Ui("IntroVideo", canvas, typeof(AudioSource));

@@ -17,11 +17,11 @@ public static partial class Scenes
 {
     static WindowManager wWindows;
 
-    static partial void BuildProgressMapWindows(GameObject canvas)
+    static partial void BuildProgressMapWindows(GameObject canvas, WindowManager windowManager)
     {
         var deckTutorial = Ui("DeckTutorial", canvas).Add<DeckScreenTutorial>(t => t.tutorial = Off(Ui("DeckTutorialHand", t.gameObject)));
         var envelopesTutorial = canvas.GetComponentInChildren<EnvelopesTutorial>(true);
-        wWindows = Host.Objects.Select(g => g.GetComponent<WindowManager>()).First(w => w != null);
+        wWindows = windowManager;
         var deck = BuildDeckWindow(canvas);
         var checker = BuildDefendersChecker(canvas);
         var envelopes = BuildEnvelopesWindow(canvas, deckTutorial, out var boosters);
@@ -321,11 +321,11 @@ public static partial class Scenes
     }
 
     // An in-app product button (BuySomeThingButton) with its price tag.
-    static GameObject WProduct(string name, GameObject row, Product product, string id, GameObject callback = null)
+    static GameObject WProduct(string name, GameObject row, Product product, string id)
     {
         var b = Button(name, row);
-        var buy = b.gameObject.Add<BuySomeThingButton>(x => { x.objtToBuy = product; x.PurchaseItemID = id; x.objectCallBack = callback; x.priceTag = Label("Price", Ui("PriceTag", b.gameObject)); });
-        if (name == "NoAds") buy.objectCallBack = b.gameObject;
+        var buy = b.gameObject.Add<BuySomeThingButton>(x => { x.objtToBuy = product; x.PurchaseItemID = id; x.priceTag = Label("Price", Ui("PriceTag", b.gameObject)); });
+        if (product == Product.P_REMOVEADS) buy.objectCallBack = b.gameObject;
         b.onClick.AddListener(buy.Buy);
         return b.gameObject;
     }

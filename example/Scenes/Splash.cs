@@ -1,5 +1,5 @@
 // The start scenes as the editor had them. SplashScreen: the global manager (kept across scenes) with the game's
-// singletons, the camera, the splash character, the loading text, the Play button and the Preloader that loads the
+// singletons, the PosRecorder and the quit menu (kept too), the camera, the splash character, the loading text, the Play button and the Preloader that loads the
 // Preloader scene and then the map. Preloader: the loading screen with a character and its phrase.
 using System.Collections.Generic;
 using System.Linq;
@@ -95,6 +95,14 @@ public static partial class Scenes
     {
         BuildGlobalManager();
         Camera("Main Camera").gameObject.tag = "MainCamera";
+
+        // Kept across scenes from here (DontDestroyOnLoad at Start): the map camera's x between visits, and the quit
+        // menu on the back key.
+        Go("PosRecorder").Add<PosRecorder>();
+        var quitCanvas = Go("QuitCanvas", (Transform)null, typeof(RectTransform), typeof(Canvas));
+        var quit = quitCanvas.Add<QuitButtonManager>(q => q.quitMenu = PmPanel("QuitMenu", quitCanvas, false));
+        Button("QuitYes", quit.quitMenu, quit.Quit);
+        Button("QuitNo", quit.quitMenu, quit.Back);
 
         var preloader = PreloaderTo("ProgressMap");
         Go("Music").Add<BGMController>(b => b.backgroundMusic = new List<AudioClip> { Asset<AudioClip>("Audio/Music/Splash") });

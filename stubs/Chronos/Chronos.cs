@@ -7,14 +7,10 @@ namespace Chronos
     {
         public float localTimeScale = 1;
         public bool paused;
-        public string parentKey;
-        GlobalClock parent;
         float lerpFrom, lerpTo, lerpTime, lerpDuration;
         bool lerping;
 
-        public float timeScale => paused ? 0 : localTimeScale * (string.IsNullOrEmpty(parentKey) ? Time.timeScale : Parent.timeScale);
-
-        GlobalClock Parent => parent != null ? parent : (parent = GlobalClock.Find(parentKey));
+        public float timeScale => paused ? 0 : localTimeScale * Time.timeScale;
 
         public void LerpTimeScale(float target, float duration)
         {

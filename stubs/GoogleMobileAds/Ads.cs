@@ -1,7 +1,5 @@
-// Stand-in for the Google Mobile Ads Unity SDK (GoogleMobileAds.Api; ads: plain stand-in): ads load on a later frame, open when shown and close after a second of game time.
+// Stand-in for the Google Mobile Ads Unity SDK (GoogleMobileAds.Api; ads: plain stand-in): ads load on a later frame, open when shown and close after a second of unscaled time.
 using System;
-using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 namespace GoogleMobileAds.Api
@@ -25,31 +23,9 @@ namespace GoogleMobileAds.Api
 
     public static class MobileAds
     {
-        static readonly List<(int tick, float due, Action run)> timers = new();
-        static int ticks;
-        static float clock;
-
-        internal static void After(float seconds, Action run)
-        {
-            Host.Updating -= Tick;
-            Host.Updating += Tick;
-            timers.Add((ticks, clock + seconds, run));
-        }
-
-        static void Tick()
-        {
-            ticks++;
-            clock += Time.unscaledDeltaTime;
-            foreach (var t in timers.Where(t => t.tick < ticks - 1 && t.due <= clock).ToList())
-            {
-                timers.Remove(t);
-                t.run();
-            }
-        }
-
         public static void SetiOSAppPauseOnBackground(bool pause) { }
 
-        public static void Initialize(Action<InitializationStatus> onInitialized) => After(0, () => onInitialized(new InitializationStatus()));
+        public static void Initialize(Action<InitializationStatus> onInitialized) => Host.Later(0, () => onInitialized(new InitializationStatus()));
     }
 
     public abstract class Ad
@@ -60,7 +36,7 @@ namespace GoogleMobileAds.Api
 
         protected Ad(string kind) { this.kind = kind; }
 
-        public void LoadAd(AdRequest request) => MobileAds.After(0, () =>
+        public void LoadAd(AdRequest request) => Host.Later(0, () =>
         {
             if (destroyed) return;
             loaded = true;
@@ -77,7 +53,7 @@ namespace GoogleMobileAds.Api
             loaded = false;
             Console.WriteLine("[ads] " + kind + " shown");
             OnAdOpening?.Invoke(this, EventArgs.Empty);
-            MobileAds.After(1f, () =>
+            Host.Later(1, () =>
             {
                 if (destroyed) return;
                 Watched();

@@ -49,23 +49,13 @@ namespace PlayFab
             ["GlobalConfig"] = """{"PremiumCardsQuantity":3,"PremiumMinCards":1,"PremiumMaxCards":4,"PremiumCardsGemsValue":20,"TimerCardsQuantity":3,"TimerMinCards":1,"TimerMaxCards":4,"TimerCards":24,"AdsCardsQuantity":3,"AdsMinCards":1,"AdsMaxCards":4,"DailySpins":2}"""
         };
         static readonly JsonSerializerOptions Json = new() { IncludeFields = true, WriteIndented = true, Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
-        static readonly Queue<(int tick, Action run)> answers = new();
-        static int ticks;
         static string signedIn;
 
         static string FilePath => Path.Combine(Application.persistentDataPath, "playfab-accounts.json");
 
-        static void Tick()
-        {
-            ticks++;
-            while (answers.Count > 0 && answers.Peek().tick < ticks - 1) answers.Dequeue().run();
-        }
-
         static void Call<T>(string api, Func<Dictionary<string, Account>, T> work, Action<T> ok, Action<PlayFabError> fail)
         {
-            Host.Updating -= Tick;
-            Host.Updating += Tick;
-            answers.Enqueue((ticks, () =>
+            Host.Later(0, () =>
             {
                 T result;
                 try
@@ -84,7 +74,7 @@ namespace PlayFab
                 }
                 Console.WriteLine("[playfab] " + api + " ok");
                 ok?.Invoke(result);
-            }));
+            });
         }
 
         static Account Me(Dictionary<string, Account> accounts) =>

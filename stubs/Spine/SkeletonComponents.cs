@@ -17,7 +17,6 @@ namespace Spine.Unity
         public SkeletonDataAsset skeletonDataAsset;
         public float timeScale = 1;
         [System.NonSerialized] SkeletonDataAsset loaded;
-        [System.NonSerialized] bool valid;
         [System.NonSerialized] Skeleton sk;
         [System.NonSerialized] Spine.AnimationState st;
 
@@ -29,8 +28,7 @@ namespace Spine.Unity
 
         public void Initialize(bool overwrite)
         {
-            if (valid && !overwrite && loaded == skeletonDataAsset) return;
-            valid = true;
+            if (sk != null && !overwrite && loaded == skeletonDataAsset) return;
             loaded = skeletonDataAsset;
             var data = skeletonDataAsset == null ? new SkeletonData() : skeletonDataAsset.GetSkeletonData(false);
             sk = new Skeleton(data);
@@ -68,12 +66,10 @@ namespace Spine.Unity
     public class SkeletonGraphic : SkeletonRenderer
     {
         public string startingAnimation;
-        public bool startingLoop;
         public Color color = Color.white;
 
         public Spine.AnimationState AnimationState => State;
         protected override string StartName => startingAnimation;
-        protected override bool StartLoop => startingLoop;
     }
 
     public class SkeletonAnimator : SkeletonRenderer

@@ -71,31 +71,16 @@ namespace UnityEngine.Purchasing
             ["goldencandy80"] = "$0.99", ["goldencandy400"] = "$3.99", ["goldencandy800"] = "$6.99", ["goldencandy1600"] = "$11.99",
             ["gems80"] = "$0.99", ["gems500"] = "$4.99", ["gems1200"] = "$9.99", ["gems2500"] = "$19.99", ["nomoreads"] = "$2.99"
         };
-        static readonly Queue<(int tick, Action run)> answers = new();
-        static int ticks;
 
-        internal static void Later(Action run)
-        {
-            Host.Updating -= Tick;
-            Host.Updating += Tick;
-            answers.Enqueue((ticks, run));
-        }
-
-        static void Tick()
-        {
-            ticks++;
-            while (answers.Count > 0 && answers.Peek().tick < ticks - 1) answers.Dequeue().run();
-        }
-
-        public static void Initialize(IStoreListener listener, ConfigurationBuilder builder) => Later(() =>
+        public static void Initialize(IStoreListener listener, ConfigurationBuilder builder) => Host.Later(0, () =>
         {
             var controller = new StoreController(listener);
             foreach (var d in builder.products)
                 controller.products.all.Add(new Product
                 {
                     definition = d,
-                    metadata = new ProductMetadata { localizedPriceString = Prices.TryGetValue(d.id, out var price) ? price : "$0.99" },
-                    availableToPurchase = true
+                    metadata = new ProductMetadata { localizedPriceString = Prices.GetValueOrDefault(d.id) },
+                    availableToPurchase = Prices.ContainsKey(d.id)
                 });
             listener.OnInitialized(controller, new StoreExtensions());
         });
@@ -108,7 +93,7 @@ namespace UnityEngine.Purchasing
             public ProductCollection products { get; } = new();
             public StoreController(IStoreListener listener) { this.listener = listener; }
 
-            public void InitiatePurchase(Product product) => Later(() =>
+            public void InitiatePurchase(Product product) => Host.Later(0, () =>
             {
                 Console.WriteLine("[billing] " + product.definition.id + (TestPurchasesPaid ? " paid" : " declined"));
                 if (TestPurchasesPaid) listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product });

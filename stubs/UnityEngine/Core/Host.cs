@@ -24,6 +24,7 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>(), startQueue = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> routines = new List<Coroutine>();
         internal static readonly List<(MonoBehaviour owner, string method, double at)> invokes = new List<(MonoBehaviour, string, double)>();
+        static readonly List<(int frame, double due, Action run)> later = new List<(int, double, Action)>();
         internal static readonly List<Object> destroyQueue = new List<Object>();
         internal static readonly Stack<Build> builds = new Stack<Build>();
         internal static readonly Dictionary<string, Func<GameObject>> prefabBuilders = new Dictionary<string, Func<GameObject>>();
@@ -69,6 +70,7 @@ namespace UnityEngine
             RunInvokes();
             RunRoutines(false);
             if (Updating != null) foreach (Action a in Updating.GetInvocationList()) Call(a);
+            RunLater();
             n = behaviours.Count;
             for (int i = 0; i < n; i++) { var b = behaviours[i]; if (b.lateUpdate != null && b.started && b.on && b.go.live && !b.destroyed) Call(b.lateUpdate); }
             RunRoutines(true);
@@ -202,6 +204,15 @@ namespace UnityEngine
             if (invokes.Count == 0) return;
             foreach (var i in invokes.ToArray())
                 if (Time.t >= i.at && invokes.Remove(i)) Send(i.owner, Messages.Method(i.owner.GetType(), i.method));
+        }
+
+        // The outside services (PlayFab, ads, billing) answer here: on a later frame, once that much unscaled time has passed.
+        internal static void Later(float seconds, Action run) => later.Add((Time.frameCount, Time.ut + seconds, run));
+
+        static void RunLater()
+        {
+            foreach (var l in later.ToArray())
+                if (l.frame < Time.frameCount && l.due <= Time.ut && later.Remove(l)) Call(l.run);
         }
 
         static void RunRoutines(bool endOfFrame)

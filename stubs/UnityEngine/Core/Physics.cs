@@ -59,8 +59,7 @@ namespace UnityEngine
     {
         internal static readonly List<Collider2D> colliders = new List<Collider2D>();
         internal static readonly List<Collider> colliders3D = new List<Collider>();
-        static readonly List<(Collider2D a, Collider2D b)> touching = new List<(Collider2D, Collider2D)>();
-        static readonly HashSet<(Collider2D, Collider2D)> touchingSet = new HashSet<(Collider2D, Collider2D)>();
+        static HashSet<(Collider2D a, Collider2D b)> touching = new HashSet<(Collider2D, Collider2D)>();
         static Component pressedAny;
 
         static bool Live(Collider2D c) => !c.destroyed && c.on && c.go.live;
@@ -118,7 +117,7 @@ namespace UnityEngine
                     live[n++] = new Shape { c = c, x0 = lo.x, x1 = hi.x, y0 = lo.y, y1 = hi.y, cx = b.center.x, cy = b.center.y, r = c is CircleCollider2D ? b.extents.x : 0 };
                 }
             Array.Sort(live, 0, n, ByX);
-            var now = new List<(Collider2D, Collider2D)>();
+            var now = new HashSet<(Collider2D a, Collider2D b)>();
             for (int i = 0; i < n; i++)
             {
                 ref var a = ref live[i];
@@ -129,11 +128,9 @@ namespace UnityEngine
                     now.Add(a.c.GetInstanceID() < b.c.GetInstanceID() ? (a.c, b.c) : (b.c, a.c));
                 }
             }
-            var nowSet = new HashSet<(Collider2D, Collider2D)>(now);
-            foreach (var p in touching.ToArray()) if (!nowSet.Contains(p)) { Tell(p.a, p.b, false); Tell(p.b, p.a, false); }
-            foreach (var p in now) if (!touchingSet.Contains(p)) { Tell(p.Item1, p.Item2, true); Tell(p.Item2, p.Item1, true); }
-            touching.Clear(); touching.AddRange(now);
-            touchingSet.Clear(); touchingSet.UnionWith(now);
+            foreach (var p in touching) if (!now.Contains(p)) { Tell(p.a, p.b, false); Tell(p.b, p.a, false); }
+            foreach (var p in now) if (!touching.Contains(p)) { Tell(p.a, p.b, true); Tell(p.b, p.a, true); }
+            touching = now;
         }
 
         static bool Overlap(Shape a, Shape b)

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animator, AnimatorStateInfo, StateMachineBehaviour, AnimationClip and RuntimeAnimatorController (engine host): parameters by name and a current state set by Play or a trigger whose time runs in scaled game time; no state machine.
+// Stand-in for Unity's Animator, AnimatorStateInfo, StateMachineBehaviour and AnimationClip (engine host): parameters by name and a current state set by Play or a trigger whose time runs in scaled game time, one second a play (no clips); no state machine.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -7,11 +7,6 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length = 1;
-    }
-
-    public class RuntimeAnimatorController : Object
-    {
-        public AnimationClip[] animationClips = new AnimationClip[0];
     }
 
     public abstract class StateMachineBehaviour : ScriptableObject
@@ -39,7 +34,6 @@ namespace UnityEngine
     {
         static readonly Dictionary<int, string> names = new Dictionary<int, string>();
         readonly Dictionary<int, object> values = new Dictionary<int, object>();
-        public RuntimeAnimatorController runtimeAnimatorController;
         string state = "";
         float stateTime, lastTime;
 
@@ -62,10 +56,7 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             Advance();
-            float length = 1;
-            if (runtimeAnimatorController != null)
-                foreach (var c in runtimeAnimatorController.animationClips) if (c != null && c.name == state) length = c.length;
-            return new AnimatorStateInfo { shortNameHash = StringToHash(state), normalizedTime = length > 0 ? stateTime / length : 1 };
+            return new AnimatorStateInfo { shortNameHash = StringToHash(state), normalizedTime = stateTime };
         }
 
         public AnimatorControllerParameter[] parameters => values.Select(p => new AnimatorControllerParameter { name = names[p.Key], nameHash = p.Key,

@@ -31,9 +31,8 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Rect rect = new Rect(100, 100);
-        public float pixelsPerUnit = 100;
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
+        // A placeholder of 100 x 100 pixels at 100 pixels a unit.
+        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(1, 1, 0));
     }
 
     public class Material : Object

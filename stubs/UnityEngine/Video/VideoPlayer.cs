@@ -12,27 +12,25 @@ namespace UnityEngine.Video
         public event EventHandler loopPointReached;
         public VideoClip clip;
         public string url;
-        public bool isLooping;
         double time;
-        bool playing;
-        [System.NonSerialized] bool hooked;
+        [System.NonSerialized] bool playing;
         public bool isPlaying => playing;
         VideoClip urlClip;
         // A url names a file that is not here: it plays as a placeholder clip of VideoClip's default length.
         double length => clip != null ? clip.length : (urlClip ??= new VideoClip { name = url }).length;
 
         public void Prepare() { }
-        public void Play() { playing = true; Hook(true); }
-        public void Stop() { playing = false; time = 0; Hook(false); }
+        public void Play() => Hook(true);
+        public void Stop() { time = 0; Hook(false); }
 
-        void Hook(bool on) { if (on == hooked) return; hooked = on; if (on) Host.Updating += Tick; else Host.Updating -= Tick; }
+        void Hook(bool on) { if (on == playing) return; playing = on; if (on) Host.Updating += Tick; else Host.Updating -= Tick; }
 
         void Tick()
         {
             if (this == null) { Hook(false); return; }
             time += Time.unscaledDeltaTime;
             if (time < length) return;
-            if (isLooping) time = 0; else { playing = false; time = 0; Hook(false); }
+            Stop();
             loopPointReached?.Invoke(this);
         }
     }

@@ -1,18 +1,7 @@
 using UnityEngine;
 
-//Herramienta de desarrollo: al iniciar sesion borra la partida (dispositivo y cuenta) en vez de sincronizarla
+//Herramienta de desarrollo: con RestoreToDefaultSave activo, al iniciar sesion no se sincroniza la partida del dispositivo con la cuenta
 public class ResetToDefaultSave : MonoBehaviour
 {
     public static bool RestoreToDefaultSave;
-
-    public bool restoreToDefaultSave;
-
-    void Start()
-    {
-        RestoreToDefaultSave = restoreToDefaultSave;
-        if (RestoreToDefaultSave)
-        {
-            Backend.Instance.OnLoggedIn += () => Backend.Instance.ResetPlayFabAccount(() => { }, () => { });
-        }
-    }
 }

@@ -18,7 +18,7 @@ namespace Services
             return new Parser(reader.ReadToEnd()).Value();
         }
 
-        // Fills the public fields (or settable properties) of a new T from the dictionary.
+        // Fills the public fields of a new T from the dictionary.
         public static T DictionaryToObject<T>(Dictionary<string, object> dict)
         {
             return (T)ToType(dict, typeof(T));
@@ -35,12 +35,8 @@ namespace Services
         {
             if (value == null)
                 return type.IsValueType ? Activator.CreateInstance(type) : null;
-            if (type == typeof(object))
-                return value;
             if (type == typeof(string))
                 return value.ToString();
-            if (type.IsEnum)
-                return value is string name ? Enum.Parse(type, name) : Enum.ToObject(type, Convert.ToInt64(value));
             if (type.IsPrimitive)
                 return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
@@ -51,90 +47,34 @@ namespace Services
                 return list;
             }
 
-            // Classes and structs (Vector2/3, Color, Keyframe...): member by member.
+            // Classes and structs (Vector2/3, Color, Keyframe...): field by field.
             object obj = Activator.CreateInstance(type);
             foreach (var pair in (Dictionary<string, object>)value)
             {
                 FieldInfo field = type.GetField(pair.Key, BindingFlags.Public | BindingFlags.Instance);
                 if (field != null)
-                {
                     field.SetValue(obj, ToType(pair.Value, field.FieldType));
-                    continue;
-                }
-                PropertyInfo property = type.GetProperty(pair.Key, BindingFlags.Public | BindingFlags.Instance);
-                if (property != null && property.CanWrite)
-                    property.SetValue(obj, ToType(pair.Value, property.PropertyType));
             }
             return obj;
         }
 
+        // The user files hold objects of flags (Data/User).
         static void Write(StringBuilder sb, object value)
         {
-            switch (value)
+            if (value is bool flag)
             {
-                case null:
-                    sb.Append("null");
-                    break;
-                case string text:
-                    WriteString(sb, text);
-                    break;
-                case bool flag:
-                    sb.Append(flag ? "true" : "false");
-                    break;
-                case Enum item:
-                    WriteString(sb, item.ToString());
-                    break;
-                case IEnumerable list:
-                    sb.Append('[');
-                    string comma = "";
-                    foreach (var item in list)
-                    {
-                        sb.Append(comma);
-                        Write(sb, item);
-                        comma = ",";
-                    }
-                    sb.Append(']');
-                    break;
-                case IFormattable number when value.GetType().IsPrimitive:
-                    sb.Append(number.ToString(null, CultureInfo.InvariantCulture));
-                    break;
-                default:
-                    sb.Append('{');
-                    string next = "";
-                    foreach (FieldInfo field in value.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-                    {
-                        sb.Append(next);
-                        WriteString(sb, field.Name);
-                        sb.Append(':');
-                        Write(sb, field.GetValue(value));
-                        next = ",";
-                    }
-                    sb.Append('}');
-                    break;
+                sb.Append(flag ? "true" : "false");
+                return;
             }
-        }
-
-        static void WriteString(StringBuilder sb, string text)
-        {
-            sb.Append('"');
-            foreach (char c in text)
+            sb.Append('{');
+            string next = "";
+            foreach (FieldInfo field in value.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
             {
-                switch (c)
-                {
-                    case '"': sb.Append("\\\""); break;
-                    case '\\': sb.Append("\\\\"); break;
-                    case '\n': sb.Append("\\n"); break;
-                    case '\r': sb.Append("\\r"); break;
-                    case '\t': sb.Append("\\t"); break;
-                    default:
-                        if (c < ' ')
-                            sb.Append("\\u").Append(((int)c).ToString("x4"));
-                        else
-                            sb.Append(c);
-                        break;
-                }
+                sb.Append(next).Append('"').Append(field.Name).Append("\":");
+                Write(sb, field.GetValue(value));
+                next = ",";
             }
-            sb.Append('"');
+            sb.Append('}');
         }
 
         class Parser
