@@ -248,7 +248,7 @@ public class PlayerPrefsBackend {
                 continue;
             }
             cardList.Add(new PlayFabLogin.CardsLevelData.CardLevelData() {
-                amount = PlayerPrefs.GetInt(card.ToString() + CARD_COUNT, 0),
+                amount = PlayerPrefs.GetInt(card.ToString() + CARD_COUNT, PlayerState.Instance.initialDeck.Contains(card) ? 1 : 0),
                 level = PlayerPrefs.GetInt(card.ToString() + CARD_LEVEL, 1),
                 name = card.ToString()
             });

@@ -31,6 +31,9 @@ public class AccountTests
         Assert.Contains("GoldenCandiesText: active=True text=\"900\"", output);
         Assert.Matches("\"TheLionCount\": 3,\\s+\"TheLionLvl\": 2", output);
         Assert.Contains("\"lvls_Unlocked_ProgressMap\": 3", output);
+        // The starting heroes stay owned after the account's cards are copied down.
+        var prefs = run.Prefs();
+        Assert.All(new[] { "TheElephant", "TheFireblower", "TheJuggler", "TheMagician", "TheMime" }, card => Assert.Equal(1, (int)prefs[card + "Count"]));
     }
 
     [Fact]
@@ -48,7 +51,8 @@ public class AccountTests
     public void ResetBringsAccountAndDeviceBackToTheDefaults()
     {
         var run = new GameRun().Save("\"TheLionCount\": 3, \"GoldenCandy\": 900, \"lvls_Unlocked_ProgressMap\": 2");
-        run.Play(ToMap + "tap Settings\nwait 1\ntap ResetAccount\nwait 2\n");
+        var output = run.Play(ToMap + "tap Settings\nwait 1\ntap ResetAccount\nwait 2\nshow GoldenCandiesText\nshow GemsText\n");
+        Assert.Matches("GoldenCandiesText: active=True text=\"500\"\\s+> show GemsText\\s+GemsText: active=True text=\"70\"", output);
 
         var account = run.Account();
         Assert.Equal(0, (int)Lion(Data(account, "Cards"))["amount"]);

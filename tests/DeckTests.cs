@@ -12,11 +12,11 @@ public class DeckTests
     public void DeckIsEditedSavedAndDealtInTheStage()
     {
         var run = new GameRun();
-        var output = run.Save(Seen).Play(ToDeck + string.Concat(Enumerable.Range(1, 14).Select(n => "show DeckCards/*#" + n + "\n"))
+        var output = run.Save(Seen + ", \"TheMagicianLvl\": 12").Play(ToDeck + string.Concat(Enumerable.Range(1, 14).Select(n => "show DeckCards/*#" + n + "\n"))
             + "show TheLion/UnlockLevel\nshow Slot4/Lock\n"
             + "tap Slot3\ntap Slot3/Remove\ntap TheMime\ntap TheMime/Use\nwait 1\nshow Slot3/Name\n"
-            + "tap TheMagician\ntap TheMagician/Use\nshow Replace3\nshow Replace4\ntap Replace1\nshow Slot1/Name\nshow TheElephant\n"
-            + "tap CloseDeck\n" + Stage(1) + "wait 10\nprefs\nshow Card1/Name\nshow Card2/Name\nshow Card3/Name\n");
+            + "tap TheMagician\ntap TheMagician/Use\nshow Replace3\nshow Replace4\ntap Replace1\nshow Slot1/Name\nshow Slot1/Level\nshow TheElephant\n"
+            + "tap CloseDeck\n" + Stage(1) + "wait 10\nprefs\nshow Card1/Name\nshow Card1/Cost\nshow Card2/Name\nshow Card3/Name\n");
         // Owned cards first (the three dealt ones hidden), then the others by the level that unlocks them.
         var names = Regex.Matches(output, @"> show DeckCards/\*#\d+\n(\w+): active=(\w+)").Select(m => m.Groups[1].Value + "=" + m.Groups[2].Value);
         Assert.Equal(new[] { "TheElephant=False", "TheFireblower=False", "TheJuggler=False", "TheMagician=True", "TheMime=True",
@@ -27,11 +27,12 @@ public class DeckTests
         // A freed slot takes the card; with the three open slots full, the card asks which one to replace.
         Assert.Matches("show Slot3/Name\\s+Name: active=True text=\"The Mime\"", output);
         Assert.Matches("Replace3: active=True\\s+> show Replace4\\s+Replace4: active=False", output);
-        Assert.Matches("show Slot1/Name\\s+Name: active=True text=\"The Magician\"\\s+> show TheElephant\\s+TheElephant: active=True", output);
+        Assert.Matches("show Slot1/Name\\s+Name: active=True text=\"The Magician\"\\s+> show Slot1/Level\\s+Level: active=True text=\"12\"\\s+> show TheElephant\\s+TheElephant: active=True", output);
         // Saved when the map is left (empty slots as none), and the stage deals it.
         Assert.Matches("\"CardSlot1\": 6,\\s+\"CardSlot2\": 3,\\s+\"CardSlot3\": 7,\\s+\"CardSlot4\": 0,\\s+\"CardSlot5\": 0", output);
-        Assert.Matches("Card1/Name\\s+Name: active=True text=\"The Magician\"\\s+> show Card2/Name\\s+Name: active=True text=\"The Fire Blower\"\\s+"
+        Assert.Matches("Card1/Name\\s+Name: active=True text=\"The Magician\"\\s+> show Card1/Cost\\s+Cost: active=True text=\"37\"\\s+> show Card2/Name\\s+Name: active=True text=\"The Fire Blower\"\\s+"
             + "> show Card3/Name\\s+Name: active=True text=\"The Mime\"", output);
+        Assert.DoesNotContain("[exception]", output);
 
         // Five unlocked levels open the fourth slot: the default deck fills it and a fifth card asks among four.
         run.Offline = true;
@@ -46,11 +47,11 @@ public class DeckTests
     {
         var run = new GameRun();
         var first = run.Save(Seen + ", \"TheMimeCount\": 2").Play(ToDeck + "show TheMime/Progress/Copies\nshow Deck/Circle\n"
-            + "tap TheMime\nshow TheMime/Upgrade/Cost\ntap TheMime/Upgrade\nwait 1\nshow TheMime/Level\nshow TheMime/Progress/Copies\n"
+            + "tap TheMime\nshow TheMime/Upgrade/Cost\ntap TheMime/Upgrade\nwait 1\nshow TheMime/Upgrade/Cost\nshow TheMime/Level\nshow TheMime/Progress/Copies\n"
             + "show GoldenCandiesText\nshow FirstUpgradeTutorial\nshow Deck/Circle\nprefs\n");
         Assert.Matches("Copies: active=True text=\"2 / 2\"\\s+> show Deck/Circle\\s+Circle: active=True", first);
         Assert.Contains("Cost: active=True text=\"50\"", first);
-        Assert.Matches("Level: active=True text=\"2\"\\s+> show TheMime/Progress/Copies\\s+Copies: active=True text=\"0 / 4\"\\s+"
+        Assert.Matches("Cost: active=True text=\"150\"\\s+> show TheMime/Level\\s+Level: active=True text=\"2\"\\s+> show TheMime/Progress/Copies\\s+Copies: active=True text=\"0 / 4\"\\s+"
             + "> show GoldenCandiesText\\s+GoldenCandiesText: active=True text=\"450\"\\s+> show FirstUpgradeTutorial\\s+FirstUpgradeTutorial: active=True"
             + "\\s+> show Deck/Circle\\s+Circle: active=False", first);
         Assert.Matches("\"GoldenCandy\": 450,(.|\\n)*\"TheMimeCount\": 0,\\s+\"TheMimeLvl\": 2", first);

@@ -40,8 +40,8 @@ public class SpecialHeroesTests
             "TheLion/TheLion True", "Enemies/*#1 True", "Wallet True 5", "TheLion/TheLion False", "Enemies/*#1 False", "Wallet True 15",
             // The ringmaster stays its 30 seconds, then goes.
             "TheRingmaster/TheRingmaster True", "TheRingmaster/TheRingmaster False",
-            // Each upgrade grows the area (the data's areas by level) up to the last level.
-            "Defenders/*/Area#1 True 2.5", "Defenders/*/Area#1 True 2.75", "Defenders/*/Area#1 True 3",
+            // Each upgrade grows the area (the data's areas by level).
+            "Defenders/*/Area#1 True 2.5", "Defenders/*/Area#1 True 2.75", "Defenders/*/Area#1 True 3.25",
             // In love beside the lady: the heart and a tenth more of everything.
             "Defenders/*/InLove#3 True", "Defenders/*/InLove#4 True", "Defenders/*/Area#3 True 2.75", "Defenders/*/Area#4 True 2.75",
             // The first elephant warns, goes after its 30 seconds and gives its platform back.

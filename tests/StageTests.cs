@@ -32,12 +32,13 @@ public class StageTests
     [Fact]
     public void RefusedDragsPlaceNothingAndTheBabiesAreCarriedOff()
     {
-        var run = Started(Seen + ", \"lvls_Unlocked_ProgressMap\": 2, \"lvl_ProgressMap0\": 5");
-        // Stage 2 with 10 candies: the Magician's slot (15) cannot pay; a card is dropped away from every platform.
+        var run = Started(Seen + ", \"lvls_Unlocked_ProgressMap\": 2, \"lvl_ProgressMap0\": 5, \"TheElephantLvl\": 12");
+        // Stage 2 with 10 candies: the Magician's slot (15) and the level-12 Elephant's card (32) cannot pay; a card is
+        // dropped away from every platform.
         var output = run.Play(ToMap + Stage(2) + "wait 8\n"
-            + "drag Slot2 to Platform(Clone)#1\ndrag Card1 to 8 4\nwait 1\nwhere Slot2\nwhere Card1\nshow Wallet\n"
+            + "drag Slot2 to Platform(Clone)#1\ndrag Card1 to Platform(Clone)#2\ndrag Card2 to 8 4\nwait 1\nwhere Slot2\nshow Card1/Cost\nwhere Card1\nwhere Card2\nshow Wallet\n"
             + "wait 45\nshow LoseButtons\ntap Replay\nwait 6\n");
-        Assert.Contains("Slot2: at -7.0 -4.6\n> where Card1\nCard1: at 1.0 -4.4\n> show Wallet\nWallet: active=True text=\"10\"", output);
+        Assert.Contains("Slot2: at -7.0 -4.6\n> show Card1/Cost\nCost: active=True text=\"32\"\n> where Card1\nCard1: at 1.0 -4.4\n> where Card2\nCard2: at 2.7 -4.4\n> show Wallet\nWallet: active=True text=\"10\"", output);
         Assert.Contains("LoseButtons: active=True", output);
         Assert.Equal(2, Regex.Matches(output, "loaded BuyTowers").Count);
         Assert.Equal(2, (int)run.Prefs()["lvls_Unlocked_ProgressMap"]);

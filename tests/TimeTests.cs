@@ -37,6 +37,19 @@ public class TimeTests
     }
 
     [Fact]
+    public void PauseHoldsTheBearOnItsPath()
+    {
+        // An elephant's two kills pay for the Bear, dropped by the path; its walk stops for the pause.
+        var run = new GameRun().Save(Seen + ", \"CardSlot1\": 2, \"CardSlot2\": 14, \"CardSlot3\": 3");
+        var output = run.Play(ToMap + Stage(1) + "wait 20\ndrag Card1 to Platform(Clone)#1\nwait 17\ndrag Card2 to 1 2.8\nwait 0.5\n"
+            + "where BearPath(Clone)\ntap Pause\nwait 5\nwhere BearPath(Clone)\ntap Pause\nwait 1\nwhere BearPath(Clone)\n");
+        var at = All(output, "BearPath\\(Clone\\): at (.+)");
+        Assert.Equal(3, at.Length);
+        Assert.Equal(at[0], at[1]);
+        Assert.NotEqual(at[1], at[2]);
+    }
+
+    [Fact]
     public void OnANewSaveTheHandAndAlertsHoldTheClocksOnce()
     {
         var run = new GameRun();

@@ -61,7 +61,7 @@ public static partial class Scenes
         Pool("Explotion", 3, () => PfTimed("Explotion", 1f, typeof(ParticleSystem)));
         Pool("HitFx", 4, PfHitFx);
         Pool("TheLion", 1, () => PfCharger("TheLion", null));
-        Pool("TheBear", 1, () => PfCharger("TheBear", PfPrefab("BearPath", () => Go("BearPath").Add<PathFollower>().gameObject)));
+        Pool("TheBear", 1, () => PfCharger("TheBear", PfPrefab("BearPath", () => { var path = Go("BearPath"); PfClock(path, "Defenders"); return path.Add<PathFollower>().gameObject; })));
         Pool("TheKangaroo", 1, () => PfCharger("TheKangaroo", null));
         Pool("TheRingmaster", 1, PfRingmaster);
         Pool("TheFortuneTeller", 1, () => PfTimed("TheFortuneTeller", 30f, typeof(MeshRenderer), typeof(SkeletonAnimation)));

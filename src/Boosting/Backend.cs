@@ -68,7 +68,7 @@ public class Backend : MonoBehaviour
         onResetAccount += () =>
         {
             LoadCards(PlayerState.Instance.inventory, (result) => { }, () => { });
-            LoadCurrency(null, null, null);
+            LoadCurrency(PlayerState.Instance.OnGoldenCandyInitialize, PlayerState.Instance.OnGemsInitialize, null);
         };
 
         if (isLoggedIn)

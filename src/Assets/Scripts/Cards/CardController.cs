@@ -43,8 +43,8 @@ public class CardController : MonoBehaviour
         tintMask.OnCooldownFinish += OnCoolDownFinish;
 
         wallet.valueChange += OnPlayerCandyAmountChange;
-        OnPlayerCandyAmountChange(wallet.money);
         price = CardLevelController.Instance.GetCostToBuy(GetComponent<DragHero>().defender);
+        OnPlayerCandyAmountChange(wallet.money);
         Cost_Text.text = price.ToString();
         Cost_Text2.text = price.ToString();
         cardNameText.text =LocalizeBase.GetLocalizedString(CardLevelController.Instance.GetCardName(GetComponent<DragHero>().defender));

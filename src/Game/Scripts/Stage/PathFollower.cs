@@ -14,9 +14,11 @@ public class PathFollower : MonoBehaviour
     public Action OnDeathEndRoad = () => { };
 
     List<Vector3> road;
+    Chronos.Timeline time;
 
     void Start()
     {
+        time = GetComponent<Chronos.Timeline>();
         road = new List<Vector3>();
         float nearest = Mathf.Infinity;
 
@@ -45,7 +47,7 @@ public class PathFollower : MonoBehaviour
         }
 
         Vector3 target = new Vector3(road[0].x, road[0].y, transform.position.z);
-        transform.position = Vector3.MoveTowards(transform.position, target, speed * multiplier * Time.deltaTime);
+        transform.position = Vector3.MoveTowards(transform.position, target, speed * multiplier * time.deltaTime);
 
         if (transform.position == target)
             road.RemoveAt(0);

@@ -271,8 +271,15 @@ public class PreviewPanelManager : MonoBehaviour
             candiesForAnalitycs = PlayerState.Instance.GetGoldenCandies();
             gemsForAnalitycs = PlayerState.Instance.GetGems();
 
-            heroCard1 = DeckWindowController.Instance.cardsInDeck[0].card.type.ToString();
-            heroCard2 = DeckWindowController.Instance.cardsInDeck[1].card.type.ToString();
+            if (DeckWindowController.Instance.cardsInDeck[0].card)
+            {
+                heroCard1 = DeckWindowController.Instance.cardsInDeck[0].card.type.ToString();
+            }
+
+            if (DeckWindowController.Instance.cardsInDeck[1].card)
+            {
+                heroCard2 = DeckWindowController.Instance.cardsInDeck[1].card.type.ToString();
+            }
 
             if (DeckWindowController.Instance.cardsInDeck[2].card)
             {

@@ -198,6 +198,7 @@ public class HeroCard : MonoBehaviour
         {
             cardLevel++;
             cardLevelText.text = cardLevel.ToString();
+            cardUpgradeText.text = CardLevelController.Instance.GoldenCandiesNeededToUpgradeThisCard(cardLevel - 1).ToString();
             particles.GetComponent<ParticleSystem>().Play();
             int cardsToRemove = CardLevelController.Instance.CardsNeededToUpgradeThisCard(type);
             CardLevelController.Instance.UpgradeCard(type);

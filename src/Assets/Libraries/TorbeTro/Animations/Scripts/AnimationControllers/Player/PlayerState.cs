@@ -53,8 +53,8 @@ public class PlayerState : MonoBehaviour, TimeCounter.ITimeSource
         Backend.Instance.LoadCurrency(OnGoldenCandyInitialize, OnGemsInitialize, null); // load of golden candies y gema
     }
 
-    private void OnGemsInitialize(int amount) => stateElements[PlayerElements.Gems].SetNoLocal(amount);
-    private void OnGoldenCandyInitialize(int amount) => stateElements[PlayerElements.GoldenCandy].SetNoLocal(amount);
+    public void OnGemsInitialize(int amount) => stateElements[PlayerElements.Gems].SetNoLocal(amount);
+    public void OnGoldenCandyInitialize(int amount) => stateElements[PlayerElements.GoldenCandy].SetNoLocal(amount);
 
     private void OnCardsLoaded(PlayerInventory newInventory)
     {
