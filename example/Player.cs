@@ -32,10 +32,8 @@ public static class Player
             try { Do(line); }
             catch (Exception e) { Debug.LogException(e); }
         }
-        if (!quit) Host.ApplicationQuit();
+        Host.ApplicationQuit();
     }
-
-    static bool quit;
 
     static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
@@ -58,7 +56,7 @@ public static class Player
             case "where": var at = Find(rest).transform.position; Console.WriteLine(rest + ": at " + at.x.ToString("0.0", CultureInfo.InvariantCulture) + " " + at.y.ToString("0.0", CultureInfo.InvariantCulture)); break;
             case "prefs": Console.WriteLine(PlayerPrefsFile()); break;
             case "key": Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest)); Host.Frame(); break;
-            case "quit": Host.ApplicationQuit(); quit = true; break;
+            case "quit": Host.ApplicationQuit(); break;
             default: Console.WriteLine("unknown action: " + line); break;
         }
     }

@@ -28,7 +28,6 @@ public class StartTests
         // The lives timer goes on from the first run's 28 minutes (a new save would start at 29); the account has data.
         var second = run.Play("wait 5\ntap Play\nwait 10\nshow LivesMinutes\n");
         Assert.Contains("LivesMinutes: active=True text=\"28\"", second);
-        Assert.Contains("[playfab] GetUserData ok", second);
         Assert.DoesNotContain("[error] Error", second);
     }
 

@@ -45,8 +45,11 @@ namespace UnityEngine
         public static void PointerMove(Vector2 screen) => Input.mouse = screen;
         public static void PointerUp(Vector2 screen) { Input.mouse = screen; Input.held = false; Input.up = true; }
         public static void PressKey(KeyCode key) => Input.keys.Add(key);
+        static bool quit;
         public static void ApplicationQuit()
         {
+            if (quit) return;
+            quit = true;
             Console.Out.WriteLine("[app] quit");
             Broadcast(m => m.OnApplicationQuit, null);
             foreach (var g in all.ToArray()) if (!g.destroyed && g.transform.parentT == null) DestroyNow(g);

@@ -1,8 +1,8 @@
-// A shot as read by Services.Json from Resources/Data/Ammo/<attackType>.json (AttackManager).
 using System.Collections.Generic;
 using DefenderInfos;
 using UnityEngine;
 
+//Info de un disparo (Data/Ammo)
 namespace AttacksInfo
 {
     public class AttackInfo

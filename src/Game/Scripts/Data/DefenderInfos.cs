@@ -1,7 +1,6 @@
-// A hero as read by Services.Json from Resources/Data/Defenders/<AllCards name>.json: one entry per level
-// in upgrades and areasSize, components added by name (DefenderManager, HeroesStand, cards).
 using System.Collections.Generic;
 
+//Info de un defensor (Data/Defenders): una entrada por nivel de carta
 namespace DefenderInfos
 {
     public class DefendersInfo

@@ -1,4 +1,4 @@
-// An enemy as read by Services.Json from Resources/Data/Enemies/<name>.json (EnemiesManager, GameController).
+//Info de un enemigo (Data/Enemies)
 namespace EnemiesInfo
 {
     public class EnemyInfo

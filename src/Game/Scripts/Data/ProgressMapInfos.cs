@@ -1,8 +1,7 @@
-// A progress map as read by Services.Json from Resources/Data/<ProgresMapSelectorType>.json
-// (ProgressMapManager, LvlNameManager, the backends).
 using System.Collections.Generic;
 using UnityEngine;
 
+//Info de un mapa (Data/ProgressMap, Data/HalloweenMap)
 namespace ProgressMapInfos
 {
     public class ProgressMapInfo

@@ -1,8 +1,7 @@
-// A stage as read by Services.Json from Resources/Data/Stages/<name>.json
-// (StageManager builds it, GameController runs its waves, the waves UI reads its paths).
 using System.Collections.Generic;
 using UnityEngine;
 
+//Info de un stage (Data/Stages)
 namespace StageInfos
 {
     public class StageInfo

@@ -1,5 +1,4 @@
-// The cards progress file Resources/Data/User/cardsProgress.json (InfoContainer); the card levels and counts
-// are kept by the backends.
+//Data/User/cardsProgress: los niveles y cantidades de las cartas los guardan los backends
 public class UserCardProgressInfo
 {
 }

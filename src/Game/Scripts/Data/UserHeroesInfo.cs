@@ -1,4 +1,4 @@
-// Which heroes the selector offers, read by Services.Json from Resources/Data/User/Heroes.json (HeroesSelectorManager).
+//Heroes que ofrece el selector (Data/User/Heroes)
 public class UserHeroesInfo
 {
     public bool strongman;

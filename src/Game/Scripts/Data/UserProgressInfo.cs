@@ -1,9 +1,8 @@
-// The player's progress on each map: how many levels are unlocked and the babies saved in each level
-// played (loaded by InfoContainer from the Backend, saved through Backend.SaveLevelsProgress).
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
+//Niveles desbloqueados y bebes salvados en cada nivel de cada mapa
 public class UserProgressInfo
 {
     readonly Dictionary<ProgressMapManager.ProgresMapSelectorType, int> unblocked = new Dictionary<ProgressMapManager.ProgresMapSelectorType, int>();

@@ -1,4 +1,3 @@
-// The game's JSON reader and writer: the data in Resources/Data and the user files it saves.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,6 +6,7 @@ using System.IO;
 using System.Reflection;
 using System.Text;
 
+//Lee y escribe el JSON de la info (Resources/Data) y de los archivos del usuario
 namespace Services
 {
     public static class Json
