@@ -9,7 +9,7 @@ public class VideoTutorialTests
     public void ANewSaveSeesTheComicAndIntroVideoOnce()
     {
         var run = new GameRun();
-        var first = run.Play(ToMap + "show ComicTrip\ntap ComicButton\nshow VideoPanel\nwait 6.5\nwait 0.3\nshow FirstStageVideo\n"
+        var first = run.Play(ToMap + "show ComicTrip\nwait 12\ntap ComicButton\nshow VideoPanel\nwait 6.5\nwait 0.3\nshow FirstStageVideo\n"
             + "show PausePanel\nwait 1.5\nshow FirstStageVideo\nshow PausePanel\n");
         Assert.Contains("ComicTrip: active=True", first);
         Assert.Single(Regex.Matches(first, "Video Played"));

@@ -7,6 +7,7 @@ namespace Spine
     {
         public Animation animation;
         public Animation Animation => animation;
+        public bool IsComplete => time >= animation.duration;
         internal bool loop, started;
         internal float time, delay;
         internal int loops;

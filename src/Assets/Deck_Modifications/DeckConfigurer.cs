@@ -71,7 +71,7 @@ public class DeckConfigurer : MonoBehaviour
             {
                 foreach (ParserDeck parserDeck in cardList.Where(parserDeck => curr.type == parserDeck.type))
                 {
-                    curr.order = defaultDeck.IndexOf(parserDeck);
+                    curr.order = defaultDeck.IndexOf(curr);
                     acu.Add(curr);
                 }
 
@@ -96,7 +96,7 @@ public class DeckConfigurer : MonoBehaviour
         playerDeck = playerDeck
             .Aggregate(new List<PlayerState.PlayerInventory.Card.AllCards>(), (acu, curr) =>
             {
-                if (curr == PlayerState.PlayerInventory.Card.AllCards.none)
+                if (curr == PlayerState.PlayerInventory.Card.AllCards.none && cardList.Any(card => !playerDeck.Contains(card.type) && PlayerState.Instance.inventory.HaveThisCard(card.type) && !acu.Contains(card.type)))
                 {
                     var random = cardList[UnityEngine.Random.Range(0, cardList.Count)].type;
                     while (playerDeck.Contains(random) ||!PlayerState.Instance.inventory.HaveThisCard(random) || acu.Contains(random))

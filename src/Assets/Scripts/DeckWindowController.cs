@@ -103,9 +103,9 @@ public class DeckWindowController : MonoBehaviour
 
     public void OnEnable()
     {
-        cardsOwned = new List<HeroCard>();
         if (!init)
         {
+            cardsOwned = new List<HeroCard>();
             BuildDeckInterface();
         }
 
@@ -300,12 +300,12 @@ public class DeckWindowController : MonoBehaviour
             card.gameObject.SetActive(true);
             card.SetParent(parentCard, false);
         }
-        for (int i = 0; i < cardsToAdd.childCount; i++)
+        for (int i = cardsToAdd.childCount - 1; i >= 0; i--)
         {
             hijos.Add(cardsToAdd.GetChild(i));
-            if (hijos[i].gameObject.name != "ComingSoonCard")
+            if (hijos[hijos.Count - 1].gameObject.name != "ComingSoonCard")
             {
-                hijos[i].parent = null;
+                hijos[hijos.Count - 1].parent = null;
             }
         }
         foreach (Transform hijo in hijos)

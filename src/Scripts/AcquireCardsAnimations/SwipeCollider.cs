@@ -65,6 +65,7 @@ public class SwipeCollider : MonoBehaviour
         if (validFirtsTouch)
         {
             validFirtsTouch = false;
+            trail.SetActive(false);
         }
     }
 }

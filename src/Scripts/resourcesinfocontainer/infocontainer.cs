@@ -122,21 +122,24 @@ public class InfoContainer
 
     public void LoadUserHeroesInfo()
     {
-        string text = (Resources.Load("Data/User/Heroes") as TextAsset).text;
+        var path = Application.persistentDataPath + "/Heroes.json";
+        string text = File.Exists(path) ? File.ReadAllText(path) : (Resources.Load("Data/User/Heroes") as TextAsset).text;
         var dict = Json.Deserialize(new StringReader(text)) as Dictionary<string, object>;
         userHeroesInfo = Json.DictionaryToObject<UserHeroesInfo>(dict);
     }
 
     public void LoadCardsProgressInfo()
     {
-        string text = (Resources.Load("Data/User/cardsProgress") as TextAsset).text;
+        var path = Application.persistentDataPath + "/cardsProgress.json";
+        string text = File.Exists(path) ? File.ReadAllText(path) : (Resources.Load("Data/User/cardsProgress") as TextAsset).text;
         var dict = Json.Deserialize(new StringReader(text)) as Dictionary<string, object>;
         userCardProgressInfo = Json.DictionaryToObject<UserCardProgressInfo>(dict);
     }
 
     public UserCardProgressInfo LoadProgressInfo()
     {
-        string text = (Resources.Load("Data/User/cardsProgress") as TextAsset).text;
+        var path = Application.persistentDataPath + "/cardsProgress.json";
+        string text = File.Exists(path) ? File.ReadAllText(path) : (Resources.Load("Data/User/cardsProgress") as TextAsset).text;
         var dict = Json.Deserialize(new StringReader(text)) as Dictionary<string, object>;
         return Json.DictionaryToObject<UserCardProgressInfo>(dict);
     }
@@ -299,15 +302,15 @@ public class InfoContainer
     public void EditUserCardProgressInfo(UserCardProgressInfo data)
     {
         userCardProgressInfo = data;
-        File.Delete(Application.dataPath + "/Game/Assets/Data/Resources/Data/User/cardsProgress");
-        var path = Application.dataPath + "/Game/Assets/Data/Resources/Data/User/cardsProgress";
+        File.Delete(Application.persistentDataPath + "/cardsProgress");
+        var path = Application.persistentDataPath + "/cardsProgress";
         SaveData(path, Json.Serialize(userCardProgressInfo));
     }
 
     public void EditUserHeroesInfo(UserHeroesInfo data)
     {
         userHeroesInfo = data;
-        var path = Application.dataPath + "/Game/Assets/Data/Resources/Data/User/Heroes";
+        var path = Application.persistentDataPath + "/Heroes";
         SaveData(path, Json.Serialize(userHeroesInfo));
     }
 

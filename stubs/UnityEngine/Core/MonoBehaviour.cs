@@ -73,6 +73,7 @@ namespace UnityEngine
         public void StopAllCoroutines() { foreach (var c in Host.routines) if (c.owner == this) c.done = true; }
 
         public void Invoke(string methodName, float time) => Host.invokes.Add((this, methodName, Time.t + time));
+        public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
     }
 
     public class ScriptableObject : Object

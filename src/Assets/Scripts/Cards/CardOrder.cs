@@ -88,7 +88,10 @@ public class CardOrder : MonoBehaviour
                 var n = (from x in (from card in u where card.HaveCard == false && card.CanPlayThisCard == false orderby card.LevelToUnlock select card) select x.transform).ToList();
 
 
-                myTransform.DetachChildren();
+                foreach (var child in childrens)
+                {
+                    child.parent = null;
+                }
                 foreach (var child in v)
                 {
                     child.transform.parent = myTransform;

@@ -67,9 +67,9 @@ public class LootAnimation : MonoBehaviour
         
         timer += Time.deltaTime * spd;
 
-        if(ElementOutsideScreen.IsInside(transform.position)==false)
+        if(ElementOutsideScreen.IsInside(transform.position)==false && !lootAnimationCompleted)
         {
-            DOTween.Kill(this.gameObject);
+            DOTween.Kill(transform);
             OnCompleteMove();
         }
         objectMove.transform.localPosition = new Vector3(objectMove.transform.localPosition.x, animationCurve.Evaluate(timer/ (timeDuration * 4)), objectMove.transform.localPosition.z);

@@ -92,7 +92,9 @@ public class LifeCounterController : UIGameplayCounter
   }
 
   private void OnDestroy() {
-    if (playerState != null)
+    if (playerState != null) {
       playerState.UnsubscribeFromLifeChanges(PlayerLivesChanged);
+      playerState.UnsubscribeFromLifeChanges(UpdateLivesCounter);
+    }
   }
 }

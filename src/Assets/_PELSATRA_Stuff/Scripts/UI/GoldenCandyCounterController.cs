@@ -24,11 +24,13 @@ public class GoldenCandyCounterController : UIGameplayCounter
 
     protected override void Start()
     {
+        base.Start();
         animationState = skeletonGraphic.AnimationState;
     }
 
     public void Show()
     {
+        transform.localScale = new Vector3(1f, 1f, 1f);
         if (animationState != null)
         {
             animationState.SetAnimation(0, "intro", false);

@@ -7,6 +7,11 @@ public class ScaleAnimation : MonoBehaviour {
 		Scale();
     }
 
+    void OnDisable()
+    {
+        DOTween.Kill(transform);
+    }
+
     private void Scale()
     {
         transform.DOScale(1.1f, 0.5f)

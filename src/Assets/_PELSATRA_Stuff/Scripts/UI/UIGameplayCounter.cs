@@ -49,7 +49,7 @@ public class UIGameplayCounter : MonoBehaviour
         }
         else if (e.Data.Name == "TxtOut")
         {
-            labelRectTransform.DOSizeDelta(new Vector2(0, 0), 0.2f).SetEase(Ease.OutBack);
+            labelRectTransform.DOScale(new Vector2(0, 0), 0.2f).SetEase(Ease.OutBack);
         }
     }
 

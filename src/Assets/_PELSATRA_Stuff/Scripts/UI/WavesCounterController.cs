@@ -21,6 +21,7 @@ public class WavesCounterController : UIGameplayCounter
 
     public void Show()
     {
+        transform.localScale = new Vector3(1f, 1f, 1f);
         SkeletonGraphic graphic = GetComponent<SkeletonGraphic>();
         animationState = graphic.AnimationState;
         animationState.SetAnimation(0, "intro", false);

@@ -20,6 +20,7 @@ public class CandiesCounterController : UIGameplayCounter
     {
         currentValue = wallet.money;
         wallet.valueChange += UpdateValue;
+        transform.localScale = new Vector3(1f, 1f, 1f);
         SkeletonGraphic skeletonGraphic = GetComponent<SkeletonGraphic>();
         animationState = skeletonGraphic.AnimationState;
         animationState.SetAnimation(0, "intro", false);
@@ -35,7 +36,7 @@ public class CandiesCounterController : UIGameplayCounter
 
     void UpdateValue(int newAmount)
     {
-        if (newAmount >= currentValue && animationState.GetCurrent(0) == null)
+        if (newAmount >= currentValue && (animationState.GetCurrent(0) == null || animationState.GetCurrent(0).IsComplete))
         {
             animationState.SetAnimation(0, "addCandies", false);
         }

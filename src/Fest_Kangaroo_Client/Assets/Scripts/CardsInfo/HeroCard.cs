@@ -66,8 +66,8 @@ public class HeroCard : MonoBehaviour
     void OnEnable()
     {
         cardLevelText.text = cardLevel.ToString();
-        cardUpgradeButton.interactable = CanUpgradThisCard;
-        cardUpgradeButtonImage.color = CanBeUpdated ? Color.white : new Color(255/255f, 54/255f, 0/255f);
+        cardUpgradeButton.interactable = (CanUpgradThisCard && cardLevel < 12);
+        cardUpgradeButtonImage.color = (CanBeUpdated && cardLevel < 12) ? Color.white : new Color(255/255f, 54/255f, 0/255f);
     }
 
     void Start()
@@ -206,7 +206,7 @@ public class HeroCard : MonoBehaviour
             PlayerState.Instance.inventory.LvlUp(type);
             cardUpgradeButtonImage.color = (CanBeUpdated && cardLevel < 12) ? Color.white : new Color(255 / 255f, 54 / 255f, 0 / 255f);
             OpenBoosterEventDispacher.Instance.OpenBooster();
-            cardUpgradeButton.interactable = CanUpgradThisCard;
+            cardUpgradeButton.interactable = (CanUpgradThisCard && cardLevel < 12);
         }
     }
 }

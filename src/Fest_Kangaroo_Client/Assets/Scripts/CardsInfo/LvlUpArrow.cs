@@ -37,5 +37,6 @@ public class LvlUpArrow : MonoBehaviour, OpenBoosterListener
     void OnDestroy()
     {
         OpenBoosterEventDispacher.Instance.Unsubscribe(this);
+        PlayerState.Instance.UnsubscribeFromGoldenCandyChanges(GetNotification);
     }
 }

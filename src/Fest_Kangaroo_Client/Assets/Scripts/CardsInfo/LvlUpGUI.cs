@@ -52,5 +52,6 @@ public class LvlUpGUI : MonoBehaviour, OpenBoosterListener
     void OnDestroy()
     {
         OpenBoosterEventDispacher.Instance.Unsubscribe(this);
+        PlayerState.Instance.UnsubscribeFromGoldenCandyChanges(GetNotification);
     }
 }

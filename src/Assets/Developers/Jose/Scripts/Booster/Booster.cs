@@ -19,6 +19,7 @@ public class Booster : MonoBehaviour
     {
 
         this.boosterManager = boosterManager;
+        boosterTypeImage.color = new Color(1, 1, 1, 1);
         switch (status)
         {
             case BoosterStatusEnum.Open:

@@ -61,6 +61,7 @@ public class PlayVideoAfterSplashScreen : MonoBehaviour
     {
         panel.SetActive(true);
         generalButton.onClick.RemoveListener(OnClickButton);
+        CancelInvoke("ComicTripTimeEnd");
 
         PlayVideoManager.Instance.PlayVideo();
         videoPlayer.Play();

@@ -29,9 +29,11 @@ public class PauseBtnController : MonoBehaviour
             paused = false;
 
         }
-
-        animationState.SetAnimation(0, "tap", false);
-        paused = !paused;
+        else
+        {
+            animationState.SetAnimation(0, "tap", false);
+            paused = !paused;
+        }
     }
 
 }
