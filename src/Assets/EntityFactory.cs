@@ -11,7 +11,8 @@ public class EntityFactory : MonoBehaviour
     {
         if (sharedInstance == null)
         {
-            sharedInstance = new EntityFactory();
+            sharedInstance = FindObjectOfType<EntityFactory>();
+            sharedInstance.Start();
             return sharedInstance;
         }
         else
@@ -26,7 +27,7 @@ public class EntityFactory : MonoBehaviour
         {
             sharedInstance = this;
         }
-        if (poolManager != null)
+        if (poolManager == null)
         {
             poolManager = GetComponent<PoolManager>();
         }

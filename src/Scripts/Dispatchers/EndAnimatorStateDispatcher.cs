@@ -4,6 +4,7 @@ public class EndAnimatorStateDispatcher : Dispatcher
 {
 	private Animator animator;
 	public int layer;
+	private bool ended;
 
 	public string endStateName = "";
 
@@ -14,10 +15,14 @@ public class EndAnimatorStateDispatcher : Dispatcher
 	void Update () {
 		base.Update ();
 
+		bool atEnd = false;
 		if (animator.GetCurrentAnimatorStateInfo (layer).IsName(endStateName)) {
 			if (animator.GetCurrentAnimatorStateInfo (layer).normalizedTime >= 1) {
-				ActionDetected ();
+				atEnd = true;
+				if (!ended)
+					ActionDetected ();
 			}
 		}
+		ended = atEnd;
 	}
 }

@@ -61,6 +61,7 @@ public class SoundManager : Singleton<SoundManager>
     public void CrossfadeBGM(AudioClip newBGM, bool loop = true){
 
         if (musicSources[0].clip == null) {
+            musicSources[0].loop = loop;
             PlayBGM(newBGM);
             return;
         }
@@ -103,6 +104,7 @@ public class SoundManager : Singleton<SoundManager>
         }
         else {
             fxSource = gameObject.AddComponent<AudioSource>();
+            fxSource.volume = sfxVolume;
             sfxSources.Add(fxSource);
             return fxSource;
         }
@@ -114,7 +116,9 @@ public class SoundManager : Singleton<SoundManager>
     }
     
     public void PlaySingle(AudioClip clip) {
-        LocateAvailableAudioSource().PlayOneShot(clip);
+        var source = LocateAvailableAudioSource();
+        source.pitch = 1f;
+        source.PlayOneShot(clip);
     }
 
     public void RandomizeSfx(AudioClip clip) {

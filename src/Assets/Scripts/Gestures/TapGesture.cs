@@ -32,7 +32,6 @@ public class TapGesture : Gesture{
 		if(hit(finger)){
 			if(repeat > 0 && countRepeat <=0)
 				return;
-			countRepeat--;
 			
 			if(timer <=0){
 				tapCount = 0;
@@ -45,6 +44,7 @@ public class TapGesture : Gesture{
                 if (name == "Sell" && myCount > 2)
                     return;
                 
+                countRepeat--;
                 ActionDetected();
 			}
 			

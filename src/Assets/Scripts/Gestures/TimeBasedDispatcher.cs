@@ -18,6 +18,8 @@ public class TimeBasedDispatcher : Dispatcher {
 			times = 1;
 		}
 		time = UnityEngine.Random.Range(minTime, maxTime);
+		count = 0;
+		internalAccum = 0;
 	}
 
 	void Update () {

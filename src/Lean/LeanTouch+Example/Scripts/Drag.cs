@@ -27,6 +27,12 @@ public class Drag : MonoBehaviour
 		LeanTouch.OnFingerUp += OnFingerUp;
 	}
 
+	protected void OnDestroy()
+	{
+		LeanTouch.OnFingerDown -= OnFingerDown;
+		LeanTouch.OnFingerUp -= OnFingerUp;
+	}
+
 	protected void Update()
 	{
 		// Ignore?

@@ -16,9 +16,7 @@ public class FloatCommandPair : Pair<float, Command>
     {
         public int Compare(FloatCommandPair x, FloatCommandPair y)
         {
-            if (x.first >= y.first)
-                return 1;
-            return -1;
+            return x.first.CompareTo(y.first);
         }
     }
 }

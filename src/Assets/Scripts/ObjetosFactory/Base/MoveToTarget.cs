@@ -30,9 +30,9 @@ public class MoveToTarget : Command
             _target = rectTransform.position;
             _target.z = 0;
         }
-        else _target = target.localPosition;
+        else _target = target.position;
 
-        DOTween.Kill(gameObject, false);
+        DOTween.Kill(transform, false);
 
 		Tween movement = transform.DOMove (_target, time)
 			.SetSpeedBased(speedBased)

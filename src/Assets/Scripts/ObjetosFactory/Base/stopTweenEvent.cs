@@ -9,8 +9,8 @@ public class stopTweenEvent : Command
 
 	public override void Excecute ()
 	{
-        tween.Pause();
         tween.Restart(true);
+        tween.Pause();
 	}
 	#endregion
 }
