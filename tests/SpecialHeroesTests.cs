@@ -55,4 +55,17 @@ public class SpecialHeroesTests
         Assert.Equal(2, Regex.Matches(output, "generate 1").Count);
         Assert.DoesNotContain("NullReferenceException", output);
     }
+
+    [Fact]
+    public void KangarooTakesItsOwnAreaAndASecondRingmasterComesWhole()
+    {
+        // Stage 2 without its tutorials; the deck: Elephant, Kangaroo, Ringmaster. The first ringmaster goes after its
+        // 30 seconds, a second one comes from the pool; then a kangaroo is dropped by the path.
+        var run = new GameRun().Save(Seen + ", \"FastFoward_Tutorial\": 0, \"Alert_Defender_Tutorial\": 0, \"ComicTripLevelTwo\": 0, "
+            + "\"lvls_Unlocked_ProgressMap\": 5, \"CardSlot1\": 2, \"CardSlot2\": 12, \"CardSlot3\": 10");
+        var output = run.Play(ToMap + Stage(2) + "wait 8\ndrag Card3 to -1 -3.5\nwait 22\ndrag Card1 to 6 -0.5\nwait 9\n"
+            + "drag Card3 to -1 -3.5\nwait 1\nshow TheRingmaster/TheRingmaster\nwait 5\ndrag Card2 to 1 0.5\nwait 0.5\nshow TheKangaroo/TheKangaroo/Area\n");
+        Assert.Contains("TheRingmaster: active=True Collecting=False\n", output);
+        Assert.Contains("Area: active=True scale=2.5\n", output);
+    }
 }

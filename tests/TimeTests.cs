@@ -31,9 +31,11 @@ public class TimeTests
         Assert.Matches("PausePanel: active=False(.|\\n)*Baby\\(Clone\\): active=False", paused);
         var plain = SecondsUntil(paused, "> show PausePanel\nPausePanel: active=False", "Termine wave 2 de 3");
 
-        var fast = run.Play(ToMap + Stage2 + "wait 5\ntap FastForward\n" + Seconds);
+        var fast = run.Play(ToMap + Stage2 + "wait 5\ntap FastForward\n" + Seconds + "show FastForwardTutorialPanel\n");
         var faster = SecondsUntil(fast, "> tap FastForward", "Termine wave 2 de 3");
         Assert.InRange(faster, plain / 2 - 2, plain - 5);
+        // The first run left before wave 3: the fast-forward tutorial still comes at wave 3.
+        Assert.Contains("FastForwardTutorialPanel: active=True", fast);
     }
 
     [Fact]

@@ -29,6 +29,11 @@ public class DistanceDetector : MonoBehaviour {
 		if (!other.gameObject.CompareTag (tagToDetect))
 			return;
 		
+		if (other.gameObject != nearObject) {
+			objectsDetected.Remove (other);
+			return;
+		}
+
 		if (NewNearObject != null)
 			NewNearObject (null, other.gameObject);
 

@@ -86,6 +86,7 @@ public class SpawnDefender : MonoBehaviour
     public void ReleaseDefender()
     {
         StopAllCoroutines();
+        GameObject releasedDefender = defender;
 
         //Stop the drag for the new defender
         defender.GetComponent<SimpleDrag>().enabled = false;
@@ -144,11 +145,11 @@ public class SpawnDefender : MonoBehaviour
 
         if (nearPlatform != null)
         {
-            OnReleaseDefender(defender, nearPlatform.transform);
+            OnReleaseDefender(releasedDefender, nearPlatform.transform);
         }
         else
         {
-            OnReleaseDefender(defender, null);
+            OnReleaseDefender(releasedDefender, null);
         }
 
         OnReleaseDefender = (a, b) => { };

@@ -162,6 +162,7 @@ public class EnemiesAnimationManager : MonoBehaviour
 		if(isTransformed || isDying)
 			return;
 
+		isTransformed = true;
 		animationState.SetAnimation(0, "transformed", true);
 		transform.DOPause();
 	}

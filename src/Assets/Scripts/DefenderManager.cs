@@ -68,10 +68,10 @@ public class DefenderManager : OEAManager<DefenderInfos.DefendersInfo>
                     desapearFeedBack.transform.position += new Vector3(-this.GetComponent<Collider2D>().bounds.extents.x * multiplierDistanceForDesapearGUI, 0 , 0);
                     break;
                 case 2:
-                    desapearFeedBack.transform.position += new Vector3(this.GetComponent<Collider2D>().bounds.extents.y * multiplierDistanceForDesapearGUI, 0 , 0);
+                    desapearFeedBack.transform.position += new Vector3(0, this.GetComponent<Collider2D>().bounds.extents.y * multiplierDistanceForDesapearGUI, 0);
                     break;
                 case 3:
-                    desapearFeedBack.transform.position += new Vector3(-this.GetComponent<Collider2D>().bounds.extents.y * multiplierDistanceForDesapearGUI, 0 , 0);
+                    desapearFeedBack.transform.position += new Vector3(0, -this.GetComponent<Collider2D>().bounds.extents.y * multiplierDistanceForDesapearGUI, 0);
                     break;
             }
         }

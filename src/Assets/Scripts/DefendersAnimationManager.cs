@@ -77,7 +77,7 @@ public class DefendersAnimationManager : MonoBehaviour
                 }
             case "attacking_back":
                 {
-                    skeletonAnimationState.SetAnimation(0, "idle_front", true);
+                    skeletonAnimationState.SetAnimation(0, "idle_back", true);
                     OnAttackAnimationComplete();
                     break;
                 }

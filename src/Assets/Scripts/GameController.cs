@@ -116,7 +116,7 @@ public class GameController : MonoBehaviour
 
     private float _time = 0;
 
-    private bool spawningEnemies = false;
+    private int spawningEnemies = 0;
     void Update()
     {
 
@@ -199,7 +199,7 @@ public class GameController : MonoBehaviour
             }
             else
             {
-                if (!spawningEnemies)
+                if (spawningEnemies == 0)
                     endWaves = true;
             }
         }
@@ -208,10 +208,11 @@ public class GameController : MonoBehaviour
 
     private IEnumerator CoroutineSpawnEnemies(int waveIndex)
     {
-        spawningEnemies = true;
+        spawningEnemies++;
 
         if (waveIndex < wavesInfo.Count)
-            wave = wavesInfo[waveIndex];
+            this.wave = wavesInfo[waveIndex];
+        StageInfos.WaveInfo wave = this.wave;
 
         for (int i = 0; i < wave.enemiesList.Count; i++)
         {
@@ -230,11 +231,11 @@ public class GameController : MonoBehaviour
                 yield return null;
             }
 
-            InstantiateNewEnemy(i);
+            InstantiateNewEnemy(wave, i);
             yield return null;
         }
 
-        this.spawningEnemies = false;
+        this.spawningEnemies--;
 
         print("Termine wave " + (waveIndex + 1).ToString() + " de " + (wavesInfo.Count));
     }
@@ -254,9 +255,9 @@ public class GameController : MonoBehaviour
         endWaves = false;
         wavesInfo = stageManager.info.wavesList;
 
-        _wavesTimes = wavesInfo.Select(x => x.startTime).ToArray();
-
         wavesInfo.Sort((x, y) => x.startTime.CompareTo(y.startTime));
+
+        _wavesTimes = wavesInfo.Select(x => x.startTime).ToArray();
 
         wave = wavesInfo[0];
         waveIndex = 0;
@@ -275,7 +276,7 @@ public class GameController : MonoBehaviour
     }
 
     //Instantiate enemy
-    public void InstantiateNewEnemy(int enemyIndex)
+    public void InstantiateNewEnemy(StageInfos.WaveInfo wave, int enemyIndex)
     {
         //Instanciar enemigo
         GameObject enemy;

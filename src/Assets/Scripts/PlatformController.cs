@@ -4,7 +4,7 @@ using UnityEngine;
 public class PlatformController : MonoBehaviour
 {
     private Vector3 originalScale;
-    public Color highlitghtedColor = new Color(255, 245, 216);
+    public Color highlitghtedColor = new Color(255 / 255f, 245 / 255f, 216 / 255f);
     public bool platformEnable;
     public bool defenderOnPlatform;
 

@@ -49,8 +49,11 @@ public class AttackParticlesController : AttackAnimationController {
         {
             upgradesParticles[i].attack.Stop();
             upgradesParticles[i].attack.gameObject.SetActive(false);
-            upgradesParticles[i].impact.Stop();
-            upgradesParticles[i].impact.gameObject.SetActive(false);
+            if (upgradesParticles[i].impact != null)
+            {
+                upgradesParticles[i].impact.Stop();
+                upgradesParticles[i].impact.gameObject.SetActive(false);
+            }
         }
 
         activeParticlesSystem = upgradesParticles[level];

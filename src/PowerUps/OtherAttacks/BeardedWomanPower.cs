@@ -72,7 +72,10 @@ public class BeardedWomanPower : MonoBehaviour
     {
         defendersAffected.Remove(target);
         if (target)
+        {
+            target.OnDefenderEnabled -= DefenderBreakUp;
             target.Breakup(multiplier);
+        }
     }
 
     void DefenderBreakUp(bool enable, DefenderController defender)

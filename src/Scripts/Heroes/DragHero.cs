@@ -21,7 +21,7 @@ public class DragHero : MonoBehaviour {
 		drag.OnEndDrag -= SpawnLion;
 		GameObject lion = EntityFactory.sharedEntityFactory ().spawnObject ("TheLion");
 		wallet.BuyDefender (InfoContainer.Instance.GetDefenderInfo ("TheLion").upgrades [level].costToBuy);
-		lion.GetComponent<TheLionController> ().SetInfo ("TheBear", level);
+		lion.GetComponent<TheLionController> ().SetInfo ("TheLion", level);
 		Vector3 position = Camera.main.ScreenToWorldPoint (Input.mousePosition);
 		lion.transform.position = position;
 		SpawnDefender.Instance.OnReleaseDefender(lion, null);
@@ -44,7 +44,7 @@ public class DragHero : MonoBehaviour {
 		drag.OnEndDrag -= SpawnKangaroo;
 		GameObject lion = EntityFactory.sharedEntityFactory ().spawnObject ("TheKangaroo");
 		wallet.BuyDefender (InfoContainer.Instance.GetDefenderInfo ("TheKangaroo").upgrades [level].costToBuy);
-		lion.GetComponent<TheLionController> ().SetInfo ("TheBear", level);
+		lion.GetComponent<TheLionController> ().SetInfo ("TheKangaroo", level);
 		Vector3 position = Camera.main.ScreenToWorldPoint (Input.mousePosition);
 		lion.transform.position = position;
 		SpawnDefender.Instance.OnReleaseDefender(lion, null);

@@ -51,7 +51,7 @@ public class CandyCollector : MonoBehaviour
 
         candiesInScreen = 0;
         hatPosition.transform.localPosition = transform.position;
-        hatPosition.transform.Translate(transform.position.x, transform.position.y, -90, Space.World);
+        hatPosition.transform.Translate(0, 0, -90, Space.World);
         GameObject _candy;
         for (int i = 0; i < pool.poolObjects.Count; i++)
         {

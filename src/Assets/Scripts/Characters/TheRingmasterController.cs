@@ -24,6 +24,7 @@ public class TheRingmasterController : MonoBehaviour {
 		timer = 0;
 		generatedCandys = 0;
 		transform.DOKill(false);
+		transform.localScale = Vector3.one;
 		StartCoroutine(GenerateCandys());
 		timer = timeCollecting;
 		isActive = true;

@@ -313,7 +313,7 @@ public class DefenderController : MonoBehaviour
             return;
 
         loveMultiplier -= multiplier;
-        loveMultiplier = loveMultiplier < 0 ? 1 : loveMultiplier; 
+        loveMultiplier = loveMultiplier < 1 ? 1 : loveMultiplier; 
        
         GetComponent<DefenderManager>().SetUpgradeMultiplier(loveMultiplier);
         if (loveMultiplier <= 1)

@@ -75,8 +75,6 @@ public class FastForwardTutorial : MonoBehaviour
     
     private void NewWave(int currentWave)
     {
-        Backend.Instance.SetFastFowardTutorial(0);
-
         currentWave += 1;
         print("NewWave #: " + currentWave);
         print(currentWave != waveToShowTutorial);
@@ -84,6 +82,8 @@ public class FastForwardTutorial : MonoBehaviour
         if (currentWave != waveToShowTutorial)
             return;
         
+        Backend.Instance.SetFastFowardTutorial(0);
+
         StartCoroutine(ColorLerp());
         fastFowardContainer.SetActive(true);
         

@@ -159,7 +159,8 @@ public class HeroSlot : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         priceShadow.effectDistance = standardShadowDistance;
 
         slot.sprite = slotNormal;
-        tintMaskController.RestoreTargetMaterial();
+        if (CooldownHasFinished())
+            tintMaskController.RestoreTargetMaterial();
 
         canAffordIt = true;
     }
