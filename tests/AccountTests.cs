@@ -23,6 +23,7 @@ public class AccountTests
         account["Data"]["Cards"] = cards.ToJsonString();
         var levels = Data(account, "LevelProgress");
         levels["levelProgressDatas"][0]["levelsUnlocked"] = 3;
+        levels["levelProgressDatas"].AsArray().RemoveAt(1); // level data that holds the first map only
         account["Data"]["LevelProgress"] = levels.ToJsonString();
         File.WriteAllText(Path.Combine(run.DataFolder, "playfab-accounts.json"), account.Root.ToJsonString());
         File.Delete(Path.Combine(run.DataFolder, "PlayerPrefs.json"));
@@ -31,6 +32,8 @@ public class AccountTests
         Assert.Contains("GoldenCandiesText: active=True text=\"900\"", output);
         Assert.Matches("\"TheLionCount\": 3,\\s+\"TheLionLvl\": 2", output);
         Assert.Contains("\"lvls_Unlocked_ProgressMap\": 3", output);
+        Assert.Contains("\"lvls_Unlocked_HalloweenMap\": 1", output);
+        Assert.DoesNotContain("[exception]", output);
         // The starting heroes stay owned after the account's cards are copied down.
         var prefs = run.Prefs();
         Assert.All(new[] { "TheElephant", "TheFireblower", "TheJuggler", "TheMagician", "TheMime" }, card => Assert.Equal(1, (int)prefs[card + "Count"]));

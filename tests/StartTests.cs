@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 // Job 1: the start (splash, sign-in, data, Play, preloader, map), online and offline; a second start finds the saves.
@@ -29,6 +30,7 @@ public class StartTests
         var second = run.Play("wait 5\ntap Play\nwait 10\nshow LivesMinutes\n");
         Assert.Contains("LivesMinutes: active=True text=\"28\"", second);
         Assert.DoesNotContain("[error] Error", second);
+        Assert.Single(Regex.Matches(second, "GetTitleData")); // at sign-in, not again with each save
     }
 
     [Fact]

@@ -10,7 +10,7 @@ namespace PlayFab.ClientModels
     public class GetUserInventoryResult { public Dictionary<string, int> VirtualCurrency; }
 
     public class ExecuteCloudScriptRequest { public string FunctionName; public object FunctionParameter; public bool? GeneratePlayStreamEvent; }
-    public class ExecuteCloudScriptResult { }
+    public class ExecuteCloudScriptResult { public ScriptExecutionError Error; }
     public class LogStatement { public string Level; public string Message; }
     public class ScriptExecutionError { public string Error; public string Message; public string StackTrace; }
 

@@ -186,6 +186,8 @@ public class PlayFabLogin : MonoBehaviour
 		{
 			OnLoggedIn();
 		}
+
+		GetUserTitleData();
     }
 
 	void OnLoginMobileFailure(PlayFabError error)
@@ -268,6 +270,11 @@ public class PlayFabLogin : MonoBehaviour
             GeneratePlayStreamEvent = true,
         }, (result) =>
         {
+            if (result.Error != null)
+            {
+                if (onError != null) onError();
+                return;
+            }
             DebugP.Log("CURRENCY", "Consumed [" + value + "]");
             if (onSuccess != null)
             {
@@ -297,6 +304,11 @@ public class PlayFabLogin : MonoBehaviour
             GeneratePlayStreamEvent = true,
         }, (result) =>
         {
+            if (result.Error != null)
+            {
+                if (onError != null) onError();
+                return;
+            }
             DebugP.Log("CURRENCY", "Added [" + value + "]");
             if (onSuccess != null)
             {
@@ -322,7 +334,12 @@ public class PlayFabLogin : MonoBehaviour
             if (resetCurrency)
             {
                 if (result.VirtualCurrency[GOLDEN_CANDIES] == 500 &&  result.VirtualCurrency[GEMS] == 70)
+                {
+                    resetCurrency = false;
+                    if (onGetGoldenCandies != null) onGetGoldenCandies(500);
+                    if (onGetGems != null) onGetGems(70);
                     return;
+                }
 
                 ConsumeCurrency(result.VirtualCurrency[GOLDEN_CANDIES], GOLDEN_CANDIES, () =>
                 {
@@ -334,9 +351,9 @@ public class PlayFabLogin : MonoBehaviour
                             onGetGoldenCandies(500);
                         }
 
-                    }, () => { });
+                    }, onError);
 
-                }, () => { });
+                }, onError);
 
                 ConsumeCurrency(result.VirtualCurrency[GEMS], GEMS, () =>
                 {
@@ -348,9 +365,9 @@ public class PlayFabLogin : MonoBehaviour
                             onGetGems(70);
                         }
 
-                    }, () => { });
+                    }, onError);
 
-                }, () => { });
+                }, onError);
 
                 resetCurrency = false;
             }
@@ -423,14 +440,13 @@ public class PlayFabLogin : MonoBehaviour
 				onError();
 			}
 
-			StartCoroutine(TryingAgainCoroutine(SetUserData, success, onError));
+			StartCoroutine(TryingAgainCoroutine(GetUserTitleData, success, onError));
 		});
     }
 
 	public void SetUserData(Action success = null, Action onError = null)
 	{
 		if(!Backend.Instance.isLoggedIn) return;
-		GetUserTitleData();
 	    var request = new UpdateUserDataRequest {
 		    Data = new Dictionary<string, string>{
 				{GENERAL, JsonUtility.ToJson(generalInfo)},

@@ -156,15 +156,19 @@ public class BackendChecker : MonoBehaviour
 
                 foreach ( var playerPrefLevelProgress in _dictPFLevelProgress )
                 {
-                    var levelProgressData = playFabLevelData.levelProgressDatas.First(x => x.levelName == playerPrefLevelProgress.Value.levelName);
+                    var levelProgressData = playFabLevelData.levelProgressDatas.FirstOrDefault(x => x.levelName == playerPrefLevelProgress.Value.levelName);
+                    if (levelProgressData.levelName == null)
+                    {
+                        levelProgressData = playerPrefLevelProgress.Value;
+                    }
                     
                     var levelProgressDataName = (ProgressMapManager.ProgresMapSelectorType)(Enum.Parse(typeof(ProgressMapManager.ProgresMapSelectorType), levelProgressData.levelName));
                     
                     _dictPPLevelsUnlocked[levelProgressDataName] = levelProgressData.levelsUnlocked;
                     _dictPPBabies[levelProgressDataName] = levelProgressData.babies.ToList();
 
-                    if (playerPrefHasMoreBabies || playFabHasMoreBabies || playFabHasMoreLevels) break;
-                    if (playerPrefHasMoreLevels) break;
+                    if (playerPrefHasMoreBabies || playFabHasMoreBabies || playFabHasMoreLevels) continue;
+                    if (playerPrefHasMoreLevels) continue;
                     
                     _playFabfBabies = levelProgressData.babies;
                     _playerPrefBabies = playerPrefLevelProgress.Value.babies;

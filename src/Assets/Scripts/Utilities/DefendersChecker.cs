@@ -69,14 +69,15 @@ public class DefendersChecker : MonoBehaviour
 
         for (var i = 0; i < PlayerState.Instance.inventory.allCards.Count; i++)
         {
+            var myCard = myCards.Find(x => x.myCard == PlayerState.Instance.inventory.allCards[i].myCard);
             if (PlayerState.Instance.inventory.allCards[i].lvl == 1 && 
                 PlayerState.Instance.inventory.allCards[i].amount > 0 && 
                 PlayerState.Instance.inventory.allCards[i].myCard != PlayerState.PlayerInventory.Card.AllCards.gems && 
                 PlayerState.Instance.inventory.allCards[i].myCard != PlayerState.PlayerInventory.Card.AllCards.none &&
-                PlayerState.Instance.inventory.allCards[i].amount > myCards[i].amount &&
-                myCards[i].amount <= 0)
+                PlayerState.Instance.inventory.allCards[i].amount > myCard.amount &&
+                myCard.amount <= 0)
             {
-                newCards.Add(myCards[i]);
+                newCards.Add(myCard);
             }
         }
 
