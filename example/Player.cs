@@ -99,7 +99,7 @@ public static class Player
         var toggle = go.GetComponent<Toggle>();
         if (toggle != null)
         {
-            toggle.isOn = !toggle.isOn;
+            if (toggle.interactable) toggle.isOn = !toggle.isOn;
             Host.Frame();
             return;
         }
