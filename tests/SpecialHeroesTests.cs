@@ -68,4 +68,15 @@ public class SpecialHeroesTests
         Assert.Contains("TheRingmaster: active=True Collecting=False\n", output);
         Assert.Contains("Area: active=True scale=2.5\n", output);
     }
+
+    [Fact]
+    public void TheBeardedLadysBoostFollowsHerOwnLevel()
+    {
+        // A Ringmaster upgraded to level 5 and a Bearded Lady at level 1: the elephant beside her gets her tenth.
+        var run = new GameRun().Save(Seen + ", \"Alert_Time_Tutorial\": 0, \"lvls_Unlocked_ProgressMap\": 5, \"TheBeardedLadyCount\": 1, "
+            + "\"TheRingmasterLvl\": 5, \"CardSlot1\": 2, \"CardSlot2\": 1");
+        var output = run.Play(ToMap + Stage(1) + "wait 10\ndrag Card1 to -6 -0.5\nwait 14\ndrag Card2 to 1 1.8\nwait 4\n"
+            + "drag Card1 to -3 2.2\nwait 1\nshow Defenders/*/Area#3\n");
+        Assert.Contains("Area: active=True scale=2.75\n", output);
+    }
 }

@@ -21,7 +21,7 @@ public class BeardedWomanPower : MonoBehaviour
         detectionEnable = false;
         defenderController = GetComponent<DefenderController>();
         defenderController.OnDefenderEnabled += EnbaleAndDisableCollision;
-        int level = CardLevelController.Instance.GetHeroLevel(PlayerState.PlayerInventory.Card.AllCards.TheRingmaster);
+        int level = CardLevelController.Instance.GetHeroLevel(PlayerState.PlayerInventory.Card.AllCards.TheBeardedLady);
         multiplier = ((level + 1) * 0.1f);
     }
 
