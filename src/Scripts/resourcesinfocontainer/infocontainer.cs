@@ -122,26 +122,29 @@ public class InfoContainer
 
     public void LoadUserHeroesInfo()
     {
-        var path = Application.persistentDataPath + "/Heroes.json";
-        string text = File.Exists(path) ? File.ReadAllText(path) : (Resources.Load("Data/User/Heroes") as TextAsset).text;
+        string text = LoadUserText("Heroes");
         var dict = Json.Deserialize(new StringReader(text)) as Dictionary<string, object>;
         userHeroesInfo = Json.DictionaryToObject<UserHeroesInfo>(dict);
     }
 
     public void LoadCardsProgressInfo()
     {
-        var path = Application.persistentDataPath + "/cardsProgress.json";
-        string text = File.Exists(path) ? File.ReadAllText(path) : (Resources.Load("Data/User/cardsProgress") as TextAsset).text;
+        string text = LoadUserText("cardsProgress");
         var dict = Json.Deserialize(new StringReader(text)) as Dictionary<string, object>;
         userCardProgressInfo = Json.DictionaryToObject<UserCardProgressInfo>(dict);
     }
 
     public UserCardProgressInfo LoadProgressInfo()
     {
-        var path = Application.persistentDataPath + "/cardsProgress.json";
-        string text = File.Exists(path) ? File.ReadAllText(path) : (Resources.Load("Data/User/cardsProgress") as TextAsset).text;
+        string text = LoadUserText("cardsProgress");
         var dict = Json.Deserialize(new StringReader(text)) as Dictionary<string, object>;
         return Json.DictionaryToObject<UserCardProgressInfo>(dict);
+    }
+
+    string LoadUserText(string name)
+    {
+        var path = Application.persistentDataPath + "/" + name + ".json";
+        return File.Exists(path) ? File.ReadAllText(path) : (Resources.Load("Data/User/" + name) as TextAsset).text;
     }
 
     public void LoadAllEnemiesDictionary()
