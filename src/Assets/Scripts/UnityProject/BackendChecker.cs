@@ -129,13 +129,13 @@ public class BackendChecker : MonoBehaviour
                     {
                         return false;
                     }
-                    var playerPrefHasMore = x.level > playerPrefCard.level;
-                    var playerPrefHasMoreBool = (x.level == playerPrefCard.level) ? x.amount < playerPrefCard.amount : x.level < playerPrefCard.level;
-                    if (playerPrefHasMoreBool)
+                    var playFabHasMore = x.level > playerPrefCard.level;
+                    var playerPrefHasMore = (x.level == playerPrefCard.level) ? x.amount < playerPrefCard.amount : x.level < playerPrefCard.level;
+                    if (playerPrefHasMore)
                     {
-                        playerPrefHasMoreCardUpdated = playerPrefHasMoreBool;
+                        playerPrefHasMoreCardUpdated = playerPrefHasMore;
                     }
-                    return playerPrefHasMore;
+                    return playFabHasMore;
                 });
 
                 if (playerPrefHasMoreCardUpdated)
