@@ -207,9 +207,7 @@ public class PlayFabLogin : MonoBehaviour
 
 	public static string ReturnMobileID()
     {
-		string deviceID = SystemInfo.deviceUniqueIdentifier;
-
-		return deviceID;
+		return SystemInfo.deviceUniqueIdentifier;
     }
 
     private static void OnErrorShared(PlayFabError error)
