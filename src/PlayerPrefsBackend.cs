@@ -212,13 +212,12 @@ public class PlayerPrefsBackend {
     }
 
     public List<Card.AllCards> LoadLastDeck() {
-        List<Card.AllCards> deck = new List<Card.AllCards>() {
+        return new List<Card.AllCards>() {
                 (Card.AllCards)PlayerPrefs.GetInt(CARD_SLOT_1, 0),
                 (Card.AllCards)PlayerPrefs.GetInt(CARD_SLOT_2, 0),
                 (Card.AllCards)PlayerPrefs.GetInt(CARD_SLOT_3, 0),
                 (Card.AllCards)PlayerPrefs.GetInt(CARD_SLOT_4, 0),
                 (Card.AllCards)PlayerPrefs.GetInt(CARD_SLOT_5, 0)};
-        return deck;
     }
 
     public void SaveDeck(List<Card.AllCards> deck) {

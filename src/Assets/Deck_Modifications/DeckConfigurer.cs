@@ -66,7 +66,7 @@ public class DeckConfigurer : MonoBehaviour
 
                 return acu;
             });
-        List<ParserDeck> holder = defaultDeck.Aggregate(new List<ParserDeck>(),
+        defaultDeck = defaultDeck.Aggregate(new List<ParserDeck>(),
             (acu, curr) =>
             {
                 foreach (ParserDeck parserDeck in cardList.Where(parserDeck => curr.type == parserDeck.type))
@@ -77,7 +77,6 @@ public class DeckConfigurer : MonoBehaviour
 
                 return acu;
             });
-        defaultDeck = holder;
     }
 
 

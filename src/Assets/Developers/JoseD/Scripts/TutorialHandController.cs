@@ -56,8 +56,7 @@ public class TutorialHandController : MonoBehaviour
         if (canPlay)
         {
             GameController.Instance.onNewWave += NewWave;
-            var initPosition = initial[0].transform.position;
-            pos = initPosition;
+            pos = initial[0].transform.position;
         
             foreach(GlobalClock t in _clocks)
                 t.localTimeScale = 0f;

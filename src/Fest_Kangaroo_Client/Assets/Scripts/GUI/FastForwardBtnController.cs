@@ -22,8 +22,7 @@ public class FastForwardBtnController : MonoBehaviour
         _lastTimeScale = 1f;
 
         SkeletonGraphic skeletonGraphic = GetComponent<SkeletonGraphic>();
-        List<GlobalClock> clocks = clockContainer.GetComponents<GlobalClock>().ToList();
-        this.clocks = clocks;
+        clocks = clockContainer.GetComponents<GlobalClock>().ToList();
         animationState = skeletonGraphic.AnimationState;
         animationState.SetAnimation(0, "intro", false);
         animationState.AddAnimation(0, "default", false, 5f);
@@ -58,8 +57,7 @@ public class FastForwardBtnController : MonoBehaviour
     public void Show()
     {
         SkeletonGraphic skeletonGraphic = GetComponent<SkeletonGraphic>();
-        List<GlobalClock> clocks = clockContainer.GetComponents<GlobalClock>().ToList();
-        this.clocks = clocks;
+        clocks = clockContainer.GetComponents<GlobalClock>().ToList();
         animationState = skeletonGraphic.AnimationState;
         animationState.SetAnimation(0, "intro", false);
         animationState.AddAnimation(0, "default", false, 5f);
