@@ -213,9 +213,9 @@ public class BoosterV2 : MonoBehaviour
         none.OnUpdate += () => {
             if (myMethod == ObtantionMethod.systemTime)
             {
-                var timeInClubStarter = timeStart - DateTime.Now;
-                hourTime.text = (timeInClubStarter.Hours + (timeInClubStarter.Days * 24)) + ":" + (timeInClubStarter.Minutes < 10 ? "0" + timeInClubStarter.Minutes : "" + timeInClubStarter.Minutes);
-                if(timeInClubStarter.Days <= 0 && timeInClubStarter.Hours <= 0 && timeInClubStarter.Minutes <= 0 || PlayFabLogin.Instance.generalInfo.freeFirstBoosterTime)
+                var timeToUnlock = timeStart - DateTime.Now;
+                hourTime.text = (timeToUnlock.Hours + (timeToUnlock.Days * 24)) + ":" + (timeToUnlock.Minutes < 10 ? "0" + timeToUnlock.Minutes : "" + timeToUnlock.Minutes);
+                if(timeToUnlock.Days <= 0 && timeToUnlock.Hours <= 0 && timeToUnlock.Minutes <= 0 || PlayFabLogin.Instance.generalInfo.freeFirstBoosterTime)
                 {
                     
                     lockedText.enabled = false;

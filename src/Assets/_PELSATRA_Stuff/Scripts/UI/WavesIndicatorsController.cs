@@ -60,8 +60,8 @@ public class WavesIndicatorsController : MonoBehaviour
             for (int currPos = 1; currPos < path.Length; currPos++)
             {
                 //O z não importa pois o path é em 2D
-                Vector3 currentAmount = stageInfo.pathsList[pathNum].nodePositions[currPos - 1];
-                path[currPos] = new Vector3(currentAmount.x, currentAmount.y, 0f);
+                Vector3 nodePosition = stageInfo.pathsList[pathNum].nodePositions[currPos - 1];
+                path[currPos] = new Vector3(nodePosition.x, nodePosition.y, 0f);
             };
 
             float amount = 0;

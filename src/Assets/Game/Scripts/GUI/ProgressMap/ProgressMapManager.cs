@@ -213,14 +213,14 @@ public class ProgressMapManager : OEAManager<ProgressMapInfos.ProgressMapInfo>
 
             for (int i = 0; i < worlds.Count - 1; i++)
             {
-                var actualLvlsUnblocked = levelStars[i];
+                var starsToUnblock = levelStars[i];
 
-                if (stars < actualLvlsUnblocked)
+                if (stars < starsToUnblock)
                 {
                     var stagePlatform = _info.stagePlatformsList[worlds[i].Item2];
                     stagePlatforms[worlds[i].Item2].GetComponent<CircleCollider2D>().enabled = false;
                     platformBlockers[i].platformBlocker.transform.position = stagePlatform.position;
-                    platformBlockers[i].platformBlockerText.text = stars + "<color=red>/" + actualLvlsUnblocked + "</color>";
+                    platformBlockers[i].platformBlockerText.text = stars + "<color=red>/" + starsToUnblock + "</color>";
                     platformBlockers[i].platformBlocker.SetActive(true);
                 }
             }
