@@ -29,7 +29,7 @@ public class GameObjectPool : MonoBehaviour
         //Clonamos el prefab inactivo para que no reciba Awake/OnEnable hasta el primer Spawn
         bool prefabActive = prefab.activeSelf;
         prefab.SetActive(false);
-        GameObject go = (GameObject)Instantiate(prefab, transform);
+        GameObject go = Instantiate(prefab, transform);
         prefab.SetActive(prefabActive);
 
         go.name = prefab.name;
