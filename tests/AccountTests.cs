@@ -4,7 +4,7 @@ using System.Text.Json.Nodes;
 using Xunit;
 using static GameRun;
 
-// Job 2: at sign-in BackendChecker copies the side that has more (device save or PlayFab account) to the other; the
+// At sign-in BackendChecker copies the side that has more (device save or PlayFab account) to the other; the
 // settings menu's reset brings both back to the defaults.
 public class AccountTests
 {

@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 using static GameRun;
 
-// Job 14: an interstitial every two or three closes of the win/lose screen, the video envelope's rewarded ad, no-ads,
+// An interstitial every two or three closes of the win/lose screen, the video envelope's rewarded ad, no-ads,
 // and the analytics events.
 public class AdsAnalyticsTests
 {

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using Xunit;
 using static GameRun;
 
-// Jobs 5 and 6: the deck window (cards, slots by progress, deck saved and dealt in the stage) and card upgrades.
+// The deck window (cards, slots by progress, deck saved and dealt in the stage) and card upgrades.
 public class DeckTests
 {
     const string ToDeck = ToMap + "tap Deck\nwait 1\n";

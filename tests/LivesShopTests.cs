@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 using static GameRun;
 
-// Jobs 11 and 12: the lives counter (one life every 30 minutes of game time, kept across restarts, spent by the lives
+// The lives counter (one life every 30 minutes of game time, kept across restarts, spent by the lives
 // booster) and the shop (golden candies for gems, packs through the billing stand-in, the video reward).
 public class LivesShopTests
 {

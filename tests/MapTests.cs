@@ -1,7 +1,7 @@
 using Xunit;
 using static GameRun;
 
-// Jobs 3 and 4: the progress map from the saved progress, and choosing a stage to play.
+// The progress map from the saved progress, and choosing a stage to play.
 public class MapTests
 {
     // Returning players' device saves (Started: a first start, then these keys set), here with three stages open.

@@ -1,7 +1,7 @@
 using Xunit;
 using static GameRun;
 
-// Job 13: the settings menu, mute, credits, player ID and version, the quit menu, languages and the options toggles.
+// The settings menu, mute, credits, player ID and version, the quit menu, languages and the options toggles.
 public class SettingsTests
 {
     [Fact]

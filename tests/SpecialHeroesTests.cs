@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 using static GameRun;
 
-// Job 9: the special heroes (lion, ringmaster, bearded lady) and a placed defender's life: upgrades, expiry.
+// The special heroes (lion, ringmaster, bearded lady) and a placed defender's life: upgrades, expiry.
 public class SpecialHeroesTests
 {
     // What each `show` printed: the object, active, its text, and the scale of areas and platforms.

@@ -2,7 +2,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 using static GameRun;
 
-// Job 8: a stage played from the map: heroes dragged onto platforms for candies, enemies killed or carrying the
+// A stage played from the map: heroes dragged onto platforms for candies, enemies killed or carrying the
 // babies off, the stage won (stars, next stage, golden candies, saved) or lost, then back to the map or replayed.
 public class StageTests
 {

@@ -2,7 +2,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// Job 1: the start (splash, sign-in, data, Play, preloader, map), online and offline; a second start finds the saves.
+// The start (splash, sign-in, data, Play, preloader, map), online and offline; a second start finds the saves.
 public class StartTests
 {
     static readonly string Shows = "show GoldenCandiesText\nshow GemsText\nshow LivesCount\n"

@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 using static GameRun;
 
-// Job 10: time in a stage: pause, fast forward, and the tutorials that hold the clocks once per save.
+// Time in a stage: pause, fast forward, and the tutorials that hold the clocks once per save.
 public class TimeTests
 {
     static readonly string Stage2 = Stage(2) + "wait 6\n";

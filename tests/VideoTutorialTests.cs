@@ -2,7 +2,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 using static GameRun;
 
-// Job 15: the first-play comic and videos, and the map's one-time panels.
+// The first-play comic and videos, and the map's one-time panels.
 public class VideoTutorialTests
 {
     [Fact]
