@@ -46,7 +46,6 @@ namespace DG.Tweening
 
         public static Tweener DOAnchorPos(this RectTransform t, Vector2 to, float d) => V2(t, () => t.anchoredPosition, v => t.anchoredPosition = v, to, d);
         public static Tweener DOAnchorPosX(this RectTransform t, float to, float d) => Fl(t, () => t.anchoredPosition.x, x => t.anchoredPosition = new Vector2(x, t.anchoredPosition.y), to, d);
-        public static Tweener DOSizeDelta(this RectTransform t, Vector2 to, float d) => V2(t, () => t.sizeDelta, v => t.sizeDelta = v, to, d);
 
         // Random offsets that die away, one per 1/vibrato of a second; the camera ends where it was.
         public static Tweener DOShakePosition(this Camera c, float d, float strength, int vibrato, float randomness)
