@@ -35,7 +35,7 @@ public static class Player
         Host.ApplicationQuit();
     }
 
-    static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+    static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
     static void Do(string line)
     {
@@ -43,13 +43,13 @@ public static class Player
         var rest = words.Length > 1 ? words[1] : "";
         switch (words[0])
         {
-            case "wait": Host.Run(F(rest)); break;
+            case "wait": Host.Run(Number(rest)); break;
             case "tap": Tap(Find(rest)); break;
             case "drag":
                 var parts = rest.Split(" to ");
                 var target = parts[1].Split(' ');
                 Vector3 to = target.Length == 2 && float.TryParse(target[0], NumberStyles.Float, CultureInfo.InvariantCulture, out _)
-                    ? new Vector3(F(target[0]), F(target[1])) : Find(parts[1]).transform.position;
+                    ? new Vector3(Number(target[0]), Number(target[1])) : Find(parts[1]).transform.position;
                 Drag(Find(parts[0]), to);
                 break;
             case "show": Show(Find(rest)); break;
