@@ -33,7 +33,7 @@ public class StageManager : OEAManager<StageInfos.StageInfo>{
 		}
 
 		if(background == null){
-			background = (GameObject)Instantiate(backgroundPrefab);
+			background = Instantiate(backgroundPrefab);
 			background.transform.SetParent(transform);
 		}
 
@@ -150,14 +150,14 @@ public class StageManager : OEAManager<StageInfos.StageInfo>{
 
 	public void AddPlatform(int index){
 		
-		platforms.Insert(index, (GameObject)Instantiate(Resources.Load("Prefabs/Platform"), (Vector3)(info.platformsList[index].position), Quaternion.identity));
+		platforms.Insert(index, (GameObject)Instantiate(Resources.Load("Prefabs/Platform"), info.platformsList[index].position, Quaternion.identity));
 		platforms[index].transform.parent = transform;
 		platforms[index].GetComponent<PlatformController>().GoIn(index*0.3f + 0.5f); 
 	}
 	
 	public void AddBaby(int index){
 
-		babies.Insert(index, (GameObject)Instantiate(Resources.Load("Prefabs/Baby"), (Vector3)(info.babiesList[index].position), Quaternion.identity));
+		babies.Insert(index, (GameObject)Instantiate(Resources.Load("Prefabs/Baby"), info.babiesList[index].position, Quaternion.identity));
 		babies[index].transform.parent = transform;
 		babies[index].GetComponent<BabyController>().ResetAnimations(info.babiesList[index].type);
 	}
@@ -175,9 +175,9 @@ public class StageManager : OEAManager<StageInfos.StageInfo>{
 
 	public void AddInteractiveObject(int index){
 
-		interactiveObjects.Insert(index, (GameObject)Instantiate(Resources.Load("Prefabs/Interactive Objects/" + info.interactiveObjectList[index].name), (Vector3)(info.interactiveObjectList[index].position), Quaternion.identity));
+		interactiveObjects.Insert(index, (GameObject)Instantiate(Resources.Load("Prefabs/Interactive Objects/" + info.interactiveObjectList[index].name), info.interactiveObjectList[index].position, Quaternion.identity));
 		interactiveObjects[index].transform.parent = transform;
-		interactiveObjects[index].transform.position = (Vector3)(info.interactiveObjectList[index].position);
+		interactiveObjects[index].transform.position = info.interactiveObjectList[index].position;
 	}
 
 	public void RemoveInteractiveObject (int index) {

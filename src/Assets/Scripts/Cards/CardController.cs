@@ -151,7 +151,7 @@ public class CardController : MonoBehaviour
         else
         {
             RectTransform canvasRect = canvas.GetComponent<RectTransform>();
-            Vector2 position = (Vector2)Camera.main.WorldToViewportPoint(platformPosition.position);
+            Vector2 position = Camera.main.WorldToViewportPoint(platformPosition.position);
             Vector2 positionInCanvas = new Vector2((-(canvasRect.sizeDelta.x - (position.x * canvasRect.sizeDelta.x)) + (canvasRect.sizeDelta.x * .5f)), (position.y * canvasRect.sizeDelta.y));
             GetComponent<RectTransform>().DOMove(platformPosition.position, .1f);
             shadow.GetComponent<Image>().DOFade(1, .3f).SetEase(Ease.InBack);

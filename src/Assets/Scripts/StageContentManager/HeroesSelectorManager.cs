@@ -73,7 +73,7 @@ public class HeroesSelectorManager : MonoBehaviour
       AnimateContainerLabels(delayToHidePlay);
     }
 
-    ((Button)playButton.GetComponent<Button>()).interactable = canPlay;
+    playButton.GetComponent<Button>().interactable = canPlay;
   }
   private void Start()
   {
@@ -280,6 +280,6 @@ public class HeroesSelectorManager : MonoBehaviour
       }
     }
 
-    ((Button)playButton.GetComponent<Button>()).interactable = canPlay;
+    playButton.GetComponent<Button>().interactable = canPlay;
   }
 }
