@@ -270,7 +270,7 @@ public class GameController : MonoBehaviour
             onInitializationFinish(stageManager.info);
     }
 
-    void DoThis(GameObject enemy)
+    void RemoveFromPathEnemies(GameObject enemy)
     {
         pathEnemiesList.Remove(enemy.transform);
     }
@@ -286,10 +286,10 @@ public class GameController : MonoBehaviour
         enemy.GetComponent<EnemiesManager>().Init(InfoContainer.Instance.GetEnemyInfo(wave.enemiesList[enemyIndex].name));
 
         pathEnemiesList.Add(enemy.transform);
-        enemy.GetComponent<Health>().OnDead -= DoThis;
+        enemy.GetComponent<Health>().OnDead -= RemoveFromPathEnemies;
         enemy.GetComponent<Health>().OnDead -= OnEnemyDead;
         enemy.GetComponent<Health>().OnDead += OnEnemyDead;
-        enemy.GetComponent<Health>().OnDead += DoThis;
+        enemy.GetComponent<Health>().OnDead += RemoveFromPathEnemies;
 
         enemy.GetComponent<ThrowLoots>().dispatchedLote = wave.enemiesList[enemyIndex].dispatchedLoot / InfoContainer.candyValue;
         enemy.transform.position = this.stageManager.info.pathsList[wave.enemiesList[enemyIndex].pathIndex].initialPosition;
