@@ -160,11 +160,11 @@ public class CardLevelController : MonoBehaviour
         PayCandies(myCard, myLevel);
     }
 
-    public void PayCandies(PlayerState.PlayerInventory.Card.AllCards myCard, int candies)
+    public void PayCandies(PlayerState.PlayerInventory.Card.AllCards myCard, int level)
     {
-        if (_playerState.GetGoldenCandies() >= goldenCandiesNeededToUpgrade[candies])
+        if (_playerState.GetGoldenCandies() >= goldenCandiesNeededToUpgrade[level])
         {
-            _playerState.SpendGoldenCandies(goldenCandiesNeededToUpgrade[candies]);
+            _playerState.SpendGoldenCandies(goldenCandiesNeededToUpgrade[level]);
         }
     }
 
