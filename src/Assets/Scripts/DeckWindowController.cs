@@ -236,10 +236,10 @@ public class DeckWindowController : MonoBehaviour
     {
         selectionPanel.SetActive(false);
         Debug.Log(index +" ->"+ cardsInDeck[index].name);
-        var a = cardsInDeck[index];
-        a.card.gameObject.SetActive(true);
-        a.UnSelection();
-        a.CardConfigure(heroPreviewed);
+        var deckSlot = cardsInDeck[index];
+        deckSlot.card.gameObject.SetActive(true);
+        deckSlot.UnSelection();
+        deckSlot.CardConfigure(heroPreviewed);
         heroPreviewed.gameObject.SetActive(false);
         heroPreviewed = null;
 

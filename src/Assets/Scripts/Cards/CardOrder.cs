@@ -27,11 +27,11 @@ public class CardOrder : MonoBehaviour
 
 
 
-        var u = (from x in childrens select x.GetComponent<HeroCard>()).ToList();
+        var heroCards = (from x in childrens select x.GetComponent<HeroCard>()).ToList();
 
-        var v = (from x in (from card in u where card.HaveCard == true orderby card.LevelToUnlock select card) select x.transform).ToList();
-        var m = (from x in (from card in u where card.HaveCard == false && card.CanPlayThisCard == true orderby card.LevelToUnlock select card) select x.transform).ToList();
-        var n = (from x in (from card in u where card.HaveCard == false && card.CanPlayThisCard == false orderby card.LevelToUnlock select card) select x.transform).ToList();
+        var ownedCards = (from x in (from card in heroCards where card.HaveCard == true orderby card.LevelToUnlock select card) select x.transform).ToList();
+        var playableCards = (from x in (from card in heroCards where card.HaveCard == false && card.CanPlayThisCard == true orderby card.LevelToUnlock select card) select x.transform).ToList();
+        var unplayableCards = (from x in (from card in heroCards where card.HaveCard == false && card.CanPlayThisCard == false orderby card.LevelToUnlock select card) select x.transform).ToList();
 
         
         foreach (var child in childrens)
@@ -39,15 +39,15 @@ public class CardOrder : MonoBehaviour
             child.parent = null;
         }
 
-        foreach (var child in v)
+        foreach (var child in ownedCards)
         {
             child.transform.parent = myTransform;
         }
-        foreach (var child in m)
+        foreach (var child in playableCards)
         {
             child.transform.parent = myTransform;
         }
-        foreach (var child in n)
+        foreach (var child in unplayableCards)
         {
             child.transform.parent = myTransform;
         }
@@ -81,26 +81,26 @@ public class CardOrder : MonoBehaviour
 
             if (!ready)
             {
-                var u = (from x in childrens select x.GetComponent<HeroCard>()).ToList();
+                var heroCards = (from x in childrens select x.GetComponent<HeroCard>()).ToList();
 
-                var v = (from x in (from card in u where card.HaveCard == true orderby card.LevelToUnlock select card) select x.transform).ToList();
-                var m = (from x in (from card in u where card.HaveCard == false && card.CanPlayThisCard == true orderby card.LevelToUnlock select card) select x.transform).ToList();
-                var n = (from x in (from card in u where card.HaveCard == false && card.CanPlayThisCard == false orderby card.LevelToUnlock select card) select x.transform).ToList();
+                var ownedCards = (from x in (from card in heroCards where card.HaveCard == true orderby card.LevelToUnlock select card) select x.transform).ToList();
+                var playableCards = (from x in (from card in heroCards where card.HaveCard == false && card.CanPlayThisCard == true orderby card.LevelToUnlock select card) select x.transform).ToList();
+                var unplayableCards = (from x in (from card in heroCards where card.HaveCard == false && card.CanPlayThisCard == false orderby card.LevelToUnlock select card) select x.transform).ToList();
 
 
                 foreach (var child in childrens)
                 {
                     child.parent = null;
                 }
-                foreach (var child in v)
+                foreach (var child in ownedCards)
                 {
                     child.transform.parent = myTransform;
                 }
-                foreach (var child in m)
+                foreach (var child in playableCards)
                 {
                     child.transform.parent = myTransform;
                 }
-                foreach (var child in n)
+                foreach (var child in unplayableCards)
                 {
                     child.transform.parent = myTransform;
                 }
