@@ -10,7 +10,7 @@ public class DefenderController : MonoBehaviour
     public event Action<DefenderController> OnActivate = (a) => { };
 
 
-    [HeaderAttribute("DefenderInfo")]
+    [Header("DefenderInfo")]
 
     [SerializeField]
     private string defenderName;
@@ -32,8 +32,8 @@ public class DefenderController : MonoBehaviour
     private float costToSell;
 
 
-    [SpaceAttribute(10)]
-    [HeaderAttribute("OtherComponents")]
+    [Space(10)]
+    [Header("OtherComponents")]
 
     public List<Transform> enemiesList;
     public EntitiesDetector enemiesDetector;
